@@ -1,0 +1,8 @@
+using API;
+using UnityEngine;
+
+public class AuthenticationData : MonoBehaviour
+{
+    public UserInfo UserInfo;
+
+}

@@ -1,0 +1,67 @@
+using System.IO;
+using System.Xml.Serialization;
+using AnimationCategories;
+using UnityEngine;
+
+/// <summary>
+/// Loads the serializer store at Awake into a shared static field and writes it back on quit.
+/// </summary>
+public class CategoriesControllerNew : MonoBehaviour
+{
+    public static Categories Categories;
+
+
+    /// <summary>
+    /// Appended to persistentDataPath; FileMode.Create does not create the "temp" folder, so saving
+    /// throws if it is missing.
+    /// </summary>
+    private const string CATEGORIES_DATA_PATH = "/temp/Categories.xml";
+
+
+    void Awake()
+    {
+        LoadCategories();
+    }
+
+    private void OnApplicationQuit()
+    {
+        string activityPath = Application.persistentDataPath + CATEGORIES_DATA_PATH;
+        SaveCategoriesXML(activityPath);
+    }
+
+    void LoadCategories()
+    {
+        string activityPath = Application.persistentDataPath + CATEGORIES_DATA_PATH;
+        if (File.Exists(activityPath))
+        {
+            // A file that does not deserialize throws here and leaves Categories unset.
+            Categories = DeXMLCategories(activityPath);
+        }
+        else
+        {
+            Categories = new Categories();
+        }
+    }
+
+    void SaveCategoriesXML(string path)
+    {
+        XmlSerializer serializer = new XmlSerializer(typeof(Categories));
+        // FileMode.Create overwrites any existing file; the using block already closes the stream.
+        using (var stream = new FileStream(path, FileMode.Create))
+        {
+            serializer.Serialize(stream, Categories);
+            stream.Close();
+        }
+    }
+
+    Categories DeXMLCategories(string path)
+    {
+        XmlSerializer deserializer = new XmlSerializer(typeof(Categories));
+        using (var stream = new FileStream(path, FileMode.Open))
+        {
+            Categories acts = (Categories)deserializer.Deserialize(stream);
+            stream.Close();
+            return acts;
+        }
+    }
+}

@@ -1,0 +1,93 @@
+using System;
+
+using UnityEngine;
+using UnityEngine.UI;
+
+public class FilterSettingsEnumCell : BaseFilterSettingsCell
+{
+	#region Actions
+
+	public override void initData(string filterName, FilterFieldDescription description, FilterSettingsController parent, bool isEnabled)
+	{
+		base.initData(filterName, description, parent, isEnabled);
+		fieldName.text = mDescription.fieldName;
+
+		// recreate enum options
+		enumType = Type.GetType(description.fieldTypeName);
+		// If the enum type cannot be resolved, the cell is left with no options.
+		if (enumType != null)
+		{
+			var enumValueNames = Enum.GetNames(enumType);
+			if (enumValueNames != null)
+			{
+				var options = new System.Collections.Generic.List<Dropdown.OptionData>();
+				foreach (string name in enumValueNames)
+				{
+					Dropdown.OptionData data = new Dropdown.OptionData(name);
+					options.Add(data);
+				}
+
+				dropdownMenu.options = options;
+				string nameOfCurrentEnumValue = Enum.GetName(enumType, description.currentEnumValue);
+				// FindIndex gives -1 when the stored number has no name in the enum.
+				dropdownMenu.value = options.FindIndex(element => element.text.Equals(nameOfCurrentEnumValue));
+
+				mPrevVal = description.currentEnumValue;
+			}
+			else
+			{
+				Debug.LogError("Cann't create enum values! Destroy cell.");
+			}
+		}
+		else
+		{
+			Debug.LogError("Cann't create enum values! Destroy cell.");
+		}
+	}
+
+	public void onDropdownChanged(Int32 value)
+	{
+		Dropdown.OptionData data = dropdownMenu.options[value];
+
+		// Maps the shown name back to its number, so the order of options can differ from the
+		// enum's numbers.
+		var enumNubmerValue = (int)Enum.Parse(enumType, data.text);
+		mDescription.currentEnumValue = enumNubmerValue;
+
+		if (isNeedCreateUndoAction)
+		{
+			ActionsController.Instance.ChangeFieldValue(
+				filterName: mFilterName,
+				fieldName: mDescription.fieldName,
+				oldValue: mPrevVal,
+				newValue: enumNubmerValue);
+		}
+		mPrevVal = enumNubmerValue;
+		mParent.dataChanged(mDescription, mFilterName);
+	}
+
+	public override void SetFieldValue(object value)
+	{
+		string nameOfCurrentEnumValue = Enum.GetName(enumType, (Int32)value);
+		// The flag stops the dropdown's change event from recording an undo entry while undo or
+		// redo sets the value.
+		isNeedCreateUndoAction = false;
+		dropdownMenu.value = dropdownMenu.options.FindIndex(element => element.text.Equals(nameOfCurrentEnumValue));
+		isNeedCreateUndoAction = true;
+	}
+
+	#endregion
+
+	#region Inspector settings
+	public Dropdown dropdownMenu;
+	public Text fieldName;
+
+	#endregion
+
+	#region Private fields
+
+	private Type enumType;
+	private bool isNeedCreateUndoAction = true;
+
+	#endregion
+}

@@ -1,0 +1,14 @@
+using System.Diagnostics;
+using UnityEngine;
+
+public class OpenUrl : MonoBehaviour
+{
+	
+	
+	public void Open(string Url)
+    {
+        // Hands the string to the operating system, which opens it with its default handler.
+        Process.Start(Url);
+    }
+	
+}
