@@ -16,12 +16,11 @@ public static class FileOperations
     }
 
     /// <summary>
-    /// KnownFolder is passed straight to Environment.GetFolderPath, so it must be usable as an
-    /// Environment.SpecialFolder.
+    /// KnownFolder is cast to Environment.SpecialFolder, so its values must stay those of that enum.
     /// </summary>
     public static string GetPath(KnownFolder knownFolder)
     {
-        var someValue = Environment.GetFolderPath(knownFolder);
+        var someValue = Environment.GetFolderPath((Environment.SpecialFolder)knownFolder);
         return someValue;
     }
 }

@@ -247,6 +247,7 @@ public class PacksController : MonoBehaviour
         // Merging the fresh packs into local data comes before resending unsent decrements, so the
         // resend counts come from local data that has just been merged.
         MergeLocalUserPacks();
+        _rendersDecrement.InitializeLocalData(GetLocalUserData());
         ResendUserNotSendedDecrements();
 
         List<Anim> animations = new List<Anim>();

@@ -102,13 +102,6 @@ public enum AnimationSettingsSection
     AnimationBarButton
 }
 
-public enum AnimationPropertyType
-{
-    Texture,
-    Text,
-    Color
-}
-
 /// <summary>
 /// The trailing numbers record each member's ordinal. Inserting a member in the middle shifts every
 /// value after it, along with anything keyed by those numbers.
@@ -212,12 +205,6 @@ public enum FilterFieldType
 public enum LightSettingsSection
 {
     LightBarButton
-}
-
-public enum LightAnimationPropertyType
-{
-    Directional,
-    Point
 }
 
 /// <summary>

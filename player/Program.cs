@@ -1,0 +1,141 @@
+// Stands in for Unity's player: loads FirstScene (or the scene named as the first argument), runs the
+// frame loop, takes the user's actions from stdin one a line and shows the screen as text.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+static class Program
+{
+    static int Main(string[] args)
+    {
+        Scenes.SceneList.Register();
+        EngineLoop.LoadScene(args.Length > 0 ? args[0] : "FirstScene");
+        Settle(0.5f);
+        string line;
+        while (!EngineLoop.HasQuit && (line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            try { Run(line); }
+            catch (Exception e) { Console.WriteLine("! " + e.Message); }
+            if (!EngineLoop.HasQuit) Settle(0.5f);
+        }
+        if (!EngineLoop.HasQuit)
+        {
+            Application.Quit();
+            Settle(0.5f);
+        }
+        Console.WriteLine("(program ended)");
+        return 0;
+    }
+
+    // Runs frames for at least the given seconds and while a request or scene load is under way.
+    static void Settle(float seconds)
+    {
+        var until = Time.realtimeSinceStartup + seconds;
+        var cap = Time.realtimeSinceStartup + 30f;
+        while (!EngineLoop.HasQuit && (Time.realtimeSinceStartup < until || (EngineLoop.Busy && Time.realtimeSinceStartup < cap)))
+            Frame();
+    }
+
+    static void Frame()
+    {
+        EngineLoop.RunFrame();
+        int rate = Application.targetFrameRate > 0 ? Application.targetFrameRate : 60;
+        if (Time.captureFramerate == 0) Thread.Sleep(1000 / rate);
+    }
+
+    static void Run(string line)
+    {
+        var parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        string verb = parts[0], path = parts.Length > 1 ? parts[1] : "", arg = parts.Length > 2 ? parts[2] : "";
+        switch (verb)
+        {
+            case "screen": Screen(); return;
+            case "quit": Application.Quit(); return;
+            case "wait":
+                var end = Time.realtimeSinceStartup + float.Parse(path, CultureInfo.InvariantCulture);
+                while (!EngineLoop.HasQuit && Time.realtimeSinceStartup < end) Frame();
+                return;
+        }
+        var go = Find(path);
+        if (go == null) { Console.WriteLine("! no object " + path); return; }
+        if (!go.activeInHierarchy) { Console.WriteLine("! " + path + " is not shown"); return; }
+        switch (verb)
+        {
+            case "click":
+                var button = go.GetComponent<Button>();
+                var toggle = go.GetComponent<Toggle>();
+                if (button == null && toggle == null) { Console.WriteLine("! " + path + " is not a button"); return; }
+                var selectable = (Selectable)button ?? toggle;
+                if (!selectable.IsInteractable() || !selectable.enabled) { Console.WriteLine("! " + path + " can't be clicked"); return; }
+                if (button != null) button.OnPointerClick(new PointerEventData(EventSystem.current));
+                else toggle.OnPointerClick(new PointerEventData(EventSystem.current));
+                return;
+            case "type":
+                var input = go.GetComponent<InputField>();
+                if (input == null || !input.interactable) { Console.WriteLine("! " + path + " can't be typed in"); return; }
+                input.text = arg;
+                input.OnDeselect(new BaseEventData(EventSystem.current));
+                return;
+            case "toggle":
+                var t = go.GetComponent<Toggle>();
+                if (t == null || !t.interactable) { Console.WriteLine("! " + path + " can't be toggled"); return; }
+                t.isOn = arg == "on";
+                return;
+            case "choose":
+                var dropdown = go.GetComponent<Dropdown>();
+                if (dropdown == null || !dropdown.interactable) { Console.WriteLine("! " + path + " can't be chosen from"); return; }
+                dropdown.value = int.Parse(arg, CultureInfo.InvariantCulture);
+                return;
+            case "slide":
+                var slider = go.GetComponent<Slider>();
+                if (slider == null || !slider.interactable) { Console.WriteLine("! " + path + " can't be slid"); return; }
+                slider.value = float.Parse(arg, CultureInfo.InvariantCulture);
+                return;
+        }
+        Console.WriteLine("! unknown action " + verb);
+    }
+
+    static GameObject Find(string path)
+    {
+        return EngineLoop.SceneObjects().FirstOrDefault(g => PathOf(g) == path.Trim('/'));
+    }
+
+    static string PathOf(GameObject go)
+    {
+        var p = go.name;
+        for (var t = go.transform.parent; t != null; t = t.parent) p = t.name + "/" + p;
+        return p;
+    }
+
+    // Each active text, input field, button, toggle, dropdown and slider, in hierarchy order.
+    static void Screen()
+    {
+        Console.WriteLine("--- screen");
+        foreach (var go in EngineLoop.SceneObjects())
+        {
+            if (!go.activeInHierarchy) continue;
+            var path = PathOf(go);
+            var input = go.GetComponent<InputField>();
+            if (input != null && input.enabled) Console.WriteLine("input    " + path + " = \"" + input.text + "\"" + (input.interactable ? "" : " (disabled)"));
+            var text = go.GetComponent<Text>();
+            if (text != null && text.enabled && !string.IsNullOrEmpty(text.text) && go.GetComponentInParent<InputField>() == null)
+                Console.WriteLine("text     " + path + ": " + text.text.Replace("\n", " / "));
+            var button = go.GetComponent<Button>();
+            if (button != null && button.enabled) Console.WriteLine("button   " + path + (button.IsInteractable() ? "" : " (can't be clicked)"));
+            var toggle = go.GetComponent<Toggle>();
+            if (toggle != null && toggle.enabled) Console.WriteLine("toggle   " + path + " = " + (toggle.isOn ? "on" : "off") + (toggle.IsInteractable() ? "" : " (can't be clicked)"));
+            var dropdown = go.GetComponent<Dropdown>();
+            if (dropdown != null && dropdown.enabled)
+                Console.WriteLine("dropdown " + path + " = " + dropdown.value + " [" + string.Join(" | ", dropdown.options.Select(o => o.text)) + "]");
+            var slider = go.GetComponent<Slider>();
+            if (slider != null && slider.enabled) Console.WriteLine("slider   " + path + " = " + slider.value.ToString(CultureInfo.InvariantCulture) + " (" + slider.minValue + ".." + slider.maxValue + ")");
+        }
+        Console.WriteLine("---");
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Type of LORBETRAGlobal.mainCube, which nothing reads or writes.
+/// </summary>
+public class LORBETRAMainCube
+{
+}

@@ -1,0 +1,32 @@
+// Stand-in for the operating system's file dialog (open and save): it asks on standard output and takes the next line of Input as the chosen path.
+using System;
+using System.IO;
+
+public static class OpenFileDialog
+{
+    /// <summary>
+    /// Where the chosen path is read from, one line per dialog; tests put a StringReader here.
+    /// </summary>
+    public static TextReader Input = Console.In;
+
+    public static string OpenFileWithFilter(string startFolder, string filter, string title)
+    {
+        Console.WriteLine("[file dialog] Open: " + title + " | filter " + filter + " | folder " + startFolder);
+        return ReadPath();
+    }
+
+    public static string SaveFileWithFilter(string startFolder, string filter, string title, string fileName)
+    {
+        Console.WriteLine("[file dialog] Save: " + title + " | filter " + filter + " | folder " + startFolder + " | file " + fileName);
+        return ReadPath();
+    }
+
+    /// <summary>
+    /// An empty line or the end of input is cancel, which the callers read as "".
+    /// </summary>
+    private static string ReadPath()
+    {
+        Console.WriteLine("path?");
+        return Input.ReadLine() ?? "";
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for Unity's UnityEngine.EventSystems.PointerEventData.
+namespace UnityEngine.EventSystems
+{
+    public class PointerEventData : BaseEventData
+    {
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+
+        public Vector2 position { get; set; }
+    }
+}

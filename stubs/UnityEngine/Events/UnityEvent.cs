@@ -1,0 +1,19 @@
+// Stand-in for Unity's UnityEngine.Events.UnityEvent (no arguments).
+using System;
+
+namespace UnityEngine.Events
+{
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) { AddCall(call); }
+        public void RemoveListener(UnityAction call) { RemoveCall(call); }
+        public void AddPersistentListener(UnityAction call) { AddPersistentCall(call); }
+
+        public void Invoke()
+        {
+            foreach (Delegate call in PrepareInvoke())
+                ((UnityAction)call)();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for Unity's UnityEngine.Events.UnityEventCallState.
+namespace UnityEngine.Events
+{
+    public enum UnityEventCallState
+    {
+        Off = 0,
+        EditorAndRuntime = 1,
+        RuntimeOnly = 2
+    }
+}

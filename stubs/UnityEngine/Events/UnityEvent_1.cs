@@ -1,0 +1,19 @@
+// Stand-in for Unity's UnityEngine.Events.UnityEvent<T0>.
+using System;
+
+namespace UnityEngine.Events
+{
+    [Serializable]
+    public abstract class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) { AddCall(call); }
+        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
+        public void AddPersistentListener(UnityAction<T0> call) { AddPersistentCall(call); }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (Delegate call in PrepareInvoke())
+                ((UnityAction<T0>)call)(arg0);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for Unity's UnityEngine.Light: holds its settings; nothing is lit.
+namespace UnityEngine
+{
+    public sealed class Light : Behaviour
+    {
+        public Color color { get; set; } = Color.white;
+        public float intensity { get; set; } = 1f;
+        public float range { get; set; } = 10f;
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for Unity's UnityEngine.TextureFormat.
+namespace UnityEngine
+{
+    public enum TextureFormat
+    {
+        RGB24 = 3,
+        ARGB32 = 5,
+    }
+}
