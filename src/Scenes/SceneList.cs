@@ -10,6 +10,7 @@ namespace Scenes
     {
         public static void Register()
         {
+            EngineLoop.RegisterScene("FirstScene", FirstScene.Build);
         }
     }
 }

@@ -46,7 +46,7 @@ namespace ZalroTor.License
         {
             get
             {
-                var currentDate = DateTime.UtcNow;
+                var currentDate = DateTime.Now;
                 TimeSpan ts = currentDate.Subtract(DayOfValidation);
                 var result = (long) ts.TotalDays;
                 return result;

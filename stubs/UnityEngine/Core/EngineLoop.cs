@@ -316,7 +316,6 @@ namespace UnityEngine
                 if (!more)
                 {
                     co.m_Stack.Pop();
-                    if (top is CustomYieldInstruction && co.m_Stack.Count > 0) { Wait(co, null); return; }
                     continue;
                 }
                 var current = top.Current;
