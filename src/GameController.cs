@@ -381,7 +381,10 @@ public class GameController : MonoBehaviour {
 
         if (controller != null)
         {
-            FFMPEG.VideoType videoType = transparentVideo ? FFMPEG.VideoType.TRANSPARENT : FFMPEG.VideoType.NONTRANSPARENT;
+            // The container, and with it the codec, follows the output file's extension.
+            FFMPEG.VideoType videoType;
+            if (!Enum.TryParse(Path.GetExtension(filePath).TrimStart('.'), true, out videoType))
+                videoType = transparentVideo ? FFMPEG.VideoType.Mov : FFMPEG.VideoType.Mp4;
             controller.StartRecord(animDuration, videoFps, filePath, resolution, _temporaryImagesFolder, videoType);
         }
     }

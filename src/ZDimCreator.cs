@@ -79,8 +79,18 @@ public class ZDimCreator : MonoBehaviour {
         CreateTringles ();
     }
 
+    // The finished extrusion becomes the mesh of this object's MeshFilter.
     void Update () {
-
+        if (!_checkGenerationEnd || _generation3DModel.IsAlive) {
+            return;
+        }
+        _checkGenerationEnd = false;
+        Mesh mesh = new Mesh ();
+        mesh.vertices = _vertices;
+        mesh.normals = _normales;
+        mesh.uv = _uv;
+        mesh.triangles = GetTriangles ();
+        GetComponent<MeshFilter> ().mesh = mesh;
     }
 
     /// <summary>
@@ -234,8 +244,8 @@ public class ZDimCreator : MonoBehaviour {
     }
 
     /// <summary>
-    /// Dedup is checked only on the first point's triangle list, so the same three points in
-    /// another order with a different first point can still be added again.
+    /// Dedup is checked on the first point's triangle list. Each point lists every triangle it is
+    /// part of and triangles on the same three points are equal in any order, so a face is added once.
     /// </summary>
     void AddTriangleIfNotExist (Point first, Point second, Point third, bool asc) {
         Triangle tr = new Triangle (first.RealPointNum, second.RealPointNum, third.RealPointNum, asc);

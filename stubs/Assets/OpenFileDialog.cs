@@ -18,7 +18,12 @@ public static class OpenFileDialog
     public static string SaveFileWithFilter(string startFolder, string filter, string title, string fileName)
     {
         Console.WriteLine("[file dialog] Save: " + title + " | filter " + filter + " | folder " + startFolder + " | file " + fileName);
-        return ReadPath();
+        var path = ReadPath();
+        // As the system's dialog does, a name typed without an extension gets the filter's first one.
+        var star = filter.IndexOf("*.", StringComparison.Ordinal);
+        if (path != "" && Path.GetExtension(path) == "" && star >= 0)
+            path += "." + filter.Substring(star + 2).Split(';', ' ', '|')[0];
+        return path;
     }
 
     /// <summary>
