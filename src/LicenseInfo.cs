@@ -38,10 +38,7 @@ public class LicenseInfo : MonoBehaviour {
 
     private static void GetLicenseData()
     {
-        if (_licenseData == null)
-        {
-            _licenseData = LicenseMigrationController.GetLicenseData();
-        }
+        _licenseData = LicenseMigrationController.GetLicenseData();
     }
 
     public static int GetLicense()

@@ -45,6 +45,27 @@ public class SharedPiecesTests : Fresh
         Assert.Equal(56, faces.Count);
     }
 
+    [Theory]
+    [InlineData("3", false)]
+    [InlineData("42", true)]
+    public void FeatureGatesReadTheLicenceTheGateStored(string scheme, bool pro)
+    {
+        ZalroTor.License.LicenseInfo.ClearLicenseInfo();
+        Assert.Equal(0, LicenseInfo.GetLicense());
+        var reply = (System.Collections.Generic.IDictionary<string, object>)MiniJSON.Json.Deserialize(
+            "{\"code\":\"ok\",\"scheme_id\":\"" + scheme + "\",\"license_expires\":\"2099-01-01 00:00:00\",\"next_check\":5}");
+        var response = new ZalroTor.License.LicenseResponse("KEY-1");
+        ZalroTor.JsonApi.JsonApi.ParseAttributes(reply, response, typeof(ZalroTor.License.LicenseResponse));
+        ZalroTor.License.LicenseInfo.SetLicense("KEY-1", response);
+
+        Assert.Equal(1, LicenseInfo.GetLicense());
+        Assert.Equal(pro, LicenseInfo.isPro);
+        Assert.Equal("KEY-1", LicenseInfo.GetLicenseKey());
+        LicenseInfo.ClearLicenseInfo();
+        Assert.Equal("", ZalroTor.License.LicenseInfo.LicenseKey);
+        Assert.Equal(0, LicenseInfo.GetLicense());
+    }
+
     [Fact]
     public void DialogBoxesShowTheMessagePopupWithOk()
     {
