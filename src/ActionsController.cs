@@ -90,7 +90,8 @@ public class ActionsController : MonoBehaviour
     /// </summary>
     public void DeinstalFilter(FilterData data)
     {
-        object settings = data.settings.SaveToObject();
+        // Kept in the form a project file gives back, which is the form LoadFromObject reads.
+        object settings = MiniJSON.Json.Deserialize(MiniJSON.Json.Serialize(data.settings.SaveToObject()));
         AddAction(() =>
                   {
                       data.settings.LoadFromObject(settings);

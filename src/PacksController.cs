@@ -86,9 +86,8 @@ public class PacksController : MonoBehaviour
 
         _localDataController = GetComponent<LocalDataController>();
 
-        // A new RendersDecrementController is added on every call and is never given local data
-        // here, so its response handlers depend on InitializeLocalData being called somewhere
-        // else.
+        // A new RendersDecrementController is added on every call; PacksLoaded gives it the
+        // user's local data.
         _rendersDecrement = gameObject.AddComponent<RendersDecrementController>();
     }
 

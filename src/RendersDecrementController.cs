@@ -33,7 +33,7 @@ public class RendersDecrementController : MonoBehaviour
     /// <param name="packId">PackId</param>
     public void SendDecrementRender(string authToken, int packId)
     {
-        _packsRequests.DecrementPackRenders(authToken, packId.ToString(), CheckNormalResponse);
+        _packsRequests.DecrementPackRenders(authToken, packId.ToString(), data => CheckNormalResponse(data, packId));
     }
 
     /// <summary>
@@ -50,7 +50,7 @@ public class RendersDecrementController : MonoBehaviour
     /// A failed decrement is not retried here. It is recorded as unsent in local data, and
     /// ResendUserNotSendedDecrements sends it again after the next pack load.
     /// </summary>
-    private void CheckNormalResponse(PackData data)
+    private void CheckNormalResponse(PackData data, int packId)
     {
         if (data.Status == "Ok")
         {
@@ -58,7 +58,7 @@ public class RendersDecrementController : MonoBehaviour
         }
         else
         {
-            _localData.PackDecrementNotSended(data.Pack.data.attributes.pack_id);
+            _localData.PackDecrementNotSended(packId);
         }
     }
 

@@ -20,7 +20,8 @@ static class Licensing
             : JsonSerializer.Serialize(new { code = "license_not_found", message = "License key not found" });
     }
 
-    static string FormValue(string form, string name)
+    // Also reads a query string (same encoding); null when the field is missing.
+    internal static string FormValue(string form, string name)
     {
         foreach (string pair in form.Split('&'))
         {

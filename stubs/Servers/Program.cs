@@ -1,5 +1,6 @@
 // Stand-in for the program's outside HTTP servers: one minimal HTTP/1.1 listener on loopback,
-// routed by path. Any Host header is accepted, so mapped hosts (licensing.example) reach it.
+// routed by path. Any Host header is accepted, so mapped hosts (licensing.example,
+// assets.service.example) reach it.
 using System;
 using System.IO;
 using System.Net;
@@ -55,13 +56,16 @@ static class Program
                 stream.ReadExactly(body, 0, length);
 
                 string[] parts = requestLine.Split(' ');
-                string path = parts.Length > 1 ? parts[1].Split('?')[0] : "";
+                string[] target = (parts.Length > 1 ? parts[1] : "").Split('?', 2);
+                string path = target[0], query = target.Length > 1 ? target[1] : "", form = Encoding.UTF8.GetString(body);
+                int status = 200;
                 string json = path.StartsWith(Licensing.PathPrefix, StringComparison.Ordinal)
-                    ? Licensing.Reply(path.Substring(Licensing.PathPrefix.Length), Encoding.UTF8.GetString(body))
-                    : null;
+                    ? Licensing.Reply(path.Substring(Licensing.PathPrefix.Length), form)
+                    : AssetService.Reply(path, query, form, out status);
 
                 byte[] content = Encoding.UTF8.GetBytes(json ?? "Not Found");
-                string head = (json == null ? "HTTP/1.1 404 Not Found\r\nContent-Type: text/plain" : "HTTP/1.1 200 OK\r\nContent-Type: application/json")
+                string head = (json == null ? "HTTP/1.1 404 Not Found\r\nContent-Type: text/plain"
+                        : "HTTP/1.1 " + status + " " + (HttpStatusCode)status + "\r\nContent-Type: application/json")
                     + "\r\nContent-Length: " + content.Length + "\r\nConnection: close\r\n\r\n";
                 stream.Write(Encoding.ASCII.GetBytes(head));
                 stream.Write(content);

@@ -1,0 +1,289 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// J25: purchased packs, their local encrypted cache, charging a render to a pack and resending
+// unsent charges. The asset-service stand-in signs in the users of its users.json and bills
+// nobody: a user has packs only when a test sets them (SetPack). The stand-in runs for the whole
+// class, so each test sets the packs it uses and looks only at those.
+public class PacksTests : Fresh, IClassFixture<Servers>
+{
+    readonly Servers m_Servers;
+
+    public PacksTests(Servers servers)
+    {
+        m_Servers = servers;
+        servers.Use();
+    }
+
+    static API.UserInfo SignIn(string login, string password)
+    {
+        API.UserData reply = null;
+        new GameObject("Requests").AddComponent<API.UserRequests>().Authenticate(false, login, password, data => reply = data);
+        Ui.Settle();
+        return reply.UserInfo;
+    }
+
+    void SetPack(string login, int packId, int rendersLeft, string type = "", string animations = "")
+    {
+        var form = new Dictionary<string, string>
+        {
+            ["login"] = login, ["pack_id"] = packId.ToString(), ["name"] = "Pack " + packId,
+            ["renders_left"] = rendersLeft.ToString(), ["type"] = type, ["animations"] = animations
+        };
+        using var client = new HttpClient();
+        Assert.True(client.PostAsync("http://127.0.0.1:" + m_Servers.Port + "/test/packs", new FormUrlEncodedContent(form)).Result.IsSuccessStatusCode);
+    }
+
+    static Pack LocalPack(int packId, int rendersLeft)
+    {
+        return new Pack(packId.ToString(), packId, "Pack " + packId, rendersLeft, new List<Anim>());
+    }
+
+    static LocalPack Kept(UserLocalData data, int packId) { return data.LocalPacks.Single(p => p.Pack.PackId == packId); }
+
+    static LocalData SavedFile() { return Serializator.DeserializeLocalData(Application.persistentDataPath + "/LocalData.dat"); }
+
+    // As PacksController joins them: local data on its object, the user's packs merged in, and a
+    // RendersDecrementController given that user's data.
+    static RendersDecrementController Charger(string userId, params Pack[] packs)
+    {
+        var go = new GameObject("Packs");
+        LocalDataController local = go.AddComponent<LocalDataController>();
+        local.MergeUserLocalPacks(userId, packs.ToList());
+        var charger = go.AddComponent<RendersDecrementController>();
+        charger.InitializeLocalData(local.GetUserLocalDataById(userId));
+        Ui.Settle(1);
+        return charger;
+    }
+
+    static UserLocalData Local(string userId) { return LocalDataController.Instance.GetUserLocalDataById(userId); }
+
+    [Fact]
+    public void AcceptedChargeTakesARenderFromTheKeptPack()
+    {
+        API.UserInfo user = SignIn("alice", "alice-pass");
+        SetPack("alice", 7, 3);
+        RendersDecrementController charger = Charger(user.data.id, LocalPack(7, 3));
+
+        charger.SendDecrementRender(user.data.attributes.auth_token, 7);
+        Ui.Settle();
+
+        Assert.Equal(2, Kept(Local(user.data.id), 7).Pack.RendersLeft);
+        Assert.Equal(0, Kept(Local(user.data.id), 7).RendersNotSended);
+        Assert.Equal(2, Kept(SavedFile().Users.Single(), 7).Pack.RendersLeft);
+    }
+
+    [Theory]
+    [InlineData(0, true)]    // the pack has no renders left
+    [InlineData(3, false)]   // the server knows no such pack for the user
+    public void RefusedChargeIsKeptAsUnsent(int serverRendersLeft, bool serverHasPack)
+    {
+        API.UserInfo user = SignIn("alice", "alice-pass");
+        int packId = serverHasPack ? 8 : 9;
+        if (serverHasPack)
+            SetPack("alice", packId, serverRendersLeft);
+        RendersDecrementController charger = Charger(user.data.id, LocalPack(packId, 3));
+
+        charger.SendDecrementRender(user.data.attributes.auth_token, packId);
+        Ui.Settle();
+
+        Assert.Equal(3, Kept(Local(user.data.id), packId).Pack.RendersLeft);
+        Assert.Equal(1, Kept(Local(user.data.id), packId).RendersNotSended);
+        Assert.Equal(1, Kept(SavedFile().Users.Single(), packId).RendersNotSended);
+    }
+
+    [Fact]
+    public void ChargeWithAnUnknownTokenIsKeptAsUnsent()
+    {
+        API.UserInfo user = SignIn("alice", "alice-pass");
+        SetPack("alice", 10, 3);
+        RendersDecrementController charger = Charger(user.data.id, LocalPack(10, 3));
+
+        charger.SendDecrementRender("not-a-token", 10);
+        Ui.Settle();
+
+        Assert.Equal(1, Kept(Local(user.data.id), 10).RendersNotSended);
+    }
+
+    [Theory]
+    [InlineData(5, 1)]   // accepted: one unsent charge less
+    [InlineData(0, 2)]   // refused: kept for the next load
+    public void ResentChargeClearsOneUnsentWhenAccepted(int serverRendersLeft, int unsentAfter)
+    {
+        API.UserInfo user = SignIn("alice", "alice-pass");
+        SetPack("alice", 11, serverRendersLeft);
+        RendersDecrementController charger = Charger(user.data.id, LocalPack(11, 5));
+        Kept(Local(user.data.id), 11).RendersNotSended = 2;
+        LocalDataController.Instance.SaveLocalData();
+
+        charger.ResendDecrementRender(user.data.attributes.auth_token, 11);
+        Ui.Settle();
+
+        Assert.Equal(unsentAfter, Kept(Local(user.data.id), 11).RendersNotSended);
+        Assert.Equal(5, Kept(Local(user.data.id), 11).Pack.RendersLeft);
+        Assert.Equal(unsentAfter, Kept(SavedFile().Users.Single(), 11).RendersNotSended);
+    }
+
+    [Fact]
+    public void LocalDataIsReadBackEncryptedInTheNextRun()
+    {
+        var anim = new Anim("21", 2, "Spin", "anim.url", "2", "ui.url", "2", "settings.url", "2");
+        var first = new GameObject("Packs").AddComponent<LocalDataController>();
+        first.MergeUserLocalPacks("u1", new List<Pack> { new Pack("p1", 1, "Starter", 4, new List<Anim> { anim }) });
+        first.MergeUserLocalPacks("u2", new List<Pack> { LocalPack(2, 9) });
+        first.GetUserLocalDataById("u1").PackDecrementNotSended(1);
+        first.GetUserLocalDataById("u1").UpdateAnimation(anim);
+        Assert.DoesNotContain("Starter", File.ReadAllText(Application.persistentDataPath + "/LocalData.dat"));
+
+        EngineLoop.Reset();
+        var second = new GameObject("Packs").AddComponent<LocalDataController>();
+
+        UserLocalData u1 = second.GetUserLocalDataById("u1");
+        Assert.Equal(("Starter", 4, 1), (Kept(u1, 1).Pack.Name, Kept(u1, 1).Pack.RendersLeft, Kept(u1, 1).RendersNotSended));
+        Assert.Equal("ui.url", Kept(u1, 1).Pack.Animations.Single().UIBundleUrl);
+        Assert.Equal(("21", "Spin", "settings.url"), (u1.LocalAnimations.Single().Id, u1.LocalAnimations.Single().Name, u1.LocalAnimations.Single().SettingsBundleUrl));
+        Assert.Equal(9, Kept(second.GetUserLocalDataById("u2"), 2).Pack.RendersLeft);
+        Assert.Null(second.GetUserLocalDataById("u3"));
+    }
+
+    [Fact]
+    public void MergedPacksKeepTheirUnsentChargesAndUnlistedPacksAreDropped()
+    {
+        var local = new GameObject("Packs").AddComponent<LocalDataController>();
+        local.MergeUserLocalPacks("u1", new List<Pack> { LocalPack(1, 4), LocalPack(2, 4) });
+        local.GetUserLocalDataById("u1").PackDecrementNotSended(1);
+
+        local.MergeUserLocalPacks("u1", new List<Pack> { LocalPack(1, 3), LocalPack(3, 6) });
+
+        UserLocalData u1 = local.GetUserLocalDataById("u1");
+        Assert.Equal(new[] { 1, 3 }, u1.LocalPacks.Select(p => p.Pack.PackId));
+        Assert.Equal((3, 1), (Kept(u1, 1).Pack.RendersLeft, Kept(u1, 1).RendersNotSended));
+        Assert.Equal(0, Kept(u1, 3).RendersNotSended);
+    }
+
+    [Fact]
+    public void UnreadableLocalDataStartsEmpty()
+    {
+        File.WriteAllText(Application.persistentDataPath + "/LocalData.dat", "not local data");
+        var errors = new List<string>();
+        Application.logMessageReceived += Log;
+        try
+        {
+            var local = new GameObject("Packs").AddComponent<LocalDataController>();
+            Assert.Null(local.GetUserLocalDataById("u1"));
+        }
+        finally { Application.logMessageReceived -= Log; }
+        Assert.Contains(errors, e => e.StartsWith("Local data can't be read"));
+
+        void Log(string message, string stack, LogType type) { if (type == LogType.Error) errors.Add(message); }
+    }
+
+    // PacksLoader takes the token of the signed-in user from the object tagged AuthenticationInfo.
+    static PacksLoader Loader(API.UserInfo user, List<API.Packs> loaded, List<API.RequestError> errors)
+    {
+        var info = new GameObject("AuthenticationInfo") { tag = "AuthenticationInfo" };
+        info.AddComponent<AuthenticationData>().UserInfo = user;
+        var loader = new GameObject("Loader").AddComponent<PacksLoader>();
+        loader.PacksLoadedEvent.AddListener(loaded.Add);
+        loader.ErrorLoading.AddListener(errors.Add);
+        return loader;
+    }
+
+    [Fact]
+    public void UnpaidUserHasNoPacksUntilATestSetsOne()
+    {
+        API.UserInfo user = SignIn("bob", "bob-pass");   // the only test that gives bob a pack
+        var loaded = new List<API.Packs>();
+        PacksLoader loader = Loader(user, loaded, new List<API.RequestError>());
+
+        loader.LoadPacksAndAnimations(true);
+        Ui.Settle();
+        Assert.Empty(loaded.Single().data);
+
+        SetPack("bob", 31, 5, "monthly", "41,42");
+        loader.LoadPacksAndAnimations(true);
+        Ui.Settle();
+
+        API.PacksData pack = loaded[1].data.Single();
+        Assert.Equal((31, "Pack 31", 5, "monthly"), (pack.attributes.pack_id, pack.attributes.pack_name, pack.attributes.renders_left, pack.attributes.type));
+        Assert.Equal(new[] { "41", "42" }, pack.relationships.animations.data.Select(a => a.id));
+        Assert.Equal(new[] { "41", "42" }, loaded[1].included.Select(a => a.id));
+    }
+
+    [Fact]
+    public void PacksOfAnUnknownTokenAreAnError()
+    {
+        var user = new API.UserInfo { data = new API.UserJsonData { id = "101", attributes = new API.UserAttributes { auth_token = "not-a-token" } } };
+        var loaded = new List<API.Packs>();
+        var errors = new List<API.RequestError>();
+
+        Loader(user, loaded, errors).LoadPacksAndAnimations(false);
+        Ui.Settle();
+
+        Assert.Empty(loaded);
+        Assert.Equal(401, errors.Single().errors.Single().code);
+    }
+
+    [Fact]
+    public void WrongPasswordIsAnError()
+    {
+        API.UserData reply = null;
+        new GameObject("Requests").AddComponent<API.UserRequests>().Authenticate(true, "alice", "wrong", data => reply = data);
+        Ui.Settle();
+
+        Assert.Equal("Error", reply.Status);
+        Assert.Null(reply.UserInfo);
+        Assert.Equal(401, reply.Error.errors.Single().code);
+    }
+
+    // PacksController on its own object with the local data and a preview spawner; the pack set
+    // here has no animations, so no preview bundle is loaded.
+    [Fact]
+    public void LoadedPacksAreKeptLocallyAndTheirUnsentChargesResent()
+    {
+        API.UserInfo user = SignIn("alice", "alice-pass");
+        SetPack("alice", 12, 6);
+        var go = new GameObject("PacksController");
+        go.AddComponent<LocalDataController>().MergeUserLocalPacks(user.data.id, new List<Pack> { LocalPack(12, 7) });
+        Kept(Local(user.data.id), 12).RendersNotSended = 1;
+        var info = new GameObject("AuthenticationInfo") { tag = "AuthenticationInfo" };
+        info.AddComponent<AuthenticationData>().UserInfo = user;
+        var controller = go.AddComponent<PacksController>();
+        controller.UIAnimSpawner = new GameObject("Spawner").AddComponent<UIAnimSpawner>();
+        controller.PushController = Notifications();
+        Ui.Settle(1);
+
+        controller.LoadPacks();
+        Ui.Settle();
+
+        Assert.Equal(6, controller.Packs.Single(p => p.PackId == 12).RendersLeft);
+        Assert.Equal((6, 0), (Kept(Local(user.data.id), 12).Pack.RendersLeft, Kept(Local(user.data.id), 12).RendersNotSended));
+        Assert.Contains("Pack 12 loaded. Now you have more animations.", controller.PushController.NotificationsLayout.GetComponentsInChildren<PushNotification>().Select(n => n.Text.text));
+    }
+
+    static PushNotificationsController Notifications()
+    {
+        var push = new GameObject("Notifications").AddComponent<PushNotificationsController>();
+        push.NotificationsLayout = new GameObject("Layout");
+        new GameObject("Header").transform.SetParent(push.NotificationsLayout.transform);
+        var list = new GameObject("Scroll");
+        list.transform.SetParent(push.NotificationsLayout.transform);
+        new GameObject("List").transform.SetParent(list.transform);
+        push.HasNotification = new GameObject("Unread").AddComponent<Image>();
+        var item = new GameObject("Notification").AddComponent<PushNotification>();
+        item.Title = item.gameObject.AddComponent<Text>();
+        item.Text = new GameObject("Text").AddComponent<Text>();
+        item.Text.transform.SetParent(item.transform);
+        item.Timestamp = new GameObject("Time").AddComponent<Text>();
+        item.Timestamp.transform.SetParent(item.transform);
+        item.Indicator = new GameObject("Indicator").AddComponent<Image>();
+        item.Indicator.transform.SetParent(item.transform);
+        push.NotificationPrefab = item.gameObject;
+        return push;
+    }
+}
