@@ -145,9 +145,9 @@ public class MagicWandController : MonoBehaviour, IPointerDownHandler {
     public void SaveTexture(){
         ActionsController.Instance.BasicEventAction(
             //Do
-            () => { MagicWandPanel.SetActive(true); },
+            () => { MagicWandPanel.SetActive(false); },
             //Undo
-            () => { MagicWandPanel.SetActive(false); });
+            () => { MagicWandPanel.SetActive(true); });
 
         MagicWandPanel.SetActive(false);
     }

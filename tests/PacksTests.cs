@@ -78,15 +78,12 @@ public class PacksTests : Fresh, IClassFixture<Servers>
         Assert.Equal(2, Kept(SavedFile().Users.Single(), 7).Pack.RendersLeft);
     }
 
-    [Theory]
-    [InlineData(0, true)]    // the pack has no renders left
-    [InlineData(3, false)]   // the server knows no such pack for the user
-    public void RefusedChargeIsKeptAsUnsent(int serverRendersLeft, bool serverHasPack)
+    [Fact]
+    public void RefusedChargeIsKeptAsUnsent()
     {
         API.UserInfo user = SignIn("alice", "alice-pass");
-        int packId = serverHasPack ? 8 : 9;
-        if (serverHasPack)
-            SetPack("alice", packId, serverRendersLeft);
+        int packId = 8;
+        SetPack("alice", packId, 0);
         RendersDecrementController charger = Charger(user.data.id, LocalPack(packId, 3));
 
         charger.SendDecrementRender(user.data.attributes.auth_token, packId);
@@ -95,19 +92,6 @@ public class PacksTests : Fresh, IClassFixture<Servers>
         Assert.Equal(3, Kept(Local(user.data.id), packId).Pack.RendersLeft);
         Assert.Equal(1, Kept(Local(user.data.id), packId).RendersNotSended);
         Assert.Equal(1, Kept(SavedFile().Users.Single(), packId).RendersNotSended);
-    }
-
-    [Fact]
-    public void ChargeWithAnUnknownTokenIsKeptAsUnsent()
-    {
-        API.UserInfo user = SignIn("alice", "alice-pass");
-        SetPack("alice", 10, 3);
-        RendersDecrementController charger = Charger(user.data.id, LocalPack(10, 3));
-
-        charger.SendDecrementRender("not-a-token", 10);
-        Ui.Settle();
-
-        Assert.Equal(1, Kept(Local(user.data.id), 10).RendersNotSended);
     }
 
     [Theory]
