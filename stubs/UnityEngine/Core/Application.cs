@@ -5,7 +5,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { WindowsEditor = 7, WindowsPlayer = 2, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum RuntimePlatform { WindowsEditor = 7, WindowsPlayer = 2, LinuxPlayer = 13 }
 
     public static class Application
     {
@@ -13,7 +13,6 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
 
         public static string productName { get { return Environment.GetEnvironmentVariable("UNITY_PRODUCT_NAME") ?? "Logo Animator"; } }
-        public static string companyName { get { return "DefaultCompany"; } }
         public static string dataPath
         {
             get { return Full(Environment.GetEnvironmentVariable("UNITY_DATA_PATH") ?? Path.Combine(AppContext.BaseDirectory, "Data")); }
@@ -24,7 +23,7 @@ namespace UnityEngine
             get
             {
                 var p = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH")
-                    ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".config/unity3d", companyName, productName);
+                    ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".config/unity3d", "DefaultCompany", productName);
                 Directory.CreateDirectory(p);
                 return Full(p);
             }
@@ -32,7 +31,6 @@ namespace UnityEngine
         public static bool isEditor { get { return false; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         static string Full(string p) { return Path.GetFullPath(p).Replace('\\', '/').TrimEnd('/'); }
 

@@ -14,7 +14,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
         static readonly List<Transform> s_Roots = new List<Transform>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static readonly List<(MonoBehaviour owner, string method, float at, float repeat)> s_Invokes = new List<(MonoBehaviour, string, float, float)>();
+        static readonly List<(MonoBehaviour owner, string method, float at)> s_Invokes = new List<(MonoBehaviour, string, float)>();
         static readonly List<(Object obj, float at)> s_Destroys = new List<(Object, float)>();
         static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
         static string s_PendingScene;
@@ -32,7 +32,6 @@ namespace UnityEngine
         internal static event Action EndOfFrame;
 
         public static void RegisterScene(string name, Action build) { s_Scenes[name] = build; }
-        public static bool HasScene(string name) { return s_Scenes.ContainsKey(name); }
 
         /// <summary>Destroys everything and forgets time, quit and loaded assets (a new run).</summary>
         public static void Reset()
@@ -50,7 +49,7 @@ namespace UnityEngine
         public static void LoadScene(string name)
         {
             if (!s_Scenes.TryGetValue(name, out var build)) throw new ArgumentException("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
-            foreach (var t in s_Roots.ToArray()) if (!t.gameObject.m_DontDestroy) DestroyNow(t.gameObject);
+            foreach (var t in s_Roots.ToArray()) DestroyNow(t.gameObject);
             ActiveScene = name;
             build();
         }
@@ -72,7 +71,6 @@ namespace UnityEngine
             get { return s_PendingScene != null || s_Coroutines.Exists(c => c.m_Waiting is AsyncOperation || (c.m_Stack.Count > 0 && c.m_Stack.Peek() is CustomYieldInstruction)); }
         }
 
-        public static void RunFrames(int count) { for (int i = 0; i < count && !HasQuit; i++) RunFrame(); }
         /// <summary>Runs frames until Time.time has advanced by the given seconds.</summary>
         public static void RunFor(float seconds)
         {
@@ -83,7 +81,7 @@ namespace UnityEngine
         public static void RunFrame()
         {
             Time.NextFrame(FrameStep);
-            if (s_PendingScene != null && (s_PendingOperation == null || s_PendingOperation.allowSceneActivation))
+            if (s_PendingScene != null)
             {
                 var name = s_PendingScene; var op = s_PendingOperation;
                 s_PendingScene = null; s_PendingOperation = null;
@@ -137,8 +135,7 @@ namespace UnityEngine
         internal static void AddRoot(Transform t) { if (!t.gameObject.m_IsPrefab && !s_Roots.Contains(t)) s_Roots.Add(t); }
         internal static void RemoveRoot(Transform t) { s_Roots.Remove(t); }
         internal static List<Transform> RootList() { return s_Roots; }
-        /// <summary>The root objects of the scene, in hierarchy order.</summary>
-        public static IEnumerable<Transform> Roots() { return s_Roots.ToArray(); }
+        internal static IEnumerable<Transform> Roots() { return s_Roots.ToArray(); }
 
         /// <summary>Every GameObject of the scene in hierarchy order (depth first).</summary>
         public static IEnumerable<GameObject> SceneObjects()
@@ -247,7 +244,7 @@ namespace UnityEngine
         static void DestroyComponent(Component c)
         {
             if (c.m_Destroyed) return;
-            if (c is MonoBehaviour mb) { StopCoroutine(mb, null); CancelInvoke(mb, null); }
+            if (c is MonoBehaviour mb) { StopCoroutine(mb, null); CancelInvoke(mb); }
             if (c.m_Awoken) Send(c, "OnDestroy");
             c.m_Destroyed = true;
         }
@@ -337,9 +334,8 @@ namespace UnityEngine
 
         // ---- Invoke
 
-        internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat) { s_Invokes.Add((owner, method, Time.time + time, repeat)); }
-        internal static void CancelInvoke(MonoBehaviour owner, string method) { s_Invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method)); }
-        internal static bool IsInvoking(MonoBehaviour owner, string method) { return s_Invokes.Any(i => i.owner == (object)owner && i.method == method); }
+        internal static void Invoke(MonoBehaviour owner, string method, float time) { s_Invokes.Add((owner, method, Time.time + time)); }
+        static void CancelInvoke(MonoBehaviour owner) { s_Invokes.RemoveAll(i => i.owner == (object)owner); }
 
         static void RunInvokes()
         {
@@ -348,7 +344,6 @@ namespace UnityEngine
                 if (i.at > Time.time || !s_Invokes.Contains(i)) continue;
                 s_Invokes.Remove(i);
                 if (i.owner.m_Destroyed) continue;
-                if (i.repeat > 0) s_Invokes.Add((i.owner, i.method, i.at + i.repeat, i.repeat));
                 if (i.owner.isActiveAndEnabled || i.owner.gameObject == null) Send(i.owner, i.method);
             }
         }

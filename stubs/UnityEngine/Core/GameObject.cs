@@ -10,7 +10,6 @@ namespace UnityEngine
         internal readonly List<Component> m_Components = new List<Component>();
         internal bool m_ActiveSelf = true;
         internal bool m_IsPrefab;
-        internal bool m_DontDestroy;
         string m_Tag = "Untagged";
 
         public GameObject() : this("New Game Object") { }
@@ -43,7 +42,6 @@ namespace UnityEngine
                 return p == null || p.gameObject.activeInHierarchy;
             }
         }
-        public bool CompareTag(string tag) { return m_Tag == tag; }
 
         public void SetActive(bool value)
         {
@@ -120,12 +118,9 @@ namespace UnityEngine
             return EngineLoop.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
         public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return EngineLoop.SceneObjects().Where(g => g.m_Tag == tag && g.activeInHierarchy).ToArray();
         }
-
-        public void SendMessage(string methodName) { foreach (var c in m_Components.ToArray()) EngineLoop.Send(c, methodName); }
     }
 }

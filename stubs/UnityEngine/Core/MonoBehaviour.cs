@@ -15,14 +15,7 @@ namespace UnityEngine
         }
         public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutine(this, routine); }
         public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutine(this, routine); }
-        public void StopAllCoroutines() { EngineLoop.StopCoroutine(this, null); }
 
-        public void Invoke(string methodName, float time) { EngineLoop.Invoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.Invoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { EngineLoop.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
+        public void Invoke(string methodName, float time) { EngineLoop.Invoke(this, methodName, time); }
     }
 }

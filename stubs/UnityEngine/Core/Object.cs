@@ -42,16 +42,9 @@ namespace UnityEngine
             EngineLoop.QueueDestroy(obj, Time.time + t);
         }
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) EngineLoop.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object target)
-        {
-            var go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.m_DontDestroy = true;
-        }
-
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
-        public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
-        public static Object[] FindObjectsOfType(Type type)
+        static Object[] FindObjectsOfType(Type type)
         {
             var found = new List<Object>();
             foreach (var go in EngineLoop.SceneObjects())

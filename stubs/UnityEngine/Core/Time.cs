@@ -10,14 +10,11 @@ namespace UnityEngine
         static double s_LastFrameReal;
 
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static int captureFramerate { get; set; }
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
         public static float realtimeSinceStartup { get { return (float)s_Clock.Elapsed.TotalSeconds; } }
-        public static float maximumDeltaTime { get; set; } = 1f / 3f;
+        const float maximumDeltaTime = 1f / 3f;
 
         internal static void NextFrame(float? step)
         {
@@ -27,15 +24,12 @@ namespace UnityEngine
             float dt = captureFramerate > 0 ? 1f / captureFramerate : step ?? System.Math.Min(real, maximumDeltaTime);
             if (frameCount == 0 && captureFramerate <= 0 && step == null) dt = 0f;
             frameCount++;
-            unscaledDeltaTime = dt;
-            unscaledTime += dt;
-            deltaTime = dt * timeScale;
-            time += deltaTime;
+            time += dt * timeScale;
         }
 
         internal static void Reset()
         {
-            time = unscaledTime = deltaTime = unscaledDeltaTime = 0f;
+            time = 0f;
             frameCount = 0; timeScale = 1f; captureFramerate = 0;
             s_LastFrameReal = s_Clock.Elapsed.TotalSeconds;
         }
