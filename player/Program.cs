@@ -113,6 +113,12 @@ static class Program
         return p;
     }
 
+    static string Label(GameObject go)
+    {
+        var label = go.GetComponentInChildren<Text>();
+        return label != null && label.text != "" ? " \"" + label.text + "\"" : "";
+    }
+
     // Each active text, input field, button, toggle, dropdown and slider, in hierarchy order.
     static void Screen()
     {
@@ -124,12 +130,12 @@ static class Program
             var input = go.GetComponent<InputField>();
             if (input != null && input.enabled) Console.WriteLine("input    " + path + " = \"" + input.text + "\"" + (input.interactable ? "" : " (disabled)"));
             var text = go.GetComponent<Text>();
-            if (text != null && text.enabled && !string.IsNullOrEmpty(text.text) && go.GetComponentInParent<InputField>() == null)
+            if (text != null && text.enabled && !string.IsNullOrEmpty(text.text) && go.GetComponentInParent<InputField>() == null && go.GetComponentInParent<Selectable>() == null)
                 Console.WriteLine("text     " + path + ": " + text.text.Replace("\n", " / "));
             var button = go.GetComponent<Button>();
-            if (button != null && button.enabled) Console.WriteLine("button   " + path + (button.IsInteractable() ? "" : " (can't be clicked)"));
+            if (button != null && button.enabled) Console.WriteLine("button   " + path + Label(go) + (button.IsInteractable() ? "" : " (can't be clicked)"));
             var toggle = go.GetComponent<Toggle>();
-            if (toggle != null && toggle.enabled) Console.WriteLine("toggle   " + path + " = " + (toggle.isOn ? "on" : "off") + (toggle.IsInteractable() ? "" : " (can't be clicked)"));
+            if (toggle != null && toggle.enabled) Console.WriteLine("toggle   " + path + Label(go) + " = " + (toggle.isOn ? "on" : "off") + (toggle.IsInteractable() ? "" : " (can't be clicked)"));
             var dropdown = go.GetComponent<Dropdown>();
             if (dropdown != null && dropdown.enabled)
                 Console.WriteLine("dropdown " + path + " = " + dropdown.value + " [" + string.Join(" | ", dropdown.options.Select(o => o.text)) + "]");
