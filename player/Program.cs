@@ -13,7 +13,8 @@ static class Program
     static int Main(string[] args)
     {
         Scenes.SceneList.Register();
-        EngineLoop.LoadScene(args.Length > 0 ? args[0] : "FirstScene");
+        try { EngineLoop.LoadScene(args.Length > 0 ? args[0] : "FirstScene"); }
+        catch (ArgumentException e) { Console.WriteLine("! " + e.Message); return 1; }
         Settle(0.5f);
         string line;
         while (!EngineLoop.HasQuit && (line = Console.ReadLine()) != null)
