@@ -122,19 +122,15 @@ public class ActionsController : MonoBehaviour
     /// Only persistent (inspector-wired) listeners are toggled; listeners added in code keep
     /// firing.
     /// </summary>
-    public static void StopDropdownOnValueChangeActions(Dropdown.DropdownEvent dropdownEvent)
-    {
-        for (int i = 0; i < dropdownEvent.GetPersistentEventCount(); i++)
-        {
-            dropdownEvent.SetPersistentListenerState(i, UnityEventCallState.Off);
+    public static void StopDropdownOnValueChangeActions(Dropdown.DropdownEvent dropdownEvent) {
+        for (int i = 0; i < dropdownEvent.GetPersistentEventCount(); i++) {
+            dropdownEvent.SetPersistentListenerState(i, UnityEngine.Events.UnityEventCallState.Off);
         }
     }
 
-    public static void StartDropdownOnValueChangeActions(Dropdown.DropdownEvent dropdownEvent)
-    {
-        for (int i = 0; i < dropdownEvent.GetPersistentEventCount(); i++)
-        {
-            dropdownEvent.SetPersistentListenerState(i, UnityEventCallState.EditorAndRuntime);
+    public static void StartDropdownOnValueChangeActions(Dropdown.DropdownEvent dropdownEvent) {
+        for (int i = 0; i < dropdownEvent.GetPersistentEventCount(); i++) {
+            dropdownEvent.SetPersistentListenerState(i, UnityEngine.Events.UnityEventCallState.EditorAndRuntime);
         }
     }
 

@@ -361,8 +361,8 @@ public class TextToolHolder : MonoBehaviour {
 
         // Dropdown handlers are muted so showing the selection's size and font does not restyle
         // the text.
-        StopDropdownOnValueChangeActions(FontDropdown.onValueChanged);
-        StopDropdownOnValueChangeActions(TextFontSizeInput.onValueChanged);
+        ActionsController.StopDropdownOnValueChangeActions(FontDropdown.onValueChanged);
+        ActionsController.StopDropdownOnValueChangeActions(TextFontSizeInput.onValueChanged);
 
         // Size and font are read from the first selected letter.
         TextFontSizeInput.value = TextFontSizeInput.options.FindIndex(
@@ -373,24 +373,8 @@ public class TextToolHolder : MonoBehaviour {
                                     f));
         FontDropdown.value = _textFonts.FindIndex(IsSelectedFont);
 
-        StartDropdownOnValueChangeActions(FontDropdown.onValueChanged);
-        StartDropdownOnValueChangeActions(TextFontSizeInput.onValueChanged);
-    }
-
-    /// <summary>
-    /// Only persistent (inspector-wired) listeners are toggled; listeners added in code keep
-    /// firing.
-    /// </summary>
-    private void StopDropdownOnValueChangeActions(Dropdown.DropdownEvent dropdownEvent) {
-        for (int i = 0; i < dropdownEvent.GetPersistentEventCount(); i++) {
-            dropdownEvent.SetPersistentListenerState(i, UnityEngine.Events.UnityEventCallState.Off);
-        }
-    }
-
-    private void StartDropdownOnValueChangeActions(Dropdown.DropdownEvent dropdownEvent) {
-        for (int i = 0; i < dropdownEvent.GetPersistentEventCount(); i++) {
-            dropdownEvent.SetPersistentListenerState(i, UnityEngine.Events.UnityEventCallState.EditorAndRuntime);
-        }
+        ActionsController.StartDropdownOnValueChangeActions(FontDropdown.onValueChanged);
+        ActionsController.StartDropdownOnValueChangeActions(TextFontSizeInput.onValueChanged);
     }
 
     public void DeselectText(BaseEventData bed) {

@@ -15,7 +15,7 @@ namespace UnityEngine
         static readonly List<Transform> s_Roots = new List<Transform>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<(MonoBehaviour owner, string method, float at)> s_Invokes = new List<(MonoBehaviour, string, float)>();
-        static readonly List<(Object obj, float at)> s_Destroys = new List<(Object, float)>();
+        static readonly List<Object> s_Destroys = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
         static string s_PendingScene;
         static AsyncOperation s_PendingOperation;
@@ -103,7 +103,7 @@ namespace UnityEngine
             StepCoroutines(true);
             s_InEndOfFrame = false;
             EndOfFrame?.Invoke();
-            foreach (var d in s_Destroys.ToArray()) if (d.at <= Time.time) { s_Destroys.Remove(d); DestroyNow(d.obj); }
+            foreach (var d in s_Destroys.ToArray()) { s_Destroys.Remove(d); DestroyNow(d); }
             if (s_QuitRequested)
             {
                 s_QuitRequested = s_QuitCancelled = false;
@@ -218,7 +218,7 @@ namespace UnityEngine
 
         // ---- destroy
 
-        internal static void QueueDestroy(Object obj, float at) { s_Destroys.Add((obj, at)); }
+        internal static void QueueDestroy(Object obj) { s_Destroys.Add(obj); }
 
         internal static void DestroyNow(Object obj)
         {

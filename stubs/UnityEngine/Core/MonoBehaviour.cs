@@ -8,13 +8,7 @@ namespace UnityEngine
         internal bool m_Started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine); }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var m = GetType().GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
         public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutine(this, routine); }
-        public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutine(this, routine); }
 
         public void Invoke(string methodName, float time) { EngineLoop.Invoke(this, methodName, time); }
     }

@@ -35,12 +35,7 @@ namespace UnityEngine
         public static bool operator !=(Object x, Object y) { return !(x == y); }
         public static implicit operator bool(Object o) { return !IsNull(o); }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t)
-        {
-            if (IsNull(obj)) return;
-            EngineLoop.QueueDestroy(obj, Time.time + t);
-        }
+        public static void Destroy(Object obj) { if (!IsNull(obj)) EngineLoop.QueueDestroy(obj); }
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) EngineLoop.DestroyNow(obj); }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
@@ -56,26 +51,15 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static Object Instantiate(Object original) { return Instantiate(original, null, false); }
-        public static Object Instantiate(Object original, Transform parent) { return Instantiate(original, parent, false); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            var clone = Instantiate(original, null, false);
+            var clone = (T)Instantiate(original, null, false);
             var t = (clone as GameObject)?.transform ?? (clone as Component)?.transform;
             if (t != null) { t.position = position; t.rotation = rotation; }
             return clone;
         }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            var clone = Instantiate(original, parent, true);
-            var t = (clone as GameObject)?.transform ?? (clone as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return clone;
-        }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate(original, null, false); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate(original, parent, false); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
 
         public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)

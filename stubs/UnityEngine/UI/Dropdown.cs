@@ -51,7 +51,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public void RefreshShownValue()
+        private void RefreshShownValue()
         {
             if (captionText != null)
                 captionText.text = options.Count > 0 ? options[Mathf.Clamp(m_Value, 0, options.Count - 1)].text : "";

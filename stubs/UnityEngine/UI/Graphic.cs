@@ -10,7 +10,7 @@ namespace UnityEngine.UI
 
         public Color color { get; set; } = Color.white;
 
-        public virtual Material defaultMaterial
+        private Material defaultMaterial
         {
             get { return s_DefaultUI ?? (s_DefaultUI = new Material(Shader.Find("UI/Default"))); }
         }
