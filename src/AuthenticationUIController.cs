@@ -9,6 +9,7 @@ public class AuthenticationUIController : MonoBehaviour
     [Header("Links")]
     public AuthenticationController AuthenticationController;
     public AuthenticationData UserAuthGO;
+    public PacksController PacksController;
 
     [Header("Links")]
     public RectTransform AuthenticationPanel;
@@ -96,6 +97,8 @@ public class AuthenticationUIController : MonoBehaviour
         Debug.Log("Save Amember - " + AuthenticationController.Amember.isOn);
         LocalAuthentication.SaveAuthenticationData(AuthenticationController.Login.text, AuthenticationController.Password.text, AuthenticationController.Amember.isOn);
         UserAuthGO.UserInfo = userInfo;
+        // The packs are fetched with the token just stored, after a sign-in and the auto-login.
+        PacksController.LoadPacks();
         LoginSuccess();
         HidelAuthenticationPanel();
     }

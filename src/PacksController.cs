@@ -57,6 +57,9 @@ public class PacksController : MonoBehaviour
 
     private List<Coroutine> _uiAnimLoadingCoroutines = new List<Coroutine>();
 
+    // The packs offered by the pack panel's dropdown, in the order of its entries.
+    private List<LocalPack> _packsToRender = new List<LocalPack>();
+
     #region Loading
 
     /// <summary>
@@ -657,6 +660,7 @@ public class PacksController : MonoBehaviour
         // The label shows renders left minus the decrements not yet sent. For example, 10 left
         // with 2 unsent shows "8 renders left".
         List<LocalPack> availablePacks = SelectAnimationPacksToRender(selectedAnim.Id);
+        _packsToRender = availablePacks;
         List<string> optionsNames = new List<string>();
         foreach (LocalPack availablePack in availablePacks)
         {
@@ -698,6 +702,27 @@ public class PacksController : MonoBehaviour
     public void SendPackRenderDecrementRequest(int packId)
     {
         _rendersDecrement.SendDecrementRender(_packsLoader.UserInfo.data.attributes.auth_token, packId);
+    }
+
+    /// <summary>
+    /// An animation of a loaded pack renders only through the pack panel, which charges a pack.
+    /// </summary>
+    public bool IsPackAnimation(Anim anim)
+    {
+        return anim != null && GetAnimById(anim.Id) != null;
+    }
+
+    /// <summary>
+    /// The pack panel's Render button: the pack of the chosen dropdown entry is charged once the
+    /// render has started. With no entry (no pack has renders left) nothing is rendered.
+    /// </summary>
+    public void RenderWithSelectedPack()
+    {
+        PackSelectPanel.SetActive(false);
+        if (PacksDropdown.value < _packsToRender.Count && UIController.RenderVideo())
+        {
+            SendPackRenderDecrementRequest(_packsToRender[PacksDropdown.value].Pack.PackId);
+        }
     }
 
     /// <summary>

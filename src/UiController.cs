@@ -16,6 +16,8 @@ public class UiController : MonoBehaviour
     private Button renderButton;
     [SerializeField]
     private TransparentVideoSwitchController transparentVideoSwitch;
+    [SerializeField]
+    private PacksController packsController;
 
     public void PlayBtnClick()
     {
@@ -35,16 +37,31 @@ public class UiController : MonoBehaviour
     }
 
     /// <summary>
-    /// Asks where to save the video, then records it; a cancelled dialog records nothing. A
-    /// transparent video is saved as .mov, any other as .mp4.
+    /// An animation of a loaded pack first asks which pack to charge (the pack panel renders);
+    /// any other renders at once.
     /// </summary>
     public void RenderBtnClick()
+    {
+        if (packsController != null && packsController.IsPackAnimation(GameController.Instance.CurrentSelectedAnimation))
+        {
+            packsController.ShowPackSelectPanel();
+            return;
+        }
+
+        RenderVideo();
+    }
+
+    /// <summary>
+    /// Asks where to save the video, then records it; a cancelled dialog records nothing. A
+    /// transparent video is saved as .mov, any other as .mp4. True when the recording started.
+    /// </summary>
+    public bool RenderVideo()
     {
         bool transparent = transparentVideoSwitch.SwitchEnable;
         string path = FileOperations.Save("Save Video", FileOperations.GetPath(KnownFolder.Desktop), transparent ? FileType.TransparentVideoMov : FileType.Videos);
         if (string.IsNullOrEmpty(path))
         {
-            return;
+            return false;
         }
 
         // A running preview is stopped first, because the recording plays the animation from the
@@ -52,6 +69,7 @@ public class UiController : MonoBehaviour
         StopBtnClick();
         EnablePreviewControls(false);
         GameController.Instance.StartCoroutine(GameController.Instance.GenerateAnimationToRecord(path, transparent));
+        return true;
     }
 
     public void VideoRendered()

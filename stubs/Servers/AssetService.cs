@@ -1,5 +1,7 @@
 // Stand-in for the asset service (assets.service.example): signs in the users of users.json and
 // bills nobody. Every user is unpaid (no packs) unless a test's own POST /test/packs sets a pack.
+// Also the membership service's check-access (account.membership.example): the same users get
+// in, with no subscription; others are refused.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,6 +47,8 @@ static class AssetService
                     return Decrement(Licensing.FormValue(form, "auth_token"), Licensing.FormValue(form, "id"), out status);
                 case "/test/packs":
                     return SetPack(form, out status);
+                case "/in/api/check-access/by-login-pass-ip":
+                    return CheckAccess(Licensing.FormValue(query, "login"), Licensing.FormValue(query, "pass"));
                 default:
                     return null;
             }
@@ -68,6 +72,13 @@ static class AssetService
                 attributes = new { auth_token = user.Token, user.login, user.name, user.email }
             }
         });
+    }
+
+    static string CheckAccess(string login, string password)
+    {
+        return Users.Any(u => u.login == login && u.password == password)
+            ? JsonSerializer.Serialize(new { ok = true, subscriptions = new { } })
+            : JsonSerializer.Serialize(new { ok = false, msg = "Wrong login or password" });
     }
 
     static string FetchPacks(string token, bool includeAnimations, out int status)

@@ -26,7 +26,12 @@ namespace ZalroTor.AmemberProduct
 		private void Start()
 		{
 			if (!AmemberAuthState.Singleton.IsLoggedIn && AmemberAuthData.Singleton.IsAuthDataExist())
+			{
+				// AuthOk saves the fields, so they hold the stored credentials.
+				loginInputField.text = AmemberAuthData.Singleton.Login;
+				passwordInputField.text = AmemberAuthData.Singleton.Password;
 				AmemberController.RequestAmamberProduct(AmemberAuthData.Singleton.Login, AmemberAuthData.Singleton.Password);
+			}
 		}
 
 		private void OnEnable()
