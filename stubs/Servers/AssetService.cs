@@ -90,9 +90,21 @@ static class AssetService
         status = 200;
         object included = user.Packs.SelectMany(p => p.Animations).Distinct().Select(id => new
         {
-            id, type = "animations", attributes = new { animation_id = int.Parse(id), animation_name = "Animation " + id }
+            id, type = "animations", attributes = new
+            {
+                animation_id = int.Parse(id), animation_name = "Animation " + id,
+                anim_bundle_url = BundleUrl(id, "anim"), anim_bundle_version = "1",
+                ui_bundle_url = BundleUrl(id, "ui"), ui_bundle_version = "1",
+                settings_bundle_url = BundleUrl(id, "settings"), settings_bundle_version = "1"
+            }
         });
         return JsonSerializer.Serialize(new { data = user.Packs.Select(PackJson), included = includeAnimations ? included : new object[0] });
+    }
+
+    // A pack animation's bundles, on the bundle host.
+    static string BundleUrl(string id, string kind)
+    {
+        return "https://bundles.example/packs/" + id + "/" + kind;
     }
 
     static string Decrement(string token, string packId, out int status)
