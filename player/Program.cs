@@ -21,8 +21,13 @@ static class Program
         {
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
-            try { Run(line); }
-            catch (Exception e) { Console.WriteLine("! " + e.Message); }
+            // Unity reads input inside a frame, before Update; so does the player.
+            if (line.StartsWith("wait ")) Wait(line.Substring(5));
+            else Frame(() =>
+            {
+                try { Run(line); }
+                catch (Exception e) { Console.WriteLine("! " + e.Message); }
+            });
             if (!EngineLoop.HasQuit) Settle(0.5f);
         }
         if (!EngineLoop.HasQuit)
@@ -43,11 +48,22 @@ static class Program
             Frame();
     }
 
-    static void Frame()
+    // Holds frames to the target frame rate, as Unity does, also while captureFramerate is set.
+    static void Frame(Action input = null)
     {
-        EngineLoop.RunFrame();
+        var start = Time.realtimeSinceStartup;
+        EngineLoop.RunFrame(input);
         int rate = Application.targetFrameRate > 0 ? Application.targetFrameRate : 60;
-        if (Time.captureFramerate == 0) Thread.Sleep(1000 / rate);
+        var left = 1f / rate - (Time.realtimeSinceStartup - start);
+        if (left > 0) Thread.Sleep((int)(left * 1000));
+    }
+
+    static void Wait(string seconds)
+    {
+        float s;
+        if (!float.TryParse(seconds, NumberStyles.Float, CultureInfo.InvariantCulture, out s)) { Console.WriteLine("! not a number of seconds: " + seconds); return; }
+        var end = Time.realtimeSinceStartup + s;
+        while (!EngineLoop.HasQuit && Time.realtimeSinceStartup < end) Frame();
     }
 
     static void Run(string line)
@@ -58,10 +74,6 @@ static class Program
         {
             case "screen": Screen(); return;
             case "quit": Application.Quit(); return;
-            case "wait":
-                var end = Time.realtimeSinceStartup + float.Parse(path, CultureInfo.InvariantCulture);
-                while (!EngineLoop.HasQuit && Time.realtimeSinceStartup < end) Frame();
-                return;
         }
         var go = Find(path);
         if (go == null) { Console.WriteLine("! no object " + path); return; }

@@ -42,17 +42,16 @@ namespace FFMPEG
 
             string videoType = GetVideoName(param.outVideoFolder, param.outVideoName, param.videoType);
 
-            // -y overwrites an existing output without prompting. -t is placed after -i, so it
-            // limits reading of the image sequence. Frames past duration are dropped even if they
-            // were captured.
-            string dataSettings = string.Format(" -y -r {0} -i {1} -t {2}",
-                param.framerate, QuoteArgument(param.imagesPath + "/" + param.imagesFormat), param.duration);
+            // -y overwrites an existing output without prompting.
+            string dataSettings = string.Format(" -y -r {0} -i {1}",
+                param.framerate, QuoteArgument(param.imagesPath + "/" + param.imagesFormat));
 
             // The argument order is image input, then audio inputs, then codec and output path.
             // The encoder applies options to the file that follows them, so the output options
-            // must come last.
+            // must come last: -t there limits the output, so frames past duration are dropped even
+            // if they were captured.
             string settings = dataSettings + GetAudioFfmpegSettings (param.backAudioPath, param.frontAudioPath, param.audioPath)
-                + videoType;
+                + string.Format(" -t {0}", param.duration) + videoType;
             try
             {
                 // The path is resolved again on every call and kept in a static. Concurrent calls
@@ -170,8 +169,9 @@ namespace FFMPEG
                     file_name = " -vcodec png -pix_fmt bgra -b 50M " + QuoteArgument(folderPath + "/" + name);
                     break;
                 case VideoType.Webm:
-                    // VP8 with yuva420p plus the alpha_mode metadata keeps transparency in Webm.
-                    file_name = " -c:v libvpx -pix_fmt yuva420p -metadata:s:v:0 alpha_mode=\"1\" -b 50M " + QuoteArgument(folderPath + "/" + name);
+                    // VP8 with yuva420p plus the alpha_mode metadata keeps transparency in Webm;
+                    // libvpx encodes transparency only without alternate reference frames.
+                    file_name = " -c:v libvpx -auto-alt-ref 0 -pix_fmt yuva420p -metadata:s:v:0 alpha_mode=\"1\" -b 50M " + QuoteArgument(folderPath + "/" + name);
                     break;
                 default:
                     file_name = " -vcodec mpeg4 -b 50M " + QuoteArgument(folderPath + "/" + name);

@@ -11,6 +11,7 @@ namespace Scenes
         public static void Register()
         {
             EngineLoop.RegisterScene("FirstScene", FirstScene.Build);
+            EngineLoop.RegisterScene("Advanced", Advanced.Build);
         }
     }
 }

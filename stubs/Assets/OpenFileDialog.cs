@@ -20,9 +20,10 @@ public static class OpenFileDialog
         Console.WriteLine("[file dialog] Save: " + title + " | filter " + filter + " | folder " + startFolder + " | file " + fileName);
         var path = ReadPath();
         // As the system's dialog does, a name typed without an extension gets the filter's first one.
-        var star = filter.IndexOf("*.", StringComparison.Ordinal);
+        var patterns = filter.Substring(filter.IndexOf('|') + 1);
+        var star = patterns.IndexOf("*.", StringComparison.Ordinal);
         if (path != "" && Path.GetExtension(path) == "" && star >= 0)
-            path += "." + filter.Substring(star + 2).Split(';', ' ', '|')[0];
+            path += "." + patterns.Substring(star + 2).Split(';', ' ', '|')[0];
         return path;
     }
 

@@ -78,7 +78,8 @@ namespace UnityEngine
             while (Time.time < end && !HasQuit) RunFrame();
         }
 
-        public static void RunFrame()
+        /// <summary>Runs one frame; the host's input (the user's action) runs before Update, as Unity's input does.</summary>
+        public static void RunFrame(Action input = null)
         {
             Time.NextFrame(FrameStep);
             if (s_PendingScene != null)
@@ -96,6 +97,7 @@ namespace UnityEngine
                     if (r is IEnumerator e) b.StartCoroutine(e);
                 }
             RunInvokes();
+            input?.Invoke();
             foreach (var b in Behaviours()) if (b.isActiveAndEnabled && !b.m_Destroyed && (!(b is MonoBehaviour m) || m.m_Started)) Send(b, "Update");
             StepCoroutines(false);
             foreach (var b in Behaviours()) if (b.isActiveAndEnabled && !b.m_Destroyed && (!(b is MonoBehaviour m) || m.m_Started)) Send(b, "LateUpdate");
@@ -295,7 +297,7 @@ namespace UnityEngine
             var w = co.m_Waiting;
             if (w is WaitForEndOfFrame) return endOfFrame && Time.frameCount >= co.m_WaitFrame;
             if (endOfFrame) return false;
-            if (w is WaitForSeconds) return Time.time >= co.m_WaitUntil;
+            if (w is WaitForSeconds) return Time.frameCount > co.m_WaitFrame && Time.time >= co.m_WaitUntil;
             if (w is Coroutine c) return c.m_Done;
             if (w is AsyncOperation op) return op.isDone;
             return Time.frameCount > co.m_WaitFrame;

@@ -1,0 +1,298 @@
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using static Scenes.SceneBuilder;
+
+namespace Scenes
+{
+    /// <summary>
+    /// The Advanced editor: the game controller and the cameras with their planes, the top bar
+    /// (preview and render), the recording settings and progress, the project settings with the
+    /// timeline, the filter panel, notifications and the editor settings.
+    /// </summary>
+    public static class Advanced
+    {
+        public static void Build()
+        {
+            Popups.Register();
+
+            var world = Root("World");
+            Child(world, "XmlFileLoader").AddComponent<XmlFileLoader>().gameObject.tag = "XmlFileLoader";
+            var game = Child(world, "GameController");
+            game.tag = "GameController";
+            game.AddComponent<ZDimCreator>();
+            game.AddComponent<MeshFilter>();
+            var gameController = game.AddComponent<GameController>();
+            gameController.ForAnimationsUse = Child(world, "ForAnimationsUse").transform;
+            gameController.TopAppButtonsList = new System.Collections.Generic.List<Button>();
+            Child(world, "Actions").AddComponent<ActionsController>();
+
+            var canvas = Canvas();
+            Cameras(world, canvas);
+            gameController.UiController = TopBar(canvas);
+            gameController._animationSettings = AnimationSettings(canvas);
+            gameController.RenderingVideoPopUp = RenderingPopUp(canvas);
+            gameController.PushController = Notifications(canvas);
+            RecordingSettings(canvas);
+            RecordingPanel(canvas);
+            EditorSettings(canvas);
+            ColorPicker(canvas);
+            Project(canvas);
+            Filters(canvas);
+
+            world.SetActive(true);
+            canvas.SetActive(true);
+        }
+
+        static void Cameras(GameObject world, GameObject canvas)
+        {
+            var cameras = Child(world, "Cameras");
+            var cameraController = cameras.AddComponent<CameraController>();
+            var recorder = Add<Camera>(cameras, "Recorder");
+            recorder.gameObject.AddComponent<CaptureControl>();
+            recorder.gameObject.AddComponent<VideoRecorderController>();
+            var background = Add<Camera>(cameras, "Background");
+            background.gameObject.AddComponent<CameraFilterController>();
+            var foregroundVideo = Add<Camera>(cameras, "ForegroundVideo");
+            foregroundVideo.gameObject.AddComponent<FrontVideoMasking>();
+            SetField(cameraController, "recorder", recorder);
+            SetField(cameraController, "backgroundCamera", background);
+            SetField(cameraController, "foregroundVideoCamera", foregroundVideo);
+            SetField(cameraController, "foregroundImageCamera", Add<Camera>(cameras, "ForegroundImage"));
+            SetField(cameraController, "renderImage", Add<RawImage>(canvas, "Preview"));
+            SetField(cameraController, "mainLayerBlur", Add<Camera>(cameras, "MainLayer").gameObject.AddComponent<AnimatedBlur>());
+            SetField(cameraController, "allLayerBlur", recorder.gameObject.AddComponent<AnimatedBlur>());
+            SetField(cameraController, "audioSource", cameras.AddComponent<AudioSource>());
+            SetField(cameraController, "backgroundPlane", Plane(world, canvas, "BackgroundPlane"));
+            SetField(cameraController, "foregroundVideoPlane", Plane(world, canvas, "ForegroundVideoPlane"));
+            SetField(cameraController, "foregroundImagePlane", Plane(world, canvas, "ForegroundImagePlane"));
+        }
+
+        /// <summary>A video plane and its settings panel.</summary>
+        static MovieBackgroundHolder Plane(GameObject world, GameObject canvas, string name)
+        {
+            var plane = Child(world, name);
+            plane.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+            plane.AddComponent<PlaneScaler>();
+            var holder = plane.AddComponent<MovieBackgroundHolder>();
+            holder.HolderPlaneName = name;
+            holder.settingsController = Add<VideoPlaneSettingsController>(canvas, name + "Settings");
+            return holder;
+        }
+
+        static UiController TopBar(GameObject canvas)
+        {
+            var bar = Child(canvas, "TopBar");
+            var ui = bar.AddComponent<UiController>();
+            SetField(ui, "playButton", Button(bar, "Play", "Play", ui.PlayBtnClick));
+            SetField(ui, "pauseButton", Button(bar, "Pause", "Pause", ui.PauseBtnClick));
+            SetField(ui, "stopButton", Button(bar, "Stop", "Stop", ui.StopBtnClick));
+            SetField(ui, "renderButton", Button(bar, "Render", "Render", ui.RenderBtnClick));
+
+            var transparent = Add<Button>(bar, "Transparent");
+            var transparentSwitch = transparent.gameObject.AddComponent<TransparentVideoSwitchController>();
+            transparent.onClick.AddPersistentListener(transparentSwitch.SwitchClick);
+            var state = Label(transparent.gameObject, "Text", "Transparent video: off");
+            var animator = transparent.gameObject.AddComponent<Animator>();
+            animator.OnTrigger("Activate", () => state.text = "Transparent video: on");
+            animator.OnTrigger("Deactivate", () => state.text = "Transparent video: off");
+            SetField(ui, "transparentVideoSwitch", transparentSwitch);
+            return ui;
+        }
+
+        static AnimationSettingsController AnimationSettings(GameObject canvas)
+        {
+            var settings = Child(canvas, "AnimationSettings");
+            var audio = settings.AddComponent<AudioSettingsController>();
+            SetField(audio, "loadedAudioFileField", Label(settings, "AudioFile", ""));
+            return settings.AddComponent<AnimationSettingsController>();
+        }
+
+        /// <summary>The "rendering finished" popup: Enter shows its window, Hide hides it.</summary>
+        static GameObject RenderingPopUp(GameObject canvas)
+        {
+            var popUp = Child(canvas, "RenderingPopUp");
+            var view = popUp.AddComponent<PopUp>();
+            var window = Child(popUp, "Window", false);
+            Label(window, "Text", "Rendering of your video is finished.");
+            Button(window, "Ok", "OK", view.PopUpClick);
+            var animator = popUp.AddComponent<Animator>();
+            animator.OnTrigger("Enter", () => window.SetActive(true));
+            animator.OnTrigger("Hide", () => window.SetActive(false));
+            return popUp;
+        }
+
+        /// <summary>The notifications list (its second child's first child holds the items) and the unread mark.</summary>
+        static PushNotificationsController Notifications(GameObject canvas)
+        {
+            var notifications = Child(canvas, "Notifications");
+            var controller = notifications.AddComponent<PushNotificationsController>();
+            var item = Root("Notification").AddComponent<PushNotification>();
+            item.Title = Label(item.gameObject, "Title", "");
+            item.Text = Label(item.gameObject, "Text", "");
+            item.Timestamp = Label(item.gameObject, "Timestamp", "");
+            item.Indicator = Add<Image>(item.gameObject, "Indicator", false);
+            Resources.Register("Prefabs/UI/Notification", item.gameObject);
+            controller.NotificationPrefab = item.gameObject;
+            var layout = Child(notifications, "Layout", false);
+            Label(layout, "Title", "Notifications");
+            Child(Child(layout, "List"), "Content");
+            controller.NotificationsLayout = layout;
+            controller.HasNotification = Add<Image>(notifications, "Unread", false);
+            Label(controller.HasNotification.gameObject, "Text", "new");
+            return controller;
+        }
+
+        static void RecordingSettings(GameObject canvas)
+        {
+            var settings = Child(canvas, "RecordingSettings", false);
+            var controller = settings.AddComponent<RecordingSettingsController>();
+            SetField(controller, "framerateDropdown", Add<Dropdown>(settings, "Framerate"));
+            SetField(controller, "resolutionDropdown", Add<Dropdown>(settings, "Resolution"));
+            settings.SetActive(true);
+        }
+
+        static void RecordingPanel(GameObject canvas)
+        {
+            var recording = Child(canvas, "Recording");
+            var controller = recording.AddComponent<RecordingPanelController>();
+            var panel = Child(recording, "Panel", false);
+            Label(panel, "Title", "Rendering");
+            SetField(controller, "panel", panel);
+            SetField(controller, "progressSlider", Slider(panel, "Progress", 0, 1));
+            SetField(controller, "progressText", Label(panel, "Percent", ""));
+        }
+
+        static void EditorSettings(GameObject canvas)
+        {
+            var settings = Child(canvas, "EditorSettings");
+            var controller = settings.AddComponent<EditorSettingsController>();
+            var panel = Child(settings, "Panel");
+            var quality = Add<Dropdown>(panel, "Quality");
+            quality.captionText = Label(quality.gameObject, "Caption", "");
+            SetField(controller, "panel", panel);
+            SetField(controller, "GSDropdown", quality);
+            SetField(controller, "LoopPreviewToggle", Toggle(panel, "LoopPreview", "Loop Preview", null));
+        }
+
+        static void ColorPicker(GameObject canvas)
+        {
+            var picker = Child(canvas, "ColorPicker");
+            var pickerController = picker.AddComponent<ColorPickerController>();
+            Add<uCPf.ColorPicker>(picker, "Picker");
+            pickerController.ExitButton = Add<Button>(picker, "Exit");
+        }
+
+        static void Project(GameObject canvas)
+        {
+            var project = Child(canvas, "Project").AddComponent<ProjectSettingsController>();
+            var duration = Child(project.gameObject, "Duration").AddComponent<GeneralVideoSettingsController>();
+            var durationField = Input(duration.gameObject, "Field");
+            durationField.onEndEdit.AddPersistentListener(duration.DurationEndEdit);
+            SetField(duration, "durationField", durationField);
+            project.generalVideoSettingsController = duration;
+
+            var row = Root("TimeLineRow").AddComponent<SliderWithTwoHandleAndInputFields>();
+            row.nameLabel = Label(row.gameObject, "Name", "");
+            row.slider = Add<SliderWithTwoHandler>(row.gameObject, "Range");
+            row.slider.onValueChanged.AddPersistentListener(row.onSliderChange);
+            row.leftText = Input(row.gameObject, "Left");
+            row.rightText = Input(row.gameObject, "Right");
+            row.leftText.onEndEdit.AddPersistentListener(Call<SliderWithTwoHandleAndInputFields, string>(row, RangeTyped));
+            row.rightText.onEndEdit.AddPersistentListener(Call<SliderWithTwoHandleAndInputFields, string>(row, RangeTyped));
+
+            var timeLine = Child(project.gameObject, "TimeLine").AddComponent<TimeLineListController>();
+            var scroll = timeLine.gameObject.AddComponent<ScrollRect>();
+            scroll.content = (RectTransform)Child(timeLine.gameObject, "Content").transform;
+            SetField(timeLine, "cellPrefab", Prefab(row.gameObject));
+            SetField(timeLine, "scrollRect", scroll);
+            SetField(timeLine, "emptyListTextHolder", Label(timeLine.gameObject, "Empty", "No filters").gameObject);
+            project.timeLineListController = timeLine;
+        }
+
+        static void Filters(GameObject canvas)
+        {
+            var settings = Child(canvas, "FilterSettings").AddComponent<FilterSettingsController>();
+            settings.scrollContent = Child(settings.gameObject, "Content");
+            settings.floatPrefab = SliderCell<FilterSettingsFloatCell>("FloatCell", c => c.onValueChanged);
+            settings.int32Prefab = SliderCell<FilterSettingsIntCell>("IntCell", c => c.onValueChanged);
+
+            var boolean = Root("BooleanCell").AddComponent<FilterSettingsBooleanCell>();
+            boolean.fieldName = Label(boolean.gameObject, "Name", "");
+            boolean.toggle = Add<Button>(boolean.gameObject, "Toggle");
+            boolean.toggle.gameObject.AddComponent<Animator>();
+            boolean.toggle.onClick.AddPersistentListener(boolean.OnClick);
+            settings.booleanPrefab = Prefab(boolean.gameObject);
+
+            var color = Root("ColorCell").AddComponent<FilterSettingsColorCell>();
+            color.fieldName = Label(color.gameObject, "Name", "");
+            color.preview = Add<Image>(color.gameObject, "Preview");
+            color.hexField = Input(color.gameObject, "Hex");
+            color.hexField.onEndEdit.AddPersistentListener(Call<FilterSettingsColorCell, string>(color, HexTyped));
+            settings.colorPrefab = Prefab(color.gameObject);
+
+            var choice = Root("EnumCell").AddComponent<FilterSettingsEnumCell>();
+            choice.fieldName = Label(choice.gameObject, "Name", "");
+            choice.dropdownMenu = Add<Dropdown>(choice.gameObject, "Dropdown");
+            choice.dropdownMenu.onValueChanged.AddPersistentListener(choice.onDropdownChanged);
+            settings.enumPrefab = Prefab(choice.gameObject);
+
+            var vector = Root("Vector2Cell").AddComponent<FilterSettingsVector2Cell>();
+            vector.fieldName = Label(vector.gameObject, "Name", "");
+            vector.xField = Input(vector.gameObject, "X");
+            vector.yField = Input(vector.gameObject, "Y");
+            vector.xField.onEndEdit.AddPersistentListener(Call<FilterSettingsVector2Cell, string>(vector, VectorTyped));
+            vector.yField.onEndEdit.AddPersistentListener(Call<FilterSettingsVector2Cell, string>(vector, VectorTyped));
+            settings.vector2Prefab = Prefab(vector.gameObject);
+
+            var cell = Root("FilterCell").AddComponent<FilterCell>();
+            cell.gameObject.AddComponent<Button>().onClick.AddPersistentListener(cell.onItemClick);
+            cell.filterName = Label(cell.gameObject, "Name", "");
+            cell.installedToggle = Toggle(cell.gameObject, "Installed", "", cell.onInstalledChanged);
+            cell.selectedMark = Child(cell.gameObject, "Selected");
+
+            var panel = Child(canvas, "Filters").AddComponent<FilterPanelController>();
+            panel.settingsController = settings;
+            panel.searchField = Input(panel.gameObject, "Search");
+            panel.animatedOrStaticTabController = Add<AnimatedOrStaticTabController>(panel.gameObject, "Tabs");
+            panel.scroll = Add<ScrollRect>(panel.gameObject, "List");
+            var content = Child(panel.scroll.gameObject, "Content");
+            panel.scroll.content = (RectTransform)content.transform;
+            panel.filterItemPrefab = Prefab(cell.gameObject);
+            // The panel's cells are instances of the cell prefab, one for each filter of the list, in its order.
+            foreach (var data in FilterDataContainer.sharedInstance.fullFilterList)
+            {
+                var instance = UnityEngine.Object.Instantiate(panel.filterItemPrefab, content.transform);
+                instance.name = data.displayName;
+                panel.cellList.Add(instance.GetComponent<FilterCell>());
+            }
+        }
+
+        static GameObject SliderCell<C>(string name, Func<C, UnityAction<float>> changed) where C : BaseFilterSettingsCell
+        {
+            var cell = Root(name).AddComponent<C>();
+            var slider = cell.gameObject.AddComponent<SliderWithInput>();
+            slider.nameLabel = Label(cell.gameObject, "Name", "");
+            slider.slider = Slider(cell.gameObject, "Slider", 0, 1);
+            slider.text = Input(cell.gameObject, "Input");
+            slider.slider.onValueChanged.AddPersistentListener(Call<SliderWithInput, float>(slider, SliderMoved));
+            slider.text.onValueChanged.AddPersistentListener(Call<SliderWithInput, string>(slider, SliderTyped));
+            slider.onChange.AddPersistentListener(changed(cell));
+            SetField(cell, "slider", slider);
+            return Prefab(cell.gameObject);
+        }
+
+        static void RangeTyped(SliderWithTwoHandleAndInputFields row, string text) { row.onInputChange(); }
+        static void SliderMoved(SliderWithInput slider, float value) { slider.onSliderChange(); }
+        static void SliderTyped(SliderWithInput slider, string text) { slider.onInputChange(); }
+        static void HexTyped(FilterSettingsColorCell cell, string text) { cell.onInputChanged(); }
+        static void VectorTyped(FilterSettingsVector2Cell cell, string text) { cell.onInputEndEdit(); }
+
+        static GameObject Prefab(GameObject go)
+        {
+            Resources.Register("Prefabs/Editor/" + go.name, go);
+            return go;
+        }
+    }
+}
