@@ -40,6 +40,9 @@ namespace Scenes
             ColorPicker(canvas);
             Project(canvas);
             Filters(canvas);
+            var packs = Packs(canvas, gameController);
+            SignIn(canvas, packs);
+            Membership(canvas, gameController.UiController.gameObject);
 
             world.SetActive(true);
             canvas.SetActive(true);
@@ -267,6 +270,82 @@ namespace Scenes
                 instance.name = data.displayName;
                 panel.cellList.Add(instance.GetComponent<FilterCell>());
             }
+        }
+
+        /// <summary>
+        /// The packs (J25): PacksController with the local data beside it, its own tiles, the free
+        /// animations, and the panel that asks which pack a render of a pack animation charges.
+        /// </summary>
+        static PacksController Packs(GameObject canvas, GameController gameController)
+        {
+            var go = Child(canvas, "Packs");
+            go.AddComponent<LocalDataController>();
+            var packs = go.AddComponent<PacksController>();
+            packs.UIAnimSpawner = Add<UIAnimSpawner>(go, "Tiles");
+            packs.PushController = gameController.PushController;
+            packs.GameController = gameController;
+            packs.UIController = gameController.UiController;
+            packs.TemplateClubButtons = Child(gameController.UiController.gameObject, "TemplateClub");
+            Label(packs.TemplateClubButtons, "Text", "Template Club");
+            var panel = Child(canvas, "PackSelect", false);
+            Label(panel, "Title", "Which pack pays for this render?");
+            packs.PacksDropdown = Add<Dropdown>(panel, "Packs");
+            Button(panel, "Render", "Render", packs.RenderWithSelectedPack);
+            Button(panel, "Cancel", "Cancel", () => panel.SetActive(false));
+            packs.PackSelectPanel = panel;
+            SetField(gameController.UiController, "packsController", packs);
+            return packs;
+        }
+
+        /// <summary>
+        /// The sign-in to the asset service (J24): Login / Logout in the top bar, the panel with its
+        /// fields, and the signed-in user on the object tagged AuthenticationInfo. The controllers
+        /// are active at start, when the saved sign-in is tried again.
+        /// </summary>
+        static void SignIn(GameObject canvas, PacksController packs)
+        {
+            var info = Child(canvas, "AuthenticationInfo");
+            info.tag = "AuthenticationInfo";
+            var auth = Child(canvas, "Authentication");
+            var controller = auth.AddComponent<AuthenticationController>();
+            var ui = auth.AddComponent<AuthenticationUIController>();
+            var panel = Child(auth, "Panel", false);
+            Label(panel, "Title", "Sign in");
+            controller.AuthenticationPanel = panel;
+            controller.Login = Input(panel, "Login");
+            controller.Password = Input(panel, "Password");
+            controller.Amember = Toggle(panel, "Membership", "Membership account", null);
+            controller.Loader = Label(panel, "Loader", "Signing in...").gameObject;
+            controller.Loader.SetActive(false);
+            Button(panel, "SignIn", "Sign in", ui.Authenticate);
+            Button(panel, "Cancel", "Cancel", ui.HidelAuthenticationPanel);
+            ui.AuthenticationController = controller;
+            ui.UserAuthGO = info.AddComponent<AuthenticationData>();
+            ui.AuthenticationPanel = (RectTransform)panel.transform;
+            ui.PacksController = packs;
+            var topBar = packs.UIController.gameObject;
+            ui.LoginBtn = Button(topBar, "Login", "Login", ui.OpenAuthenticationPanel);
+            ui.LogoutBtn = Button(topBar, "Logout", "Logout", auth.AddComponent<LogoutController>().Logout);
+            ui.LogoutBtn.onClick.AddPersistentListener(ui.LogoutSuccess);
+        }
+
+        /// <summary>The membership login (J26): its window, and Log in / Log out in the top bar.</summary>
+        static void Membership(GameObject canvas, GameObject topBar)
+        {
+            var go = Child(canvas, "Membership");
+            var controller = go.AddComponent<ZalroTor.AmemberProduct.AmemberAuthController>();
+            var window = Child(go, "Window", false);
+            Label(window, "Title", "Membership login");
+            SetField(controller, "authWindow", window);
+            SetField(controller, "loginInputField", Input(window, "Login"));
+            SetField(controller, "passwordInputField", Input(window, "Password"));
+            Button(window, "Auth", "Log in", controller.OnAuthButtonClick);
+            Button(window, "Cancel", "Cancel", controller.OnCancelButtonClick);
+            var loader = Label(window, "Loader", "Checking...").gameObject;
+            loader.SetActive(false);
+            SetField(controller, "loader", loader);
+            SetField(controller, "_loginButton", Button(topBar, "MemberLogin", "Membership login", controller.OnLogInButtonClick).gameObject);
+            SetField(controller, "_logoutButton", Button(topBar, "MemberLogout", "Membership logout", controller.OnLogOutButtonClick).gameObject);
         }
 
         static GameObject SliderCell<C>(string name, Func<C, UnityAction<float>> changed) where C : BaseFilterSettingsCell
