@@ -246,9 +246,7 @@ public class AnimationSettingsController : MonoBehaviour {
 
     public IEnumerator LoadAudio(string audioPath, UnityAction<AudioClip> loadAction)
     {
-        // Unescaping lets paths containing percent sequences load as given.
         string url = "file:///" + audioPath;
-        url = WWW.UnEscapeURL(url);
         WWW www = new WWW(url);
         yield return www;
 

@@ -215,6 +215,15 @@ public class MovieBackgroundHolder : MonoBehaviour
 
     void Start()
     {
+        // A new movie becomes the plane's texture and starts the preview; none (here and on Clear)
+        // changes nothing.
+        OnVideoChanged.AddListener(delegate (MovieTexture movie)
+        {
+            if (movie != null)
+            {
+                SetUseVideo();
+            }
+        });
         MovTexture = this.GetComponent<Renderer>().material.mainTexture as MovieTexture;
         // The alpha texture begins as the same main texture until a mask is loaded.
         MovAlphaTexture = this.GetComponent<Renderer>().material.mainTexture as MovieTexture;
@@ -370,9 +379,7 @@ public class MovieBackgroundHolder : MonoBehaviour
     string FormatPath(string path)
     {
         string s = "";
-        // Adds the file scheme and then unescapes it, so percent sequences in the path are
-        // decoded.
-        s = WWW.UnEscapeURL("file:///" + path);
+        s = "file:///" + path;
         return s;
     }
 

@@ -35,6 +35,7 @@ public class MovieConverter : MonoBehaviour {
     void Start()
     {
         _ffmpegVideoConverter = GetComponent<VideoConverter>();
+        _ffmpegVideoConverter.UsesAlpha = UsesAlpha;
     }
 
     public void OpenBackgroundVideo()

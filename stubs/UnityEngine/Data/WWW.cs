@@ -41,9 +41,6 @@ namespace UnityEngine
             return new WWW(url, null, null, Path.Combine(Application.persistentDataPath, "WWWCache", key + "_" + version));
         }
 
-        // '+' and %xx sequences decoded, as Unity does.
-        public static string UnEscapeURL(string s) => WebUtility.UrlDecode(s);
-
         public override bool keepWaiting => !_done;
         public bool isDone => _done;
         public float progress => _done ? 1f : 0f;
