@@ -32,6 +32,7 @@ namespace Scenes
             Cameras(world, canvas);
             gameController.UiController = TopBar(canvas);
             gameController._animationSettings = AnimationSettings(canvas);
+            Soundtrack(gameController._animationSettings);
             gameController.RenderingVideoPopUp = RenderingPopUp(canvas);
             gameController.PushController = Notifications(canvas);
             RecordingSettings(canvas);
@@ -78,7 +79,54 @@ namespace Scenes
             var holder = plane.AddComponent<MovieBackgroundHolder>();
             holder.HolderPlaneName = name;
             holder.settingsController = Add<VideoPlaneSettingsController>(canvas, name + "Settings");
+            PlanePanel(holder);
             return holder;
+        }
+
+        /// <summary>
+        /// A plane's panel: Image and Clear, the offset sliders (centred on 0) and the scale sliders
+        /// (10 is the plane's own size). The two video planes also have Video, with their converter,
+        /// its "converting" panel and its "set as background" panel; the converted files go to a
+        /// folder of each plane's own. The foreground video keeps its alpha as a mask.
+        /// </summary>
+        static void PlanePanel(MovieBackgroundHolder holder)
+        {
+            var panel = holder.settingsController;
+            holder.NonTransparentImageOrVideo = new Material(Shader.Find("Unlit/Texture"));
+            holder.TransparentImage = new Material(Shader.Find("Unlit/Transparent"));
+            panel.imageButton = PanelButton(panel.gameObject, "Image");
+            panel.clearButton = PanelButton(panel.gameObject, "Clear");
+            panel.planeOffsetX = Slider(panel.gameObject, "OffsetX", -100, 100);
+            panel.planeOffsetY = Slider(panel.gameObject, "OffsetY", -100, 100);
+            panel.planeScaleX = Slider(panel.gameObject, "ScaleX", 1, 20);
+            panel.planeScaleY = Slider(panel.gameObject, "ScaleY", 1, 20);
+            panel.SetScale(10, 10);
+            if (holder.HolderPlaneName == "ForegroundImagePlane")
+                return;
+
+            panel.videoButton = PanelButton(panel.gameObject, "Video");
+            var converter = holder.gameObject.AddComponent<MovieConverter>();
+            holder.gameObject.AddComponent<FFMPEG.VideoConverter>();
+            converter.VideoConvertingPanel = Child(panel.gameObject, "Converting", false);
+            Label(converter.VideoConvertingPanel, "Text", "Converting the video...");
+            converter.SetConvertedVideoAsBackgroundPanel = Child(panel.gameObject, "SetAs", false);
+            Label(converter.SetConvertedVideoAsBackgroundPanel, "Text", "The video is converted.");
+            Button(converter.SetConvertedVideoAsBackgroundPanel, "Set", "Set as background", converter.SetBackgroundVideo);
+            if (holder.HolderPlaneName == "ForegroundVideoPlane")
+            {
+                holder.UsesAlpha = converter.UsesAlpha = true;
+                converter.RESULT_VIDEO_PATH = "/ForegroundVideo/ForegroundVideo.ogg";
+                converter.RESULT_ALPHA_VIDEO_PATH = "/ForegroundVideo/ForegroundVideo_alpha.ogg";
+                converter.RESULT_AUDIO_PATH = "/ForegroundVideo/ForegroundAudioTrack.ogg";
+            }
+        }
+
+        /// <summary>A button that the code wires itself (MovieBackgroundHolder.InitSettingsController).</summary>
+        static Button PanelButton(GameObject panel, string name)
+        {
+            var button = Add<Button>(panel, name);
+            Label(button.gameObject, "Text", name);
+            return button;
         }
 
         static UiController TopBar(GameObject canvas)
@@ -99,6 +147,14 @@ namespace Scenes
             animator.OnTrigger("Deactivate", () => state.text = "Transparent video: off");
             SetField(ui, "transparentVideoSwitch", transparentSwitch);
             return ui;
+        }
+
+        /// <summary>The soundtrack: Select (copied, or converted to ogg by ffmpeg) and Clear, beside the file's name.</summary>
+        static void Soundtrack(AnimationSettingsController settings)
+        {
+            settings.gameObject.AddComponent<FFMPEG.AudioConverter>();
+            Button(settings.gameObject, "SelectAudio", "Select audio", settings.SelectAudioFile);
+            Button(settings.gameObject, "ClearAudio", "Clear audio", settings.ClearAudioFile);
         }
 
         static AnimationSettingsController AnimationSettings(GameObject canvas)

@@ -1,0 +1,101 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// J6 soundtrack, J7 video on a plane, J8 image on a plane with its sliders and Clear, through the
+// Advanced scene, with media made by ffmpeg.
+public class MediaTests : Fresh
+{
+    public MediaTests()
+    {
+        EditorParts.Build();
+    }
+
+    string Make(string name, string args)
+    {
+        var path = Path.Combine(Folder, name);
+        Process.Start("ffmpeg", "-nostdin -loglevel error -y " + args + " \"" + path + "\"").WaitForExit();
+        return path;
+    }
+
+    static void Choose(string button, string path)
+    {
+        OpenFileDialog.Input = new StringReader(path + "\n");
+        Ui.Click(button);
+    }
+
+    // ffmpeg runs while the code polls it with WaitForSeconds.
+    static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 400 && !done(); i++) Ui.Settle();
+        Assert.True(done());
+    }
+
+    static string Probe(string file)
+    {
+        var probe = Process.Start(new ProcessStartInfo("ffprobe", "-v error -show_entries stream=codec_type -of csv=p=0 \"" + file + "\"") { RedirectStandardOutput = true });
+        return probe.StandardOutput.ReadToEnd().Trim().Replace("\n", ",");
+    }
+
+    [Fact]
+    public void SoundtrackIsConvertedPlaysWithThePreviewAndClears()
+    {
+        var mp3 = Make("tone.mp3", "-f lavfi -i sine=duration=2");
+        Choose("Canvas/AnimationSettings/SelectAudio", mp3);
+        Until(() => Ui.Shown("Canvas/AnimationSettings/AudioFile") && CameraController.Instance.AudioSource.clip != null);
+
+        Assert.Equal(mp3, Ui.Text("Canvas/AnimationSettings/AudioFile"));
+        Assert.Equal("audio", Probe(Path.Combine(Folder, "audio.ogg")));
+        Ui.Click("Canvas/TopBar/Play");
+        Assert.True(CameraController.Instance.AudioSource.isPlaying);
+
+        Ui.Click("Canvas/AnimationSettings/ClearAudio");
+        Assert.Null(CameraController.Instance.AudioSource.clip);
+        Assert.Equal("", GameController.Instance._animationSettings.GetAudioFilePath());
+    }
+
+    [Fact]
+    public void VideoIsConvertedSetSizedFromItsStreamsAndRenderedWithItsSound()
+    {
+        var holder = CameraController.Instance.BackgroundHolder;
+        Choose("Canvas/BackgroundPlaneSettings/Video", Make("clip.mp4", "-f lavfi -i testsrc=size=320x240:duration=1 -f lavfi -i sine=duration=1 -pix_fmt yuv420p -shortest"));
+        Until(() => Ui.Shown("Canvas/BackgroundPlaneSettings/SetAs/Set"));
+        Ui.Click("Canvas/BackgroundPlaneSettings/SetAs/Set");
+        Until(() => holder.MovTexture != null && holder.AudioSource.clip != null);
+
+        Assert.Equal(new Vector3(154.5f, 1, 115.875f), holder.transform.localScale);
+        Assert.Same(holder.MovTexture, holder.Renderer.material.mainTexture);
+        Assert.True(holder.MovTexture.isPlaying);
+        Assert.True(GameController.Instance.IsPlay);
+
+        Ui.Click("Canvas/TopBar/Stop");
+        Ui.Type(EditorParts.Duration, "1");
+        Ui.Find("Canvas/RecordingSettings/Resolution").GetComponent<UnityEngine.UI.Dropdown>().value = 2;
+        var file = Path.Combine(Folder, "out.mp4");
+        Choose("Canvas/TopBar/Render", file);
+        Until(() => Ui.Shown("Canvas/RenderingPopUp/Window"));
+        Assert.Contains("audio", Probe(file));
+    }
+
+    [Fact]
+    public void ImageSizesThePlaneSlidersMoveAndScaleItClearRestores()
+    {
+        const string Panel = "Canvas/ForegroundImagePlaneSettings/";
+        var plane = CameraController.Instance.ForegroundImageHolder.transform;
+        Choose(Panel + "Image", Make("logo+1.png", "-f lavfi -i testsrc=size=64x32 -frames:v 1"));
+        Until(() => plane.localScale == new Vector3(206, 1, 103));
+
+        EditorParts.Drag(Panel + "ScaleX", 5);
+        EditorParts.Drag(Panel + "OffsetX", 50);
+        Assert.Equal(new Vector3(103, 1, 103), plane.localScale);
+        Assert.Equal(0.5f, plane.localPosition.x);
+        Choose(Panel + "Image", Path.Combine(Folder, "missing.png"));
+        Assert.Equal(new Vector3(103, 1, 103), plane.localScale);
+
+        Ui.Click(Panel + "Clear");
+        Assert.Equal(new Vector3(206, 1, 115.875f), plane.localScale);
+        Assert.Equal(0f, plane.GetComponent<Renderer>().material.GetColor("_Color").a);
+    }
+}
