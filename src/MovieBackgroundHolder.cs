@@ -215,13 +215,13 @@ public class MovieBackgroundHolder : MonoBehaviour
 
     void Start()
     {
-        // A new movie becomes the plane's texture and starts the preview; none (here and on Clear)
-        // changes nothing.
+        // A new movie becomes the plane's texture and starts the preview once its mask and sound
+        // have loaded too; none (here and on Clear) changes nothing.
         OnVideoChanged.AddListener(delegate (MovieTexture movie)
         {
             if (movie != null)
             {
-                SetUseVideo();
+                StartCoroutine(SetUseVideoWhenLoaded());
             }
         });
         MovTexture = this.GetComponent<Renderer>().material.mainTexture as MovieTexture;
@@ -437,6 +437,12 @@ public class MovieBackgroundHolder : MonoBehaviour
         }
 
         yield return null;
+    }
+
+    IEnumerator SetUseVideoWhenLoaded()
+    {
+        yield return processVideoFileOpenCoroutine;
+        SetUseVideo();
     }
 
     IEnumerator loadMovie()

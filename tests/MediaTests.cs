@@ -63,11 +63,11 @@ public class MediaTests : Fresh
         Choose("Canvas/BackgroundPlaneSettings/Video", Make("clip.mp4", "-f lavfi -i testsrc=size=320x240:duration=1 -f lavfi -i sine=duration=1 -pix_fmt yuv420p -shortest"));
         Until(() => Ui.Shown("Canvas/BackgroundPlaneSettings/SetAs/Set"));
         Ui.Click("Canvas/BackgroundPlaneSettings/SetAs/Set");
-        Until(() => holder.MovTexture != null && holder.AudioSource.clip != null);
+        Until(() => holder._videoLoaded);
 
         Assert.Equal(new Vector3(154.5f, 1, 115.875f), holder.transform.localScale);
         Assert.Same(holder.MovTexture, holder.Renderer.material.mainTexture);
-        Assert.True(holder.MovTexture.isPlaying);
+        Assert.True(holder.MovTexture.isPlaying && holder.AudioSource.isPlaying);
         Assert.True(GameController.Instance.IsPlay);
 
         Ui.Click("Canvas/TopBar/Stop");
