@@ -74,32 +74,39 @@ static class Program
                 if (button == null && toggle == null) { Console.WriteLine("! " + path + " is not a button"); return; }
                 var selectable = (Selectable)button ?? toggle;
                 if (!selectable.IsInteractable() || !selectable.enabled) { Console.WriteLine("! " + path + " can't be clicked"); return; }
-                if (button != null) button.OnPointerClick(new PointerEventData(EventSystem.current));
-                else toggle.OnPointerClick(new PointerEventData(EventSystem.current));
+                Send(() => { if (button != null) button.OnPointerClick(new PointerEventData(EventSystem.current)); else toggle.OnPointerClick(new PointerEventData(EventSystem.current)); });
                 return;
             case "type":
                 var input = go.GetComponent<InputField>();
                 if (input == null || !input.interactable) { Console.WriteLine("! " + path + " can't be typed in"); return; }
-                input.text = arg;
-                input.OnDeselect(new BaseEventData(EventSystem.current));
+                Send(() => { input.text = arg; input.OnDeselect(new BaseEventData(EventSystem.current)); });
                 return;
             case "toggle":
                 var t = go.GetComponent<Toggle>();
                 if (t == null || !t.interactable) { Console.WriteLine("! " + path + " can't be toggled"); return; }
-                t.isOn = arg == "on";
+                Send(() => t.isOn = arg == "on");
                 return;
             case "choose":
                 var dropdown = go.GetComponent<Dropdown>();
                 if (dropdown == null || !dropdown.interactable) { Console.WriteLine("! " + path + " can't be chosen from"); return; }
-                dropdown.value = int.Parse(arg, CultureInfo.InvariantCulture);
+                var index = int.Parse(arg, CultureInfo.InvariantCulture);
+                Send(() => dropdown.value = index);
                 return;
             case "slide":
                 var slider = go.GetComponent<Slider>();
                 if (slider == null || !slider.interactable) { Console.WriteLine("! " + path + " can't be slid"); return; }
-                slider.value = float.Parse(arg, CultureInfo.InvariantCulture);
+                var value = float.Parse(arg, CultureInfo.InvariantCulture);
+                Send(() => slider.value = value);
                 return;
         }
         Console.WriteLine("! unknown action " + verb);
+    }
+
+    // The user's action reaches the UI as Unity's event system hands it on: an exception is logged.
+    static void Send(Action action)
+    {
+        try { action(); }
+        catch (Exception e) { Debug.LogException(e); }
     }
 
     static GameObject Find(string path)

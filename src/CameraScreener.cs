@@ -53,9 +53,9 @@ public class CameraScreener : MonoBehaviour {
         GameObject.Destroy(rt);
         byte[] bytes = screenShot.EncodeToPNG();
         string filename = ScreenShotName(ResWidth, ResHeight); 
-        // The screenshots folder under persistentDataPath is not created here, so it must already
-        // exist. The file name has second resolution, so two captures in the same second write to
-        // the same file.
+        // The file name has second resolution, so two captures in the same second write to the
+        // same file.
+        Directory.CreateDirectory(Path.GetDirectoryName(filename));
         File.WriteAllBytes(filename, bytes);
         Debug.Log(string.Format("Took screenshot to: {0}", filename));
     }

@@ -66,6 +66,7 @@ public class CrashReporter : MonoBehaviour {
         //Make it the first object in debugText for debugging purpose 
         debugText = "\r\n ------------------ \r\n" + debugText;
 
+        Directory.CreateDirectory(Path.GetDirectoryName(xmlPath_WIN));
         if (File.Exists(screenshotPath_WIN))
         {
             File.Delete(screenshotPath_WIN);

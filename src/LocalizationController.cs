@@ -100,6 +100,8 @@ public class LocalizationController : MonoBehaviour
 	        Directory.CreateDirectory(PATH_TO_LANGUAGE_DIRECTORY);
 	    }
         Debug.Log("Number is "+LocalObjects.Count);
+        LoadChoisesToDropdown();
+        StartCoroutine(InNextFrame());
     }
 
     public void ChooseLanguage(int value)

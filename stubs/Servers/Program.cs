@@ -1,6 +1,7 @@
 // Stand-in for the program's outside HTTP servers: one minimal HTTP/1.1 listener on loopback,
 // routed by path. Any Host header is accepted, so mapped hosts (licensing.example,
-// assets.service.example) reach it.
+// assets.service.example) reach it. The SMTP stand-in (Smtp.cs) shares the port: a client that
+// sends nothing at first is greeted as SMTP clients expect.
 using System;
 using System.IO;
 using System.Net;
@@ -45,6 +46,7 @@ static class Program
         {
             try
             {
+                if (!client.Client.Poll(300000, SelectMode.SelectRead)) { Smtp.Serve(stream); return; }
                 string requestLine = ReadLine(stream);
                 if (string.IsNullOrEmpty(requestLine)) return;
                 Console.Error.WriteLine(requestLine);
@@ -70,7 +72,7 @@ static class Program
                 stream.Write(Encoding.ASCII.GetBytes(head));
                 stream.Write(content);
             }
-            catch (Exception e) when (e is IOException || e is FormatException)
+            catch (Exception e) when (e is IOException || e is FormatException || e is System.Security.Authentication.AuthenticationException)
             {
                 Console.Error.WriteLine("bad request: " + e.Message);
             }

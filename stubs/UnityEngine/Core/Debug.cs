@@ -32,7 +32,9 @@ namespace UnityEngine
             {
                 try { File.AppendAllText(Path.Combine(Application.persistentDataPath, "output_log.txt"), "[" + type + "] " + text + "\n"); }
                 catch (IOException) { }
-                Application.RaiseLog(text, stackTrace, type);
+                // As in Unity, a handler's exception is logged (here without calling the handlers again).
+                try { Application.RaiseLog(text, stackTrace, type); }
+                catch (Exception e) { Write(LogType.Exception, e.GetType().Name + ": " + e.Message); }
             }
             finally { s_InLog = false; }
         }

@@ -126,7 +126,8 @@ namespace UnityEngine
                 for (int i = 0; i < pixels.Length; i++) pixels[i] = cam != null ? cam.backgroundColor : Color.black;
                 tex.SetPixels(pixels);
                 tex.Apply();
-                System.IO.File.WriteAllBytes(path, tex.EncodeToPNG());
+                try { System.IO.File.WriteAllBytes(path, tex.EncodeToPNG()); }
+                catch (Exception e) when (e is System.IO.IOException || e is UnauthorizedAccessException) { Debug.LogError("Failed to store screen shot (" + path + "): " + e.Message); }
             }
         }
 

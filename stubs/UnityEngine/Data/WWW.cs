@@ -167,7 +167,7 @@ namespace UnityEngine
                 _error = (int)response.StatusCode + " " + response.ReasonPhrase;
         }
 
-        static Uri MapHost(Uri uri)
+        internal static Uri MapHost(Uri uri)
         {
             string map = Environment.GetEnvironmentVariable("UNITY_HOST_MAP") ?? "";
             foreach (string pair in map.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
