@@ -40,6 +40,15 @@ namespace Scenes
             ColorPicker(canvas);
             Project(canvas);
             Filters(canvas);
+            Preferences(canvas);
+            Language(canvas);
+            NotificationsButton(canvas);
+            BugReport(canvas);
+            CrashReport(world);
+            Screenshot(world, canvas);
+            Links(canvas);
+            Window(world);
+            Deactivation(canvas);
 
             world.SetActive(true);
             canvas.SetActive(true);
@@ -281,6 +290,120 @@ namespace Scenes
             slider.onChange.AddPersistentListener(changed(cell));
             SetField(cell, "slider", slider);
             return Prefab(cell.gameObject);
+        }
+
+        /// <summary>The language dropdown of the editor settings; the controller fills it and sets the registered texts.</summary>
+        static void Language(GameObject canvas)
+        {
+            var settings = canvas.transform.Find("EditorSettings").gameObject;
+            var panel = settings.transform.Find("Panel").gameObject;
+            var controller = settings.AddComponent<LocalizationController>();
+            Localized<LocalizationOther>(Label(panel, "LanguageCaption", "Language"), Other.EditorLanguageCaption);
+            controller.LanguageDropdown = Add<Dropdown>(panel, "Language");
+            controller.LanguageDropdown.onValueChanged.AddPersistentListener(controller.ChooseLanguage);
+        }
+
+        /// <summary>The editor settings panel, hidden until the Settings button shows it, with its captions.</summary>
+        static void Preferences(GameObject canvas)
+        {
+            var controller = canvas.transform.Find("EditorSettings").GetComponent<EditorSettingsController>();
+            var panel = controller.transform.Find("Panel").gameObject;
+            panel.SetActive(false);
+            Localized<LocalizationOther>(Label(panel, "Title", "Editor settings"), Other.EditorSettingsCaption);
+            Localized<LocalizationOther>(Label(panel, "QualityCaption", "Graphics quality"), Other.EditorGraphicsPresetCaption);
+            Localized<LocalizationOther>(Label(panel, "PreviewCaption", "Preview"), Other.EditorPreviewSettingsCaption);
+            Button(panel, "Close", "Close", () => controller.Show(false));
+            Localized<LocalizationTopBar>(Button(Find(canvas, "TopBar"), "Settings", "Settings", () => controller.Show(true)), TopAppBarSection.SettingsTooltip);
+        }
+
+        static void NotificationsButton(GameObject canvas)
+        {
+            var controller = canvas.transform.Find("Notifications").GetComponent<PushNotificationsController>();
+            Localized<LocalizationOther>(controller.NotificationsLayout.GetComponentInChildren<Text>(true), Other.NotificationsCaption);
+            Localized<LocalizationTopBar>(Button(Find(canvas, "TopBar"), "Notifications", "Notifications", controller.OpenNotifications), TopAppBarSection.ToggleNotificationsTooltip);
+        }
+
+        /// <summary>The bug report: an active reporter, its hidden panel and the Report button.</summary>
+        static void BugReport(GameObject canvas)
+        {
+            var reporter = Child(canvas, "BugReporter").AddComponent<BugReporter>();
+            var panel = Child(reporter.gameObject, "Panel", false);
+            Localized<LocalizationBugReporter>(Label(panel, "Title", "Send a bug report"), BugReporterSection.SendBugReportTitle);
+            Localized<LocalizationBugReporter>(Label(panel, "SubjectCaption", "Report subject"), BugReporterSection.ReportSubjectCaption);
+            reporter.SubjectField = Input(panel, "Subject");
+            Localized<LocalizationBugReporter>(Label(panel, "MessageCaption", "Describe the bug"), BugReporterSection.DescribeBugCaption);
+            reporter.MessageField = Input(panel, "Message");
+            reporter.SendScreenshotToggle = Toggle(panel, "Screenshot", "Send a screenshot", null);
+            reporter.SendScreenshotToggle.isOn = true;
+            Localized<LocalizationBugReporter>(reporter.SendScreenshotToggle, BugReporterSection.SendDisplayScreenCaption);
+            reporter.SendCharacteristicsToggle = Toggle(panel, "Characteristics", "Send system information", null);
+            reporter.SendCharacteristicsToggle.isOn = true;
+            Localized<LocalizationBugReporter>(reporter.SendCharacteristicsToggle, BugReporterSection.SendCharacteristicsCaption);
+            reporter.ErrorTextField = Label(panel, "Error", "");
+            Localized<LocalizationBugReporter>(Button(panel, "Send", "Send", reporter.SendBugReport), BugReporterSection.SendBugReportButton);
+            Button(panel, "Close", "Close", reporter.CloseBugReporter);
+            reporter.GameObject = panel;
+            Localized<LocalizationOther>(Button(Find(canvas, "TopBar"), "ReportBug", "Report a bug", reporter.OpenBugReporter), Other.ReportBugButton);
+        }
+
+        /// <summary>The crash reporter and the scene reset it asks of the LogoutController beside it.</summary>
+        static void CrashReport(GameObject world)
+        {
+            var reporter = Child(world, "CrashReporter").AddComponent<CrashReporter>();
+            reporter.gameObject.AddComponent<LogoutController>();
+            reporter.GController = world.GetComponentInChildren<GameController>(true);
+            reporter.DefaultBackground = Find(world, "BackgroundPlane").GetComponent<MovieBackgroundHolder>();
+            reporter.TransparentImageBackground = Find(world, "ForegroundImagePlane").GetComponent<MovieBackgroundHolder>();
+            reporter.TransparentVideoBackground = Find(world, "ForegroundVideoPlane").GetComponent<MovieBackgroundHolder>();
+        }
+
+        static void Screenshot(GameObject world, GameObject canvas)
+        {
+            var screener = Add<Camera>(Find(world, "Cameras"), "Screenshot").gameObject.AddComponent<CameraScreener>();
+            Localized<LocalizationTopBar>(Button(Find(canvas, "TopBar"), "Snapshot", "Snapshot", () => screener.SetTakeScreenshot(true)), TopAppBarSection.SnapshotTooltip);
+        }
+
+        /// <summary>The web link of the top bar (the training page).</summary>
+        static void Links(GameObject canvas)
+        {
+            var bar = Find(canvas, "TopBar");
+            var link = bar.AddComponent<OpenUrl>();
+            Localized<LocalizationTopBar>(Button(bar, "Training", "Training", () => link.Open("https://training.example/")), TopAppBarSection.TrainingTooltip);
+        }
+
+        /// <summary>The window's title and resolution keeper; full screen is off (its Windows calls don't run here).</summary>
+        static void Window(GameObject world)
+        {
+            Child(world, "WindowTitle").AddComponent<WindowTitleSet>();
+            var resolution = Child(world, "Resolution");
+            resolution.AddComponent<ResolutionSet>().IsFullScreen = false;
+            resolution.AddComponent<WindowsFullScreen>();
+        }
+
+        /// <summary>The editor's two licence deactivation entries: the top bar's and the editor settings'.</summary>
+        static void Deactivation(GameObject canvas)
+        {
+            var settings = canvas.transform.Find("EditorSettings").GetComponent<EditorSettingsController>();
+            var loading = Root("LoadingCanvas").AddComponent<LoadingPanel>();
+            loading.ModeText = Label(loading.gameObject, "Mode", "");
+            loading.LoadingSlider = Slider(loading.gameObject, "Progress", 0, 1);
+            SetField(settings, "licenseControler", settings.gameObject.AddComponent<LicenseController>());
+            SetField(settings, "loadingCanvasPrefab", Prefab(loading.gameObject));
+            Localized<LocalizationTopBar>(Button(Find(settings.gameObject, "Panel"), "DeactivateLicense", "Deactivate license", settings.DeactivateLicense), TopAppBarSection.DeactivateLicense);
+
+            var bar = Find(canvas, "TopBar");
+            var deactivate = bar.AddComponent<ZalroTor.License.DeactivateLicenseController>();
+            SetField(deactivate, "_manager", bar.AddComponent<ZalroTor.License.LicenseManager>());
+            Localized<LocalizationTopBar>(Button(bar, "DeactivateLicense", "Deactivate license", deactivate.ShowDeactivateRequest), TopAppBarSection.DeactivateLicense);
+        }
+
+        static GameObject Find(GameObject parent, string path) { return parent.transform.Find(path).gameObject; }
+
+        /// <summary>A Localization component beside the text (or the control's label) that it names.</summary>
+        static void Localized<T>(Component control, object key) where T : Component
+        {
+            var text = control as Text ?? control.GetComponentInChildren<Text>(true);
+            SetField(text.gameObject.AddComponent<T>(), "KeyValue", key);
         }
 
         static void RangeTyped(SliderWithTwoHandleAndInputFields row, string text) { row.onInputChange(); }
