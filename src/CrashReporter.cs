@@ -33,6 +33,11 @@ public class CrashReporter : MonoBehaviour {
         Application.logMessageReceived += CaptureLog;
     }
 
+    void OnDestroy()
+    {
+        Application.logMessageReceived -= CaptureLog;
+    }
+
     void CaptureLog(string condition, string stacktrace, LogType type)
     {
         // Newest entries are placed first; the text grows for the whole session.
