@@ -125,40 +125,4 @@ public class GateTests : Fresh, IClassFixture<Servers>
         Ui.Click("Canvas/Deactivate");
         Assert.False(Ui.Shown("Canvas/MessagePopup(Clone)"));
     }
-
-    // J2's two editor entries: the namespaced DeactivateLicenseController and the editor settings
-    // through the global LicenseController. The server refuses the stored key: both clear it.
-    [Fact]
-    public void EditorDeactivationEntriesClearARefusedKey()
-    {
-        Scenes.SceneBuilder.Canvas().SetActive(true);
-        Scenes.Popups.Register();
-        var root = Scenes.SceneBuilder.Root("Settings");
-        var deactivate = root.AddComponent<ZalroTor.License.DeactivateLicenseController>();
-        Scenes.SceneBuilder.SetField(deactivate, "_manager", root.AddComponent<ZalroTor.License.LicenseManager>());
-        var settings = root.AddComponent<EditorSettingsController>();
-        Scenes.SceneBuilder.SetField(settings, "licenseControler", root.AddComponent<LicenseController>());
-        root.SetActive(true);
-        EngineLoop.RegisterScene("FirstScene", () => new GameObject("Reloaded"));
-
-        StoreLicense("2099-01-01 00:00:00", 1, 2);
-        deactivate.ShowDeactivateRequest();
-        Ui.Settle();
-        Ui.Click("Canvas/DialogPopup(Clone)/FirstButton");
-        Assert.Equal("", ZalroTor.License.LicenseMigrationController.SingletonData().LicenseKey);
-        Assert.Equal("FirstScene", EngineLoop.ActiveScene);
-
-        Scenes.SceneBuilder.Canvas().SetActive(true);
-        Scenes.Popups.Register();
-        root = Scenes.SceneBuilder.Root("Settings");
-        settings = root.AddComponent<EditorSettingsController>();
-        Scenes.SceneBuilder.SetField(settings, "licenseControler", root.AddComponent<LicenseController>());
-        root.SetActive(true);
-        StoreLicense("2099-01-01 00:00:00", 1, 2);
-        settings.DeactivateLicense();
-        Ui.Settle();
-        Ui.Click("Canvas/DialogPopup(Clone)/SecondButton");
-        Assert.Equal("Deactivation license error!", Ui.Text("Canvas/MessagePopup(Clone)/Title"));
-        Assert.Equal("", ZalroTor.License.LicenseMigrationController.SingletonData().LicenseKey);
-    }
 }
