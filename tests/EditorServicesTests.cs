@@ -145,7 +145,7 @@ public class EditorServicesTests : Fresh, IClassFixture<Servers>
             for (int i = 0; i < 100 && !File.Exists(log); i++) System.Threading.Thread.Sleep(50);
             Assert.Equal("https://training.example/\n", File.ReadAllText(log));
         }
-        finally { Environment.SetEnvironmentVariable("PATH", path); }
+        finally { Environment.SetEnvironmentVariable("PATH", path); Environment.SetEnvironmentVariable("BROWSER_LOG", null); }
     }
 
     [Fact]
