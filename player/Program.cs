@@ -80,8 +80,10 @@ static class Program
             case "type":
                 var input = go.GetComponent<InputField>();
                 if (input == null || !input.interactable) { Console.WriteLine("! " + path + " can't be typed in"); return; }
+                // Typing selects the field and leaving it deselects it, which ends the edit.
+                EventSystem.current.SetSelectedGameObject(go, new BaseEventData(EventSystem.current));
                 input.text = arg;
-                input.OnDeselect(new BaseEventData(EventSystem.current));
+                EventSystem.current.SetSelectedGameObject(null, new BaseEventData(EventSystem.current));
                 return;
             case "toggle":
                 var t = go.GetComponent<Toggle>();

@@ -221,6 +221,7 @@ public class CameraController : MonoBehaviour
                 // uint.Parse also throws on negative input.
                 effect.data.count = uint.Parse(amount);
             });
+            controller.SetValues(effect.data.blurBeginTime, effect.data.blurTime, effect.data.blurDuration, effect.data.unblurTime, effect.data.count);
         }
         else
         {

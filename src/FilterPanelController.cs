@@ -112,7 +112,6 @@ public class FilterPanelController : MonoBehaviour
 
 	public void itemChanged(bool isSelected, FilterData data)
 	{
-		settingsController.openSettingsForFilter(data, isSelected);
 		if (isSelected)
 		{
 			// IsNeedAddAction is turned off while undo or redo replays a toggle, so the replay is
@@ -134,6 +133,7 @@ public class FilterPanelController : MonoBehaviour
 			data.settings.FillCurrentValuesAsDefault();
 			CameraFilterController.sharedInstance.deinstallFilter(data.name);
 		}
+		settingsController.openSettingsForFilter(data, isSelected);
 	}
 
 	public void itemSelected(FilterData data)

@@ -18,6 +18,7 @@ public class FilterSettingsColorCell : BaseFilterSettingsCell
 		preview.color = mRetColor;
 		hexField.text = HEXConverter.colorToHex(mRetColor);
 		fieldName.text = mDescription.fieldName;
+		InitializeUndoRedoListeners();
 	}
 
 	public void onInputChanged()
@@ -26,6 +27,8 @@ public class FilterSettingsColorCell : BaseFilterSettingsCell
 		preview.color = mRetColor;
 		// Writing the text back shows the hex string in its normalised form.
 		hexField.text = HEXConverter.colorToHex(mRetColor);
+		mDescription.currentColorValue = mRetColor;
+		mParent.dataChanged(mDescription, mFilterName);
 	}
 
 	// called when click on clolor preview for activate color picker
@@ -44,8 +47,6 @@ public class FilterSettingsColorCell : BaseFilterSettingsCell
 		hexField.text = HEXConverter.colorToHex(col);
 		preview.color = col;
 		mRetColor = col;
-		// Only a pick from the colour picker is stored in the description and reported; typing
-		// only updates the preview.
 		mDescription.currentColorValue = mRetColor;
 		mParent.dataChanged(mDescription, mFilterName);
 	}
@@ -78,8 +79,8 @@ public class FilterSettingsColorCell : BaseFilterSettingsCell
 
 	public override void SetFieldValue(object value)
 	{
-		// Only the text is set here; the colour follows only if the input-changed handler runs.
 		hexField.text = (string)value;
+		onInputChanged();
 	}
 
 	#endregion

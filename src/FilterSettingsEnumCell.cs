@@ -29,10 +29,12 @@ public class FilterSettingsEnumCell : BaseFilterSettingsCell
 
 				dropdownMenu.options = options;
 				string nameOfCurrentEnumValue = Enum.GetName(enumType, description.currentEnumValue);
-				// FindIndex gives -1 when the stored number has no name in the enum.
-				dropdownMenu.value = options.FindIndex(element => element.text.Equals(nameOfCurrentEnumValue));
-
 				mPrevVal = description.currentEnumValue;
+				// FindIndex gives -1 when the stored number has no name in the enum. Showing the value
+				// is not an edit, so it records no undo entry.
+				isNeedCreateUndoAction = false;
+				dropdownMenu.value = options.FindIndex(element => element.text.Equals(nameOfCurrentEnumValue));
+				isNeedCreateUndoAction = true;
 			}
 			else
 			{

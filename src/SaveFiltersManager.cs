@@ -53,7 +53,8 @@ public class SaveFiltersManager {
         if (dict.TryGetValue("filterData", out obj))
         {
             // Filters are reset only when the file has filter data. Otherwise the current filters
-            // stay in place.
+            // stay in place. The reset is not recorded as an undoable action.
+            FilterPanelController.Instance.IsNeedAddAction = false;
             FilterPanelController.Instance.Reset();
             LoadFromObject(obj);
         }

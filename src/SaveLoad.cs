@@ -97,8 +97,7 @@ public class SaveLoad:MonoBehaviour
     public void SaveAsProject(bool closeAppAfterSaving = false)
     {
         // The dialog result replaces any earlier path. If the dialog is cancelled the path is left
-        // empty, and Save then writes nothing but still closes panels and resets the change
-        // counter.
+        // empty, and Save then writes nothing but still closes panels.
         path = FileOperations.Save("Save As Project File", _gameController.CurrentProjectPath,FileType.Project,"");
 
         if (!string.IsNullOrEmpty(path)) {
@@ -134,22 +133,21 @@ public class SaveLoad:MonoBehaviour
     }
 
     /// <summary>
-    /// Panels are closed and the change counter is reset even when no file was written.
-    /// PanelWithCloseAs is left active here.
+    /// Panels are closed even when no file was written; the change counter is reset only when one
+    /// was. PanelWithCloseAs is left active here.
     /// </summary>
     public void Save()
     {
         if (!string.IsNullOrEmpty(path)) {
             SaveProjectToFile(path);
+            // The reset clears the unsaved-changes state that SaveProjectBeforeExit checks on quit.
+            ActionsController.ResetChangesCounter();
         }
 
         //closing panel
         Panel.SetActive(false);
         PanelAs.SetActive(false);
         PanelWithClose.SetActive(false);
-
-        // The reset clears the unsaved-changes state that SaveProjectBeforeExit checks on quit.
-        ActionsController.ResetChangesCounter();
 
         if(onSaveAction != null) {
             onSaveAction.Invoke();

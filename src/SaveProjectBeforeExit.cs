@@ -19,7 +19,7 @@ public class SaveProjectBeforeExit:MonoBehaviour
             Application.CancelQuit();
 
             WindowWithQuestionController.Instance.Open(() => ProjectSaveLoad.SaveProject(true),
-                                                       () => { },
+                                                       QuitApplication,
                                                        "Save project before closing?",
                                                        "SAVE",
                                                        "EXIT WITHOUT SAVING");

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -40,8 +41,9 @@ static class Ui
     {
         Assert.True(Shown(path), path + " is not shown");
         var input = Find(path).GetComponent<InputField>();
+        EventSystem.current.SetSelectedGameObject(input.gameObject, null);
         input.text = text;
-        input.OnDeselect(null);
+        EventSystem.current.SetSelectedGameObject(null, null);
         Settle();
     }
 
