@@ -70,6 +70,9 @@ static class Program
     {
         var parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
         string verb = parts[0], path = parts.Length > 1 ? parts[1] : "", arg = parts.Length > 2 ? parts[2] : "";
+        // A name may hold spaces: while no object has the path, it takes the next word.
+        for (string[] word; Find(path) == null && arg != ""; path += " " + word[0], arg = word.Length > 1 ? word[1] : "")
+            word = arg.Split(' ', 2);
         switch (verb)
         {
             case "screen": Screen(); return;

@@ -127,7 +127,8 @@ public class SaveLoad:MonoBehaviour
 
         Save();
 
-        if (closeAppAfterSaving) {
+        // A cancelled dialog wrote nothing, so the application stays open.
+        if (closeAppAfterSaving && !string.IsNullOrEmpty(path)) {
             Application.Quit();
         }
     }

@@ -40,6 +40,11 @@ namespace Scenes
             ColorPicker(canvas);
             Project(canvas);
             Filters(canvas);
+            ProjectFiles(canvas, gameController.PushController);
+            UndoRedo(world, canvas);
+            FilterPanel(canvas);
+            TimeLinePanel(canvas);
+            BlurPanels(world, canvas);
 
             world.SetActive(true);
             canvas.SetActive(true);
@@ -267,6 +272,79 @@ namespace Scenes
                 instance.name = data.displayName;
                 panel.cellList.Add(instance.GetComponent<FilterCell>());
             }
+        }
+
+        /// <summary>Save, Save As and Open on the top bar; the quit question.</summary>
+        static void ProjectFiles(GameObject canvas, PushNotificationsController push)
+        {
+            var files = Child(canvas, "ProjectFiles");
+            var saveLoad = files.AddComponent<SaveLoad>();
+            saveLoad.Panel = Child(files, "Panel", false);
+            saveLoad.PanelAs = Child(files, "PanelAs", false);
+            saveLoad.PanelWithClose = Child(files, "PanelWithClose", false);
+            saveLoad.PushController = push;
+            files.AddComponent<SaveProjectBeforeExit>().ProjectSaveLoad = saveLoad;
+            var bar = canvas.transform.Find("TopBar").gameObject;
+            Button(bar, "Save", "Save", () => saveLoad.SaveProject());
+            Button(bar, "SaveAs", "Save As", () => saveLoad.SaveAsProject());
+            Button(bar, "Open", "Open", () => saveLoad.LoadProject());
+        }
+
+        static void UndoRedo(GameObject world, GameObject canvas)
+        {
+            var actions = world.transform.Find("Actions").GetComponent<ActionsController>();
+            var bar = canvas.transform.Find("TopBar").gameObject;
+            Button(bar, "Undo", "Undo", actions.Undo);
+            Button(bar, "Redo", "Redo", actions.Redo);
+        }
+
+        /// <summary>The filter panel's tabs, search, open and clear-all buttons, the colour cells' preview and the picker's hex field.</summary>
+        static void FilterPanel(GameObject canvas)
+        {
+            var panel = canvas.transform.Find("Filters").GetComponent<FilterPanelController>();
+            panel.gameObject.AddComponent<Animator>();
+            Button(panel.gameObject, "Open", "Filters", panel.OpenBtnClick);
+            Button(panel.gameObject, "ClearAll", "Clear all", panel.ClearAllEffect);
+            var tabs = panel.animatedOrStaticTabController;
+            Button(tabs.gameObject, "Static", "Static", tabs.StaticTabClick);
+            Button(tabs.gameObject, "Animated", "Animated", tabs.AnimatedTabClick);
+            panel.searchField.onValueChanged.AddPersistentListener(panel.searchChanged);
+            var color = panel.settingsController.colorPrefab.GetComponent<FilterSettingsColorCell>();
+            color.preview.gameObject.AddComponent<Button>().onClick.AddPersistentListener(color.onColorClick);
+            var picker = canvas.transform.Find("ColorPicker");
+            picker.GetComponent<ColorPickerController>().HEXText = Input(picker.Find("Picker").gameObject, "HEX");
+        }
+
+        /// <summary>The timeline is hidden at start; its buttons show and hide it.</summary>
+        static void TimeLinePanel(GameObject canvas)
+        {
+            var project = canvas.transform.Find("Project").gameObject;
+            var controller = project.AddComponent<TimeLinePanelController>();
+            var list = project.GetComponent<ProjectSettingsController>().timeLineListController;
+            SetField(controller, "panel", list.gameObject);
+            SetField(controller, "listController", list);
+            Button(project, "ShowTimeLine", "Timeline", controller.Show);
+            Button(project, "HideTimeLine", "Hide timeline", controller.Hide);
+        }
+
+        static void BlurPanels(GameObject world, GameObject canvas)
+        {
+            var cameraController = world.transform.Find("Cameras").GetComponent<CameraController>();
+            var blur = Child(canvas, "Blur");
+            SetField(cameraController, "blurMainLayerSettingsController", BlurPanel(blur, "Main"));
+            SetField(cameraController, "blurAllLayerSettingsController", BlurPanel(blur, "All"));
+        }
+
+        /// <summary>Blur start, ramp up, hold, ramp down (seconds) and the number of cycles.</summary>
+        static AnimatedBlurPanelController BlurPanel(GameObject parent, string name)
+        {
+            var panel = Add<AnimatedBlurPanelController>(parent, name);
+            panel.blurBeginTimeField = Input(panel.gameObject, "Begin");
+            panel.blurTimeField = Input(panel.gameObject, "BlurTime");
+            panel.blurDurationField = Input(panel.gameObject, "Duration");
+            panel.clearTimeField = Input(panel.gameObject, "ClearTime");
+            panel.countField = Input(panel.gameObject, "Count");
+            return panel;
         }
 
         static GameObject SliderCell<C>(string name, Func<C, UnityAction<float>> changed) where C : BaseFilterSettingsCell

@@ -1,4 +1,5 @@
 // Stand-in for Unity's UnityEngine.EventSystems.EventSystem: the current selection only.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -30,7 +31,7 @@ namespace UnityEngine.EventSystems
         }
 
         // As in Unity: the old selection gets OnDeselect, the new one OnSelect, on their enabled
-        // handlers.
+        // handlers; a handler's exception is logged.
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
         {
             if (m_SelectionGuard)
@@ -44,12 +45,12 @@ namespace UnityEngine.EventSystems
                 if (m_CurrentSelected != null)
                     foreach (IDeselectHandler handler in m_CurrentSelected.GetComponents<IDeselectHandler>())
                         if (ShouldSendTo(handler))
-                            handler.OnDeselect(pointer);
+                            try { handler.OnDeselect(pointer); } catch (Exception e) { Debug.LogException(e); }
                 m_CurrentSelected = selected;
                 if (m_CurrentSelected != null)
                     foreach (ISelectHandler handler in m_CurrentSelected.GetComponents<ISelectHandler>())
                         if (ShouldSendTo(handler))
-                            handler.OnSelect(pointer);
+                            try { handler.OnSelect(pointer); } catch (Exception e) { Debug.LogException(e); }
             }
             m_SelectionGuard = false;
         }
