@@ -225,18 +225,18 @@ public class EditorTests : Fresh
     [Fact]
     public void TimeLineRowOfAFilterFollowsItsRangeAndTheDuration()
     {
-        Assert.False(Ui.Shown(EmptyList));
-        Ui.Click(ShowTimeLine);
         Assert.True(Ui.Shown(EmptyList));
         EditorParts.Switch(FilmGrain);
         Assert.Equal((0f, 10f), Range("CameraFilters.FilmGrain"));
         Assert.False(Ui.Shown(EmptyList));
-
-        Ui.Type(Row + "/Left", "2");
-        Assert.Equal((2f, 10f), Range("CameraFilters.FilmGrain"));
-        // An end at the old limit follows the duration; other ends stay, clamped into it.
+        // An end at the old limit follows the duration, also while the rows are hidden; other ends
+        // stay, clamped into it.
+        Assert.False(Ui.Shown(Row));
         Ui.Type(EditorParts.Duration, "20");
-        Assert.Equal((2f, 20f), Range("CameraFilters.FilmGrain"));
+        Assert.Equal((0f, 20f), Range("CameraFilters.FilmGrain"));
+
+        Ui.Click(ShowTimeLine);
+        Ui.Type(Row + "/Left", "2");
         Ui.Type(Row + "/Right", "5");
         Ui.Type(EditorParts.Duration, "30");
         Assert.Equal((2f, 5f), Range("CameraFilters.FilmGrain"));
@@ -245,13 +245,13 @@ public class EditorTests : Fresh
         Ui.Type(EditorParts.Duration, "-1");
         Assert.Equal("3", Field(EditorParts.Duration));
         Assert.Equal((2f, 3f), Range("CameraFilters.FilmGrain"));
+        Ui.Click("Canvas/Project/HideTimeLine");
+        Assert.False(Ui.Shown(Row));
 
         EditorParts.Switch(FilmGrain);
         Assert.Null(Range("CameraFilters.FilmGrain"));
         Assert.Null(Ui.Find(Row));
         Assert.True(Ui.Shown(EmptyList));
-        Ui.Click("Canvas/Project/HideTimeLine");
-        Assert.False(Ui.Shown(EmptyList));
     }
 
     [Fact]

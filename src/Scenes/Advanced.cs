@@ -315,13 +315,13 @@ namespace Scenes
             picker.GetComponent<ColorPickerController>().HEXText = Input(picker.Find("Picker").gameObject, "HEX");
         }
 
-        /// <summary>The timeline is hidden at start; its buttons show and hide it.</summary>
+        /// <summary>The timeline's rows are hidden at start; its buttons show and hide them.</summary>
         static void TimeLinePanel(GameObject canvas)
         {
             var project = canvas.transform.Find("Project").gameObject;
             var controller = project.AddComponent<TimeLinePanelController>();
             var list = project.GetComponent<ProjectSettingsController>().timeLineListController;
-            SetField(controller, "panel", list.gameObject);
+            SetField(controller, "panel", list.GetComponent<ScrollRect>().content.gameObject);
             SetField(controller, "listController", list);
             Button(project, "ShowTimeLine", "Timeline", controller.Show);
             Button(project, "HideTimeLine", "Hide timeline", controller.Hide);
