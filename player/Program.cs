@@ -70,6 +70,9 @@ static class Program
     {
         var parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
         string verb = parts[0], path = parts.Length > 1 ? parts[1] : "", arg = parts.Length > 2 ? parts[2] : "";
+        // A name may hold spaces: while no object has the path, it takes the next word.
+        for (string[] word; Find(path) == null && arg != ""; path += " " + word[0], arg = word.Length > 1 ? word[1] : "")
+            word = arg.Split(' ', 2);
         switch (verb)
         {
             case "screen": Screen(); return;
@@ -91,7 +94,13 @@ static class Program
             case "type":
                 var input = go.GetComponent<InputField>();
                 if (input == null || !input.interactable) { Console.WriteLine("! " + path + " can't be typed in"); return; }
-                Send(() => { input.text = arg; input.OnDeselect(new BaseEventData(EventSystem.current)); });
+                // Typing selects the field and leaving it deselects it, which ends the edit.
+                Send(() =>
+                {
+                    EventSystem.current.SetSelectedGameObject(go, new BaseEventData(EventSystem.current));
+                    input.text = arg;
+                    EventSystem.current.SetSelectedGameObject(null, new BaseEventData(EventSystem.current));
+                });
                 return;
             case "toggle":
                 var t = go.GetComponent<Toggle>();

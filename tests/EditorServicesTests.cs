@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J2 (the editor's two entries), J21 language, J22 preferences, J23 notifications, J27 bug report,
+// J2 (the editor's two entries), J21 language, J22 preferences, J23 notifications (of a save), J27 bug report,
 // J28 crash report, J29 screenshot, J30 web link, J31 window, through the Advanced scene.
 public class EditorServicesTests : Fresh, IClassFixture<Servers>
 {
@@ -61,19 +61,16 @@ public class EditorServicesTests : Fresh, IClassFixture<Servers>
     }
 
     [Fact]
-    public void RenderLightsTheUnreadMarkAndOpeningTheListClearsIt()
+    public void SaveLightsTheUnreadMarkAndOpeningTheListClearsIt()
     {
         EditorParts.Build();
-        Choose("Canvas/RecordingSettings/Resolution", 2);
-        Ui.Type(EditorParts.Duration, "1");
-        OpenFileDialog.Input = new StringReader(Path.Combine(Folder, "out") + "\n");
-        Ui.Click("Canvas/TopBar/Render");
-        for (int i = 0; i < 200 && !Ui.Shown("Canvas/RenderingPopUp/Window"); i++) Ui.Settle();
+        OpenFileDialog.Input = new StringReader(Path.Combine(Folder, "project") + "\n");
+        Ui.Click("Canvas/TopBar/Save");
         Assert.True(Ui.Shown("Canvas/Notifications/Unread"));
 
         Ui.Click("Canvas/TopBar/Notifications");
         Assert.False(Ui.Shown("Canvas/Notifications/Unread"));
-        Assert.Equal("Rendering notification", Ui.Text("Canvas/Notifications/Layout/List/Content/Notification(Clone)/Title"));
+        Assert.Equal("Save", Ui.Text("Canvas/Notifications/Layout/List/Content/Notification(Clone)/Title"));
     }
 
     // The trusted certificates are read by the native TLS library, from the process's own environment.
