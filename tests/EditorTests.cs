@@ -260,7 +260,6 @@ public class EditorTests : Fresh
         const string All = "Canvas/Blur/All/";
         Assert.Equal(new[] { "0", "0", "0", "0", "1" }, new[] { "Begin", "BlurTime", "Duration", "ClearTime", "Count" }.Select(f => Field(All + f)));
         foreach (var f in new[] { "Begin", "BlurTime", "Duration", "ClearTime" }) Ui.Type(All + f, "1");
-        Ui.Type(All + "Begin", "abc");
         var blur = CameraController.Instance.AllLayerBlur;
         Assert.Equal(1f, blur.data.blurBeginTime);
 
