@@ -121,7 +121,7 @@ public class AnimationSettingsController : MonoBehaviour {
         return role;
     }
 
-    private void SetRoleVideoSetting(AnimationInformation settings)
+    public void SetRoleVideoSetting(AnimationInformation settings)
     {
          UserRoleSettings role = null;
          string roleName = LicenseInfo.GetLicense() == 1 ? "Pro" : "Standart";

@@ -1,9 +1,10 @@
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
 /// The preview tile of one PacksController animation. A click on the tile's button makes its
-/// animation the current one, which the choice of a pack to render from reads.
+/// animation the current one, which the choice of a pack to render from reads, and puts it in the scene.
 /// </summary>
 public class AnimationUIController : MonoBehaviour
 {
@@ -19,6 +20,21 @@ public class AnimationUIController : MonoBehaviour
 
     private void SelectAnimation()
     {
-        _packsController.GameController.CurrentSelectedAnimation = _anim;
+        GameController gameController = _packsController.GameController;
+        gameController.CurrentSelectedAnimation = _anim;
+        if (_anim.IsLocalAnim())
+        {
+            gameController.SetCurrentAnimation(_anim.AnimGameObject, _anim.SettingsXml.name);
+            return;
+        }
+
+        // A pack animation's model and settings come from their bundles first.
+        UnityAction loadingError = () => DialogBoxes.CallErrorBox("Connection error!", "Application need internet connection to load Animations.");
+        _packsController.LoadAnimGO(_anim.AnimBundleUrl, PacksController.ParseVersion(_anim.AnimBundleVersion), _anim.Id, progress => { }, animGO =>
+            _packsController.LoadAnimationSettings(_anim.SettingsBundleUrl, PacksController.ParseVersion(_anim.SettingsBundleVersion), _anim.Id, progress => { }, xml =>
+            {
+                gameController.XMLs.Add(xml);
+                gameController.SetCurrentAnimation(animGO, xml.name);
+            }, loadingError), loadingError);
     }
 }

@@ -52,6 +52,7 @@ public class AnimationsController : MonoBehaviour
 
         // Shows the built-in animations right away, without waiting for the catalogue download.
         LoadAllAnimations();
+        StartCoroutine(LoadAnimationsVersion());
     }
 
     public List<AnimationXmlInfo> GetAnimationsInfo()

@@ -71,6 +71,8 @@ public class CategoryCreateController : MonoBehaviour
 
     private void ResetPanel()
     {
+        // Animations selected for an abandoned category don't go into the next one.
+        CategoriesController.GetSelectedBundles().Clear();
         for (int i = 0; i < BundlesPanel.childCount; i++)
             Destroy(BundlesPanel.GetChild(i).gameObject);
 

@@ -67,6 +67,7 @@ public class GameController : MonoBehaviour {
     public ZDimCreator _zDimCreator;
 
     public string _currentAnimXmlName;
+    private AnimationMain _currentAnimation;
     public string _temporaryImagesFolder;
     public bool _rotationSphereEnable = false;
     public bool _firstAnimStart = false;
@@ -308,9 +309,46 @@ public class GameController : MonoBehaviour {
         SetTopBarButtons(true);
     }
 
+    /// <summary>
+    /// Makes the animation the current one: its instance replaces the previous one under
+    /// ForAnimationsUse, its settings XML is read and the user's role settings applied, and it gets
+    /// the current logo (when there is one) and its property and light panels. A missing XML keeps
+    /// the previous animation.
+    /// </summary>
+    public void SetCurrentAnimation(GameObject animation, string xmlName)
+    {
+        TextAsset xml = GetXml(xmlName);
+        if (xml == null)
+            return;
+        AnimationInformation info = _xmlFileLoader.GetAnimationInformationFromXml(xml);
+
+        foreach (Transform previous in ForAnimationsUse)
+            Destroy(previous.gameObject);
+        GameObject instance = Instantiate(animation, ForAnimationsUse);
+        WarmupAnimationObjectsAlbedo(instance);
+        _currentAnimation = instance.GetComponent<AnimationMain>();
+        _currentAnimXmlName = xmlName;
+        _animationSettings.SetRoleVideoSetting(info);
+
+        if (_currentLogoTexture != null)
+        {
+            _currentAnimation.SetAnimationLogoTexture(_currentLogoTexture);
+            _currentAnimation.ResizeLogoToNativeSize(_currentLogoTexture.width, _currentLogoTexture.height, false);
+            _currentAnimation.SetLogo3Dim(_currentLogo3DimMesh, info.Logo3Dim.Val);
+        }
+        FindObjectOfType<PropertiesController>().ReplaceAnimationParametersOnscreen(instance.GetComponent<PropertiesHolder>());
+        FindObjectOfType<LightPropertiesController>().ReplaceAnimationParametersOnscreen(instance.GetComponent<LightPropertiesHolder>());
+    }
+
     private void GenerateAnimation(bool recording)
     {
         DisableForAnimationsUseObjects();
+        // The current animation is shown again and started with the preview or the render.
+        if (_currentAnimation != null)
+        {
+            _currentAnimation.gameObject.SetActive(true);
+            _currentAnimation.StartAnimation(0, ProjectSettingsController.Instance.data.generalVideoSettings.duration);
+        }
 
         // The background holder is only activated for previews. While recording it keeps whatever
         // state it already has.

@@ -106,6 +106,7 @@ public class UIAnimController : MonoBehaviour
 
 	public void SelectAnimationInUI() {
 		transform.parent.gameObject.GetComponent<AnimationsSelectController>().SelectNewAnimation(_selectImage, AnimationSelectColor);
+		_gameController.SetCurrentAnimation(_gameController.Animations[AnimNum], _animInfo != null ? _animInfo.AnimXmlName : _animXmlName);
 	}
 
 	public void LoadSavedAnim(UnityAction initializing) {
