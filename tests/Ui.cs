@@ -73,8 +73,10 @@ public sealed class Servers : IDisposable
         m_Process.StandardOutput.ReadLine();
     }
 
-    public void Use() { Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "licensing.example=127.0.0.1:" + Port + ",assets.service.example=127.0.0.1:" + Port + ",account.membership.example=127.0.0.1:" + Port); }
-    public static void Unreachable() { Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "licensing.example=127.0.0.1:1,assets.service.example=127.0.0.1:1,account.membership.example=127.0.0.1:1"); }
+    public void Use() { Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "licensing.example=127.0.0.1:" + Port + ",assets.service.example=127.0.0.1:" + Port + ",account.membership.example=127.0.0.1:" + Port
+        + ",bundles.example=127.0.0.1:" + Port + ",animations.example=127.0.0.1:" + Port); }
+    public static void Unreachable() { Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "licensing.example=127.0.0.1:1,assets.service.example=127.0.0.1:1,account.membership.example=127.0.0.1:1"
+        + ",bundles.example=127.0.0.1:1,animations.example=127.0.0.1:1"); }
 
     public void Dispose() { try { m_Process.Kill(); } catch (InvalidOperationException) { } }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the program's outside HTTP servers: one minimal HTTP/1.1 listener on loopback,
 // routed by path. Any Host header is accepted, so mapped hosts (licensing.example,
-// assets.service.example) reach it.
+// assets.service.example, bundles.example, animations.example) reach it.
 using System;
 using System.IO;
 using System.Net;
@@ -58,6 +58,13 @@ static class Program
                 string[] parts = requestLine.Split(' ');
                 string[] target = (parts.Length > 1 ? parts[1] : "").Split('?', 2);
                 string path = target[0], query = target.Length > 1 ? target[1] : "", form = Encoding.UTF8.GetString(body);
+                byte[] file = Bundles.Reply(path);
+                if (file != null)
+                {
+                    stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: application/octet-stream\r\nContent-Length: " + file.Length + "\r\nConnection: close\r\n\r\n"));
+                    stream.Write(file);
+                    return;
+                }
                 int status = 200;
                 string json = path.StartsWith(Licensing.PathPrefix, StringComparison.Ordinal)
                     ? Licensing.Reply(path.Substring(Licensing.PathPrefix.Length), form)

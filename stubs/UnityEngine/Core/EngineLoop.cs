@@ -65,10 +65,10 @@ namespace UnityEngine
         internal static void RequestQuit() { s_QuitRequested = true; }
         internal static void CancelQuit() { s_QuitCancelled = true; }
 
-        /// <summary>True while a coroutine waits on a request or a scene load, or a scene load is pending.</summary>
+        /// <summary>True while a request is under way, a coroutine waits on a request or a scene load, or a scene load is pending.</summary>
         public static bool Busy
         {
-            get { return s_PendingScene != null || s_Coroutines.Exists(c => c.m_Waiting is AsyncOperation || (c.m_Stack.Count > 0 && c.m_Stack.Peek() is CustomYieldInstruction)); }
+            get { return s_PendingScene != null || WWW.InFlight || s_Coroutines.Exists(c => c.m_Waiting is AsyncOperation || (c.m_Stack.Count > 0 && c.m_Stack.Peek() is CustomYieldInstruction)); }
         }
 
         /// <summary>Runs frames until Time.time has advanced by the given seconds.</summary>

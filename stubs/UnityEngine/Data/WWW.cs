@@ -28,9 +28,15 @@ namespace UnityEngine
 
         public WWW(string url, WWWForm form) : this(url, form.data, form.headers, null) { }
 
+        // Requests not yet done, which the player and tests wait for (EngineLoop.Busy) also when a
+        // coroutine polls isDone with yield return null.
+        static int s_InFlight;
+        internal static bool InFlight => s_InFlight > 0;
+
         WWW(string url, byte[] postData, Dictionary<string, string> headers, string cachePath)
         {
             _url = url;
+            System.Threading.Interlocked.Increment(ref s_InFlight);
             Task.Run(() => Fetch(postData, headers, cachePath));
         }
 
@@ -126,6 +132,7 @@ namespace UnityEngine
             finally
             {
                 _done = true;
+                System.Threading.Interlocked.Decrement(ref s_InFlight);
             }
         }
 
