@@ -94,7 +94,10 @@ static class Program
                 dropdown.value = int.Parse(arg, CultureInfo.InvariantCulture);
                 return;
             case "slide":
-                var slider = go.GetComponent<Slider>();
+                var image = go.GetComponent<Image>();
+            if (image != null && image.enabled && (image.color != Color.white || image.material.HasProperty("_Color")))
+                Console.WriteLine("image    " + path + " = " + Hex(image.color) + (image.material.HasProperty("_Color") ? " material " + Hex(image.material.color) : ""));
+            var slider = go.GetComponent<Slider>();
                 if (slider == null || !slider.interactable) { Console.WriteLine("! " + path + " can't be slid"); return; }
                 slider.value = float.Parse(arg, CultureInfo.InvariantCulture);
                 return;
@@ -109,9 +112,22 @@ static class Program
 
     static string PathOf(GameObject go)
     {
-        var p = go.name;
-        for (var t = go.transform.parent; t != null; t = t.parent) p = t.name + "/" + p;
+        var p = Segment(go.transform);
+        for (var t = go.transform.parent; t != null; t = t.parent) p = Segment(t) + "/" + p;
         return p;
+    }
+
+    // The object's name; of siblings that share a name, the second is "name[2]", the third "name[3]"...
+    static string Segment(Transform t)
+    {
+        int n = 1;
+        for (int i = 0; t.parent != null && t.parent.GetChild(i) != t; i++) if (t.parent.GetChild(i).name == t.name) n++;
+        return n == 1 ? t.name : t.name + "[" + n + "]";
+    }
+
+    static string Hex(Color c)
+    {
+        return "#" + string.Concat(new[] { c.r, c.g, c.b, c.a }.Select(v => Mathf.RoundToInt(Mathf.Clamp01(v) * 255).ToString("X2")));
     }
 
     static string Label(GameObject go)
@@ -120,7 +136,7 @@ static class Program
         return label != null && label.text != "" ? " \"" + label.text + "\"" : "";
     }
 
-    // Each active text, input field, button, toggle, dropdown and slider, in hierarchy order.
+    // Each active text, input field, button, toggle, dropdown, tinted image and slider, in hierarchy order.
     static void Screen()
     {
         Console.WriteLine("--- screen");

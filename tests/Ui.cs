@@ -19,9 +19,17 @@ static class Ui
 
     static string PathOf(GameObject go)
     {
-        var p = go.name;
-        for (var t = go.transform.parent; t != null; t = t.parent) p = t.name + "/" + p;
+        var p = Segment(go.transform);
+        for (var t = go.transform.parent; t != null; t = t.parent) p = Segment(t) + "/" + p;
         return p;
+    }
+
+    // As the player names them: of siblings that share a name, the second is "name[2]", ...
+    static string Segment(Transform t)
+    {
+        int n = 1;
+        for (int i = 0; t.parent != null && t.parent.GetChild(i) != t; i++) if (t.parent.GetChild(i).name == t.name) n++;
+        return n == 1 ? t.name : t.name + "[" + n + "]";
     }
 
     public static bool Shown(string path) { var go = Find(path); return go != null && go.activeInHierarchy; }
