@@ -106,10 +106,7 @@ static class Program
                 dropdown.value = int.Parse(arg, CultureInfo.InvariantCulture);
                 return;
             case "slide":
-                var image = go.GetComponent<Image>();
-            if (image != null && image.enabled && (image.color != Color.white || image.material.HasProperty("_Color")))
-                Console.WriteLine("image    " + path + " = " + Hex(image.color) + (image.material.HasProperty("_Color") ? " material " + Hex(image.material.color) : ""));
-            var slider = go.GetComponent<Slider>();
+                var slider = go.GetComponent<Slider>();
                 if (slider == null || !slider.interactable) { Console.WriteLine("! " + path + " can't be slid"); return; }
                 slider.value = float.Parse(arg, CultureInfo.InvariantCulture);
                 return;
@@ -168,6 +165,9 @@ static class Program
             var dropdown = go.GetComponent<Dropdown>();
             if (dropdown != null && dropdown.enabled)
                 Console.WriteLine("dropdown " + path + " = " + dropdown.value + " [" + string.Join(" | ", dropdown.options.Select(o => o.text)) + "]");
+            var image = go.GetComponent<Image>();
+            if (image != null && image.enabled && (image.color != Color.white || image.material.HasProperty("_Color")))
+                Console.WriteLine("image    " + path + " = " + Hex(image.color) + (image.material.HasProperty("_Color") ? " material " + Hex(image.material.color) : ""));
             var slider = go.GetComponent<Slider>();
             if (slider != null && slider.enabled) Console.WriteLine("slider   " + path + " = " + slider.value.ToString(CultureInfo.InvariantCulture) + " (" + slider.minValue + ".." + slider.maxValue + ")");
         }

@@ -9,7 +9,8 @@ namespace Scenes
     /// <summary>
     /// The Advanced editor: the game controller and the cameras with their planes, the top bar
     /// (preview and render), the recording settings and progress, the project settings with the
-    /// timeline, the filter panel, notifications and the editor settings.
+    /// timeline, the filter panel, notifications and the editor settings; the animations, their
+    /// categories, the preview border and the current animation's property and light panels.
     /// </summary>
     public static class Advanced
     {
@@ -40,6 +41,10 @@ namespace Scenes
             ColorPicker(canvas);
             Project(canvas);
             Filters(canvas);
+            var animations = AnimationsPanel(canvas, gameController);
+            Categories(canvas, animations);
+            PreviewBorder(canvas);
+            PropertyPanels(canvas);
 
             world.SetActive(true);
             canvas.SetActive(true);
@@ -267,6 +272,152 @@ namespace Scenes
                 instance.name = data.displayName;
                 panel.cellList.Add(instance.GetComponent<FilterCell>());
             }
+        }
+
+        /// <summary>
+        /// The animations: the tiles of the built-in animations and the catalogue in List, those of
+        /// the bundle loader in Bundles, both shown or hidden by Open ("Opened"), and the bundles'
+        /// loading bar. The role settings of an animation reach the animation settings.
+        /// </summary>
+        static AnimationsController AnimationsPanel(GameObject canvas, GameController gameController)
+        {
+            var builtIn = Scenes.Animations.Register(gameController);
+            gameController._animationSettings.gameObject.AddComponent<SettingsActivatorController>();
+            var panel = Child(canvas, "Animations");
+            var controller = gameController.AnimController = panel.AddComponent<AnimationsPanelController>();
+            Button(panel, "Open", "Animations", controller.OpenBtnClick);
+            var list = Child(panel, "List");
+            list.AddComponent<AnimationsSelectController>();
+            controller.Scaler = list.AddComponent<UIAnimationsLayoutScaler>();
+            var bundles = Child(panel, "Bundles");
+            bundles.AddComponent<AnimationsSelectController>();
+            panel.AddComponent<Animator>().OnBool("Opened", opened => { list.SetActive(opened); bundles.SetActive(opened); });
+
+            var animations = panel.AddComponent<AnimationsController>();
+            animations.GameController = gameController;
+            animations.StartAnimations.Add(builtIn);
+            animations.UIAnimSpawner = list.AddComponent<UIAnimSpawner>();
+
+            var loader = controller.AssetBundleLoader = Add<AssetBundlesLoader>(panel, "Loading");
+            loader.UiAnimationsParent = bundles;
+            loader.AnimPanel = controller;
+            loader.LoadingSlider = Slider(loader.gameObject, "Bar", 0, 1);
+            loader.LoadingImage = Add<Image>(loader.gameObject, "Image");
+            loader.LoadingText = Label(loader.LoadingImage.gameObject, "Text", "");
+            return animations;
+        }
+
+        /// <summary>
+        /// The categories of categories.xml: Open shows them; a category lists its animations (a
+        /// click plays one) and Delete removes it; New makes one of a name, an info, a colour and
+        /// animations that are in no category.
+        /// </summary>
+        static void Categories(GameObject canvas, AnimationsController animations)
+        {
+            var categories = Child(canvas, "Categories");
+            var holder = categories.AddComponent<CategoriesHolder>();
+            var controller = categories.AddComponent<CategoriesController>();
+            controller.AnimationsController = animations;
+            controller.Palette = new System.Collections.Generic.List<Color> { new Color(0.9f, 0.22f, 0.27f), new Color(0.27f, 0.48f, 0.62f), new Color(0.16f, 0.62f, 0.56f) };
+            var panel = controller.CategoriesUIPanel = Child(categories, "Panel", false);
+            Button(categories, "Open", "Categories", () => panel.SetActive(true));
+            Button(panel, "Close", "Close", () => panel.SetActive(false));
+
+            holder.CategoriesPanel = Child(panel, "List");
+            holder.CategoriesPanel.AddComponent<Animator>();
+            controller.CategoryParent = Child(holder.CategoriesPanel, "Content").transform;
+            Button(holder.CategoriesPanel, "New", "New category", holder.GotoCreationPanel);
+            var item = Root("Category").AddComponent<CategoryPanelEvents>();
+            item.gameObject.AddComponent<Button>().onClick.AddPersistentListener(item.OnClick);
+            Label(item.gameObject, "Text", "");
+            Add<Image>(item.gameObject, "Image");
+            controller.CategoryPanel = Prefab(item.gameObject);
+
+            holder.CategoryBundlesPanel = Child(panel, "Bundles", false);
+            controller.BundlesPanel = Child(holder.CategoryBundlesPanel, "Content").transform;
+            holder.DeleteCategory = Add<Button>(holder.CategoryBundlesPanel, "Delete");
+            Label(holder.DeleteCategory.gameObject, "Text", "Delete");
+            Button(holder.CategoryBundlesPanel, "Return", "Return", holder.GoToCategoriesPanelFromCategory);
+            var bundle = Root("Bundle").AddComponent<CategoryBundleInfo>();
+            bundle.gameObject.AddComponent<Image>();
+            bundle.gameObject.AddComponent<Button>();
+            Label(bundle.gameObject, "Text", "");
+            controller.BundlePrefab = Prefab(bundle.gameObject);
+
+            var create = holder.CreateNewPanel = Child(panel, "Create", false);
+            var creator = controller.creator = create.AddComponent<CategoryCreateController>();
+            creator.CategoriesController = controller;
+            creator.AnimationsController = animations;
+            creator.CategoriesHolder = holder;
+            creator.NameField = Input(create, "Name");
+            creator.NameField.onEndEdit.AddPersistentListener(creator.NameChanged);
+            creator.InfoField = Input(create, "Info");
+            creator.InfoField.onEndEdit.AddPersistentListener(creator.InfoChanged);
+            creator.ColorsPanel = Child(create, "Colors").transform;
+            var swatch = Root("Color");
+            swatch.AddComponent<Image>();
+            swatch.AddComponent<Button>();
+            creator.ColorsPrefab = Prefab(swatch);
+            creator.BundlesPanel = Child(create, "Animations").transform;
+            creator.BundlePrefab = controller.BundlePrefab;
+            creator.CategoryPreview = Child(create, "Preview");
+            creator.CategoryPreview_image = creator.CategoryPreview.AddComponent<Image>();
+            creator.CategoryPreview_text = Label(creator.CategoryPreview, "Text", "Category");
+            creator.SaveButton = Button(create, "Save", "Save", creator.Save);
+            creator.SaveButton.interactable = false;
+            Button(create, "Return", "Return", holder.GotoCategoriesPanel);
+        }
+
+        /// <summary>The preview border by aspect, as the preview settings' dropdown picks it.</summary>
+        static void PreviewBorder(GameObject canvas)
+        {
+            var settings = Child(canvas, "PreviewSettings").AddComponent<PreviewSettingsController>();
+            var field = Child(settings.gameObject, "Border").AddComponent<EnumField>();
+            field.fieldName = Label(field.gameObject, "Name", "");
+            field.dropdownMenu = Add<Dropdown>(field.gameObject, "Dropdown");
+            field.dropdownMenu.onValueChanged.AddPersistentListener(field.OnDropdownChanged);
+            SetField(settings, "previewBorderField", field);
+
+            var border = Child(canvas, "PreviewBorder").AddComponent<PreviewBorderController>();
+            SetField(border, "landscapeBorder", Label(border.gameObject, "Landscape", "16:9 border").gameObject);
+            SetField(border, "portraitBorder", Label(border.gameObject, "Portrait", "9:16 border").gameObject);
+            SetField(border, "squareBorder", Label(border.gameObject, "Square", "1:1 border").gameObject);
+            border.transform.GetChild(1).gameObject.SetActive(false);
+            border.transform.GetChild(2).gameObject.SetActive(false);
+            SetField(border, "settingsController", settings);
+        }
+
+        /// <summary>The current animation's property panels (colour, text, picture) and light panels.</summary>
+        static void PropertyPanels(GameObject canvas)
+        {
+            var properties = Child(canvas, "Properties").AddComponent<PropertiesController>();
+            properties.PanelContainer = properties.gameObject;
+            var color = Root("ColorProperty").AddComponent<ColorProperty>();
+            Label(color.gameObject, "Text", "");
+            color.ColorImage = Add<Image>(color.gameObject, "Color");
+            color.HEXField = Input(color.gameObject, "Hex");
+            properties.ColorProperty = Prefab(color.gameObject);
+            var text = Root("TextProperty").AddComponent<TextProperty>();
+            Label(text.gameObject, "Text", "");
+            text.FontSize = Input(text.gameObject, "Size");
+            text.ColorImage = Add<Image>(text.gameObject, "Color");
+            properties.TextProperty = Prefab(text.gameObject);
+            var texture = Root("TextureProperty").AddComponent<TextureProperty>();
+            Label(texture.gameObject, "Text", "");
+            texture.PropertyImage = Add<Image>(texture.gameObject, "Picture");
+            texture.OptimalSizeText = Label(texture.gameObject, "Size", "");
+            properties.TextureProperty = Prefab(texture.gameObject);
+
+            var lights = Child(canvas, "Lights").AddComponent<LightPropertiesController>();
+            lights.PanelContainer = lights.gameObject;
+            var directional = Root("DirectionalLight").AddComponent<DirectionalLightProperty>();
+            Label(directional.gameObject, "Text", "Directional light");
+            directional.ColorImage = Add<Image>(directional.gameObject, "Color");
+            lights.DirectionalProperty = Prefab(directional.gameObject);
+            var point = Root("PointLight").AddComponent<PointLightProperty>();
+            Label(point.gameObject, "Text", "Point light");
+            point.ColorImage = Add<Image>(point.gameObject, "Color");
+            lights.PointProperty = Prefab(point.gameObject);
         }
 
         static GameObject SliderCell<C>(string name, Func<C, UnityAction<float>> changed) where C : BaseFilterSettingsCell
