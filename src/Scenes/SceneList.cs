@@ -12,6 +12,7 @@ namespace Scenes
         {
             EngineLoop.RegisterScene("FirstScene", FirstScene.Build);
             EngineLoop.RegisterScene("Advanced", Advanced.Build);
+            EngineLoop.RegisterScene("Wizard", Wizard.Build);
         }
     }
 }
