@@ -70,16 +70,16 @@ namespace Scenes
             var controller = root.AddComponent<AdvancedStandartAnimController>();
             controller.LogoAnimation = controller.LogoPositionGO = Child(root, "Logo");
             controller.LogoRotateGO = controller.LogoScaleGO = Child(controller.LogoAnimation, "Turn");
-            Logo(controller.LogoRotateGO);
-            controller.LogoRenderers = new List<Renderer> { controller.LogoRotateGO.transform.GetChild(0).GetComponent<Renderer>() };
-            controller.LogoResizer = controller.LogoRotateGO.GetComponentInChildren<LogoResizer>();
-            controller.Logo3D = controller.LogoRotateGO.GetComponentInChildren<ZDimCreator>();
+            var picture = Logo(controller.LogoRotateGO);
+            controller.LogoRenderers = new List<Renderer> { picture.GetComponent<Renderer>() };
+            controller.LogoResizer = picture.GetComponent<LogoResizer>();
+            controller.Logo3D = controller.LogoRotateGO.transform.Find("Logo3D").GetComponent<ZDimCreator>();
             Common(root, true);
             return root;
         }
 
         /// <summary>The logo's picture (first, as the controllers look it up) and its 3D extrusion.</summary>
-        static void Logo(GameObject parent)
+        static GameObject Logo(GameObject parent)
         {
             var picture = Child(parent, "Picture");
             picture.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Sprites/Default"));
@@ -88,6 +88,7 @@ namespace Scenes
             logo3D.AddComponent<MeshFilter>();
             logo3D.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
             logo3D.AddComponent<ZDimCreator>();
+            return picture;
         }
 
         /// <summary>
