@@ -33,6 +33,7 @@ namespace Scenes
             Cameras(world, canvas);
             gameController.UiController = TopBar(canvas);
             gameController._animationSettings = AnimationSettings(canvas);
+            Soundtrack(gameController._animationSettings);
             gameController.RenderingVideoPopUp = RenderingPopUp(canvas);
             gameController.PushController = Notifications(canvas);
             RecordingSettings(canvas);
@@ -41,6 +42,11 @@ namespace Scenes
             ColorPicker(canvas);
             Project(canvas);
             Filters(canvas);
+            ProjectFiles(canvas, gameController.PushController);
+            UndoRedo(world, canvas);
+            FilterPanel(canvas);
+            TimeLinePanel(canvas);
+            BlurPanels(world, canvas);
             var animations = AnimationsPanel(canvas, gameController);
             Categories(canvas, animations);
             PreviewBorder(canvas);
@@ -83,7 +89,54 @@ namespace Scenes
             var holder = plane.AddComponent<MovieBackgroundHolder>();
             holder.HolderPlaneName = name;
             holder.settingsController = Add<VideoPlaneSettingsController>(canvas, name + "Settings");
+            PlanePanel(holder);
             return holder;
+        }
+
+        /// <summary>
+        /// A plane's panel: Image and Clear, the offset sliders (centred on 0) and the scale sliders
+        /// (10 is the plane's own size). The two video planes also have Video, with their converter,
+        /// its "converting" panel and its "set as background" panel; the converted files go to a
+        /// folder of each plane's own. The foreground video keeps its alpha as a mask.
+        /// </summary>
+        static void PlanePanel(MovieBackgroundHolder holder)
+        {
+            var panel = holder.settingsController;
+            holder.NonTransparentImageOrVideo = new Material(Shader.Find("Unlit/Texture"));
+            holder.TransparentImage = new Material(Shader.Find("Unlit/Transparent"));
+            panel.imageButton = PanelButton(panel.gameObject, "Image");
+            panel.clearButton = PanelButton(panel.gameObject, "Clear");
+            panel.planeOffsetX = Slider(panel.gameObject, "OffsetX", -100, 100);
+            panel.planeOffsetY = Slider(panel.gameObject, "OffsetY", -100, 100);
+            panel.planeScaleX = Slider(panel.gameObject, "ScaleX", 1, 20);
+            panel.planeScaleY = Slider(panel.gameObject, "ScaleY", 1, 20);
+            panel.SetScale(10, 10);
+            if (holder.HolderPlaneName == "ForegroundImagePlane")
+                return;
+
+            panel.videoButton = PanelButton(panel.gameObject, "Video");
+            var converter = holder.gameObject.AddComponent<MovieConverter>();
+            holder.gameObject.AddComponent<FFMPEG.VideoConverter>();
+            converter.VideoConvertingPanel = Child(panel.gameObject, "Converting", false);
+            Label(converter.VideoConvertingPanel, "Text", "Converting the video...");
+            converter.SetConvertedVideoAsBackgroundPanel = Child(panel.gameObject, "SetAs", false);
+            Label(converter.SetConvertedVideoAsBackgroundPanel, "Text", "The video is converted.");
+            Button(converter.SetConvertedVideoAsBackgroundPanel, "Set", "Set as background", converter.SetBackgroundVideo);
+            if (holder.HolderPlaneName == "ForegroundVideoPlane")
+            {
+                holder.UsesAlpha = converter.UsesAlpha = true;
+                converter.RESULT_VIDEO_PATH = "/ForegroundVideo/ForegroundVideo.ogg";
+                converter.RESULT_ALPHA_VIDEO_PATH = "/ForegroundVideo/ForegroundVideo_alpha.ogg";
+                converter.RESULT_AUDIO_PATH = "/ForegroundVideo/ForegroundAudioTrack.ogg";
+            }
+        }
+
+        /// <summary>A button that the code wires itself (MovieBackgroundHolder.InitSettingsController).</summary>
+        static Button PanelButton(GameObject panel, string name)
+        {
+            var button = Add<Button>(panel, name);
+            Label(button.gameObject, "Text", name);
+            return button;
         }
 
         static UiController TopBar(GameObject canvas)
@@ -104,6 +157,14 @@ namespace Scenes
             animator.OnTrigger("Deactivate", () => state.text = "Transparent video: off");
             SetField(ui, "transparentVideoSwitch", transparentSwitch);
             return ui;
+        }
+
+        /// <summary>The soundtrack: Select (copied, or converted to ogg by ffmpeg) and Clear, beside the file's name.</summary>
+        static void Soundtrack(AnimationSettingsController settings)
+        {
+            settings.gameObject.AddComponent<FFMPEG.AudioConverter>();
+            Button(settings.gameObject, "SelectAudio", "Select audio", settings.SelectAudioFile);
+            Button(settings.gameObject, "ClearAudio", "Clear audio", settings.ClearAudioFile);
         }
 
         static AnimationSettingsController AnimationSettings(GameObject canvas)
@@ -418,6 +479,79 @@ namespace Scenes
             Label(point.gameObject, "Text", "Point light");
             point.ColorImage = Add<Image>(point.gameObject, "Color");
             lights.PointProperty = Prefab(point.gameObject);
+        }
+
+        /// <summary>Save, Save As and Open on the top bar; the quit question.</summary>
+        static void ProjectFiles(GameObject canvas, PushNotificationsController push)
+        {
+            var files = Child(canvas, "ProjectFiles");
+            var saveLoad = files.AddComponent<SaveLoad>();
+            saveLoad.Panel = Child(files, "Panel", false);
+            saveLoad.PanelAs = Child(files, "PanelAs", false);
+            saveLoad.PanelWithClose = Child(files, "PanelWithClose", false);
+            saveLoad.PushController = push;
+            files.AddComponent<SaveProjectBeforeExit>().ProjectSaveLoad = saveLoad;
+            var bar = canvas.transform.Find("TopBar").gameObject;
+            Button(bar, "Save", "Save", () => saveLoad.SaveProject());
+            Button(bar, "SaveAs", "Save As", () => saveLoad.SaveAsProject());
+            Button(bar, "Open", "Open", () => saveLoad.LoadProject());
+        }
+
+        static void UndoRedo(GameObject world, GameObject canvas)
+        {
+            var actions = world.transform.Find("Actions").GetComponent<ActionsController>();
+            var bar = canvas.transform.Find("TopBar").gameObject;
+            Button(bar, "Undo", "Undo", actions.Undo);
+            Button(bar, "Redo", "Redo", actions.Redo);
+        }
+
+        /// <summary>The filter panel's tabs, search, open and clear-all buttons, the colour cells' preview and the picker's hex field.</summary>
+        static void FilterPanel(GameObject canvas)
+        {
+            var panel = canvas.transform.Find("Filters").GetComponent<FilterPanelController>();
+            panel.gameObject.AddComponent<Animator>();
+            Button(panel.gameObject, "Open", "Filters", panel.OpenBtnClick);
+            Button(panel.gameObject, "ClearAll", "Clear all", panel.ClearAllEffect);
+            var tabs = panel.animatedOrStaticTabController;
+            Button(tabs.gameObject, "Static", "Static", tabs.StaticTabClick);
+            Button(tabs.gameObject, "Animated", "Animated", tabs.AnimatedTabClick);
+            panel.searchField.onValueChanged.AddPersistentListener(panel.searchChanged);
+            var color = panel.settingsController.colorPrefab.GetComponent<FilterSettingsColorCell>();
+            color.preview.gameObject.AddComponent<Button>().onClick.AddPersistentListener(color.onColorClick);
+            var picker = canvas.transform.Find("ColorPicker");
+            picker.GetComponent<ColorPickerController>().HEXText = Input(picker.Find("Picker").gameObject, "HEX");
+        }
+
+        /// <summary>The timeline's rows are hidden at start; its buttons show and hide them.</summary>
+        static void TimeLinePanel(GameObject canvas)
+        {
+            var project = canvas.transform.Find("Project").gameObject;
+            var controller = project.AddComponent<TimeLinePanelController>();
+            var list = project.GetComponent<ProjectSettingsController>().timeLineListController;
+            SetField(controller, "panel", list.GetComponent<ScrollRect>().content.gameObject);
+            SetField(controller, "listController", list);
+            Button(project, "ShowTimeLine", "Timeline", controller.Show);
+            Button(project, "HideTimeLine", "Hide timeline", controller.Hide);
+        }
+
+        static void BlurPanels(GameObject world, GameObject canvas)
+        {
+            var cameraController = world.transform.Find("Cameras").GetComponent<CameraController>();
+            var blur = Child(canvas, "Blur");
+            SetField(cameraController, "blurMainLayerSettingsController", BlurPanel(blur, "Main"));
+            SetField(cameraController, "blurAllLayerSettingsController", BlurPanel(blur, "All"));
+        }
+
+        /// <summary>Blur start, ramp up, hold, ramp down (seconds) and the number of cycles.</summary>
+        static AnimatedBlurPanelController BlurPanel(GameObject parent, string name)
+        {
+            var panel = Add<AnimatedBlurPanelController>(parent, name);
+            panel.blurBeginTimeField = Input(panel.gameObject, "Begin");
+            panel.blurTimeField = Input(panel.gameObject, "BlurTime");
+            panel.blurDurationField = Input(panel.gameObject, "Duration");
+            panel.clearTimeField = Input(panel.gameObject, "ClearTime");
+            panel.countField = Input(panel.gameObject, "Count");
+            return panel;
         }
 
         static GameObject SliderCell<C>(string name, Func<C, UnityAction<float>> changed) where C : BaseFilterSettingsCell
