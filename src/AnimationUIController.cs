@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The preview tile of one PacksController animation. A click on the tile's button makes its
-/// animation the current one, which the choice of a pack to render from reads, and puts it in the scene.
+/// animation the current one, which the choice of a pack to render from reads, and puts it in
+/// the scene.
 /// </summary>
 public class AnimationUIController : MonoBehaviour
 {

@@ -47,6 +47,8 @@ public class AnimationTests : Fresh
 
         Ui.Click("Canvas/TopBar/Play");
         Assert.True(glow.gameObject.activeInHierarchy);
+        Ui.Click("Canvas/Animations/Open");
+        Assert.False(Ui.Shown(List + "GlowLogo"));
         Ui.Find("Canvas/PreviewSettings/Border/Dropdown").GetComponent<Dropdown>().value = 2;
         Ui.Settle();
         Assert.True(Ui.Shown("Canvas/PreviewBorder/Square"));
