@@ -72,6 +72,10 @@ public class AnimationTests : Fresh
             EditorParts.Build();
             Ui.Click("Canvas/Categories/Open");
             Ui.Click(Categories + "List/New");
+            Ui.Click(Categories + "Create/Animations/Bundle(Clone)");
+            Ui.Click(Categories + "Create/Return");
+            EngineLoop.RunFor(1.2f);
+            Ui.Click(Categories + "List/New");
             Ui.Type(Categories + "Create/Name", "Mine");
             Ui.Click(Categories + "Create/Animations/Bundle(Clone)");
             Ui.Click(Categories + "Create/Animations/Bundle(Clone)[2]");
