@@ -48,11 +48,12 @@ public class RendersDecrementController : MonoBehaviour
 
     /// <summary>
     /// A failed decrement is not retried here. It is recorded as unsent in local data, and
-    /// ResendUserNotSendedDecrements sends it again after the next pack load.
+    /// ResendUserNotSendedDecrements sends it again after the next pack load. No reply parses as
+    /// "Ok" with no pack, and is a failure too.
     /// </summary>
     private void CheckNormalResponse(PackData data, int packId)
     {
-        if (data.Status == "Ok")
+        if (data.Status == "Ok" && data.Pack != null)
         {
             _localData.DecrementPackCount(data.Pack.data.attributes.pack_id);
         }
@@ -68,7 +69,7 @@ public class RendersDecrementController : MonoBehaviour
     /// </summary>
     private void CheckResendResponse(PackData data)
     {
-        if (data.Status == "Ok")
+        if (data.Status == "Ok" && data.Pack != null)
         {
             _localData.DecrementNotSendedPacks(data.Pack.data.attributes.pack_id);
         }

@@ -576,6 +576,21 @@ namespace Scenes
             go.AddComponent<LocalDataController>();
             var packs = go.AddComponent<PacksController>();
             packs.UIAnimSpawner = Add<UIAnimSpawner>(go, "Tiles");
+            // The tiles of the placeholder animations that the pack bundles name ("packtiles/NAME");
+            // GlowLogo also ships with the program as a free animation.
+            foreach (var name in new[] { "SpinLogo", "GlowLogo" })
+            {
+                var tile = Root(name);
+                tile.AddComponent<Button>();
+                tile.AddComponent<AnimationUIController>();
+                Label(tile, "Name", name);
+                Resources.Register("packtiles/" + name, tile);
+            }
+            packs.FreeAnimationsData = new System.Collections.Generic.List<FreeAnimData>
+            {
+                new FreeAnimData { Id = "free-GlowLogo", Version = 1, Name = "GlowLogo", AnimGameObject = Resources.Load<GameObject>("animprefabs/GlowLogo"),
+                    UIGameObject = Resources.Load<GameObject>("packtiles/GlowLogo"), SettingsXml = Resources.Load<TextAsset>("Animations/GlowLogo") }
+            };
             packs.PushController = gameController.PushController;
             packs.GameController = gameController;
             packs.UIController = gameController.UiController;
