@@ -42,12 +42,44 @@ public class AccountTests : Fresh, IClassFixture<Servers>
         Ui.Click(Panel + "SignIn");
     }
 
+    void SetPack(string login, int packId, int rendersLeft, string animations = "")
+    {
+        var form = new Dictionary<string, string>
+        {
+            ["login"] = login, ["pack_id"] = packId.ToString(), ["name"] = "Pack " + packId,
+            ["renders_left"] = rendersLeft.ToString(), ["animations"] = animations
+        };
+        using var client = new HttpClient();
+        Assert.True(client.PostAsync("http://127.0.0.1:" + m_Servers.Port + "/test/packs", new FormUrlEncodedContent(form)).Result.IsSuccessStatusCode);
+    }
+
+    static string[] Tiles() { return Ui.Find("Canvas/Packs/Tiles").GetComponentsInChildren<Button>().Select(b => b.GetComponentInChildren<Text>().text).ToArray(); }
+
+    static LocalPack Kept(int packId) { return LocalDataController.Instance.GetUserLocalDataById("101").LocalPacks.Single(p => p.Pack.PackId == packId); }
+
+    // A pack animation (its tile after the free GlowLogo's) renders once a pack is chosen, which
+    // the charge takes a render from. Other tests' packs of alice may be offered too.
+    void RenderWithPack(string file, int packId)
+    {
+        Ui.Type(EditorParts.Duration, "1");
+        Ui.Click("Canvas/Packs/Tiles/GlowLogo(Clone)[2]");
+        Ui.Click(Top + "Render");
+        var packs = Ui.Find("Canvas/PackSelect/Packs").GetComponent<Dropdown>();
+        packs.value = packs.options.FindIndex(o => o.text.StartsWith("Pack " + packId + " "));
+        OpenFileDialog.Input = new StringReader(file + "\n");
+        Ui.Click("Canvas/PackSelect/Render");
+        for (int i = 0; i < 200 && !Ui.Shown("Canvas/RenderingPopUp/Window"); i++) Ui.Settle();
+        Assert.True(File.Exists(file + ".mp4"));
+    }
+
+    // bob has no packs in any test: he sees the free animation alone.
     [Fact]
     public void SignedInUserIsRememberedUntilLogout()
     {
-        SignIn("alice", "alice-pass");
+        SignIn("bob", "bob-pass");
         Assert.True(Ui.Shown(Top + "Logout"));
         Assert.False(Ui.Shown("Canvas/Authentication/Panel"));
+        Assert.Equal(new[] { "GlowLogo" }, Tiles());
 
         Start();
         Assert.True(Ui.Shown(Top + "Logout"));
@@ -66,6 +98,41 @@ public class AccountTests : Fresh, IClassFixture<Servers>
         Assert.Equal("Authentication fail!", Ui.Text(Popup + "Title"));
         Assert.StartsWith("Invalid login or password", Ui.Text(Popup + "Message"));
         Assert.True(Ui.Shown(Top + "Login"));
+    }
+
+    [Fact]
+    public void PackAnimationRenderChargesTheChosenPack()
+    {
+        SetPack("alice", 7, 3, "41");
+        SetPack("alice", 8, 0, "41");
+        SignIn("alice", "alice-pass");
+        Assert.Equal(new[] { "GlowLogo", "GlowLogo" }, Tiles());
+
+        Assert.Contains("Pack 7 loaded. Now you have more animations.", Ui.Find("Canvas/Notifications").GetComponentsInChildren<PushNotification>(true).Select(n => n.Text.text));
+
+        RenderWithPack(Path.Combine(Folder, "first"), 7);
+        Assert.Equal((2, 0), (Kept(7).Pack.RendersLeft, Kept(7).RendersNotSended));
+
+        Ui.Click("Canvas/RenderingPopUp/Window/Ok");
+        Ui.Click(Top + "Render");
+        Assert.Contains("Pack 7 (2 renders left)", Ui.Find("Canvas/PackSelect/Packs").GetComponent<Dropdown>().options.Select(o => o.text));
+        Assert.DoesNotContain(Ui.Find("Canvas/PackSelect/Packs").GetComponent<Dropdown>().options, o => o.text.StartsWith("Pack 8 "));
+    }
+
+    // The stand-in down: the charge is kept, counted against the pack, and resent once the next
+    // start has loaded the packs again.
+    [Fact]
+    public void UnsentChargeIsResentAtTheNextStart()
+    {
+        SetPack("alice", 9, 5, "41");
+        SignIn("alice", "alice-pass");
+        Servers.Unreachable();
+        RenderWithPack(Path.Combine(Folder, "offline"), 9);
+        Assert.Equal((5, 1), (Kept(9).Pack.RendersLeft, Kept(9).RendersNotSended));
+
+        m_Servers.Use();
+        Start();
+        Assert.Equal(0, Kept(9).RendersNotSended);
     }
 
     static void MemberLogin(string login, string password)

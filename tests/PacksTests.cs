@@ -3,11 +3,10 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-// J25: purchased packs, their local encrypted cache, charging a render to a pack and resending
-// unsent charges. The asset-service stand-in signs in the users of its users.json and bills
+// J25's rules: the packs' local encrypted cache, and the charges that the stand-in refuses (the
+// job itself goes through the Advanced scene in AccountTests). The asset-service stand-in bills
 // nobody: a user has packs only when a test sets them (SetPack). The stand-in runs for the whole
 // class, so each test sets the packs it uses and looks only at those.
 public class PacksTests : Fresh, IClassFixture<Servers>
@@ -64,21 +63,6 @@ public class PacksTests : Fresh, IClassFixture<Servers>
     static UserLocalData Local(string userId) { return LocalDataController.Instance.GetUserLocalDataById(userId); }
 
     [Fact]
-    public void AcceptedChargeTakesARenderFromTheKeptPack()
-    {
-        API.UserInfo user = SignIn("alice", "alice-pass");
-        SetPack("alice", 7, 3);
-        RendersDecrementController charger = Charger(user.data.id, LocalPack(7, 3));
-
-        charger.SendDecrementRender(user.data.attributes.auth_token, 7);
-        Ui.Settle();
-
-        Assert.Equal(2, Kept(Local(user.data.id), 7).Pack.RendersLeft);
-        Assert.Equal(0, Kept(Local(user.data.id), 7).RendersNotSended);
-        Assert.Equal(2, Kept(SavedFile().Users.Single(), 7).Pack.RendersLeft);
-    }
-
-    [Fact]
     public void RefusedChargeIsKeptAsUnsent()
     {
         API.UserInfo user = SignIn("alice", "alice-pass");
@@ -94,13 +78,13 @@ public class PacksTests : Fresh, IClassFixture<Servers>
         Assert.Equal(1, Kept(SavedFile().Users.Single(), packId).RendersNotSended);
     }
 
-    [Theory]
-    [InlineData(5, 1)]   // accepted: one unsent charge less
-    [InlineData(0, 2)]   // refused: kept for the next load
-    public void ResentChargeClearsOneUnsentWhenAccepted(int serverRendersLeft, int unsentAfter)
+    // A resend that the stand-in refuses stays unsent for the next load (an accepted one: the
+    // Advanced scene's tests).
+    [Fact]
+    public void RefusedResendStaysUnsent()
     {
         API.UserInfo user = SignIn("alice", "alice-pass");
-        SetPack("alice", 11, serverRendersLeft);
+        SetPack("alice", 11, 0);
         RendersDecrementController charger = Charger(user.data.id, LocalPack(11, 5));
         Kept(Local(user.data.id), 11).RendersNotSended = 2;
         LocalDataController.Instance.SaveLocalData();
@@ -108,9 +92,9 @@ public class PacksTests : Fresh, IClassFixture<Servers>
         charger.ResendDecrementRender(user.data.attributes.auth_token, 11);
         Ui.Settle();
 
-        Assert.Equal(unsentAfter, Kept(Local(user.data.id), 11).RendersNotSended);
+        Assert.Equal(2, Kept(Local(user.data.id), 11).RendersNotSended);
         Assert.Equal(5, Kept(Local(user.data.id), 11).Pack.RendersLeft);
-        Assert.Equal(unsentAfter, Kept(SavedFile().Users.Single(), 11).RendersNotSended);
+        Assert.Equal(2, Kept(SavedFile().Users.Single(), 11).RendersNotSended);
     }
 
     [Fact]
@@ -165,109 +149,5 @@ public class PacksTests : Fresh, IClassFixture<Servers>
         Assert.Contains(errors, e => e.StartsWith("Local data can't be read"));
 
         void Log(string message, string stack, LogType type) { if (type == LogType.Error) errors.Add(message); }
-    }
-
-    // PacksLoader takes the token of the signed-in user from the object tagged AuthenticationInfo.
-    static PacksLoader Loader(API.UserInfo user, List<API.Packs> loaded, List<API.RequestError> errors)
-    {
-        var info = new GameObject("AuthenticationInfo") { tag = "AuthenticationInfo" };
-        info.AddComponent<AuthenticationData>().UserInfo = user;
-        var loader = new GameObject("Loader").AddComponent<PacksLoader>();
-        loader.PacksLoadedEvent.AddListener(loaded.Add);
-        loader.ErrorLoading.AddListener(errors.Add);
-        return loader;
-    }
-
-    [Fact]
-    public void UnpaidUserHasNoPacksUntilATestSetsOne()
-    {
-        API.UserInfo user = SignIn("bob", "bob-pass");   // the only test that gives bob a pack
-        var loaded = new List<API.Packs>();
-        PacksLoader loader = Loader(user, loaded, new List<API.RequestError>());
-
-        loader.LoadPacksAndAnimations(true);
-        Ui.Settle();
-        Assert.Empty(loaded.Single().data);
-
-        SetPack("bob", 31, 5, "monthly", "41,42");
-        loader.LoadPacksAndAnimations(true);
-        Ui.Settle();
-
-        API.PacksData pack = loaded[1].data.Single();
-        Assert.Equal((31, "Pack 31", 5, "monthly"), (pack.attributes.pack_id, pack.attributes.pack_name, pack.attributes.renders_left, pack.attributes.type));
-        Assert.Equal(new[] { "41", "42" }, pack.relationships.animations.data.Select(a => a.id));
-        Assert.Equal(new[] { "41", "42" }, loaded[1].included.Select(a => a.id));
-    }
-
-    [Fact]
-    public void PacksOfAnUnknownTokenAreAnError()
-    {
-        var user = new API.UserInfo { data = new API.UserJsonData { id = "101", attributes = new API.UserAttributes { auth_token = "not-a-token" } } };
-        var loaded = new List<API.Packs>();
-        var errors = new List<API.RequestError>();
-
-        Loader(user, loaded, errors).LoadPacksAndAnimations(false);
-        Ui.Settle();
-
-        Assert.Empty(loaded);
-        Assert.Equal(401, errors.Single().errors.Single().code);
-    }
-
-    [Fact]
-    public void WrongPasswordIsAnError()
-    {
-        API.UserData reply = null;
-        new GameObject("Requests").AddComponent<API.UserRequests>().Authenticate(true, "alice", "wrong", data => reply = data);
-        Ui.Settle();
-
-        Assert.Equal("Error", reply.Status);
-        Assert.Null(reply.UserInfo);
-        Assert.Equal(401, reply.Error.errors.Single().code);
-    }
-
-    // PacksController on its own object with the local data and a preview spawner; the pack set
-    // here has no animations, so no preview bundle is loaded.
-    [Fact]
-    public void LoadedPacksAreKeptLocallyAndTheirUnsentChargesResent()
-    {
-        API.UserInfo user = SignIn("alice", "alice-pass");
-        SetPack("alice", 12, 6);
-        var go = new GameObject("PacksController");
-        go.AddComponent<LocalDataController>().MergeUserLocalPacks(user.data.id, new List<Pack> { LocalPack(12, 7) });
-        Kept(Local(user.data.id), 12).RendersNotSended = 1;
-        var info = new GameObject("AuthenticationInfo") { tag = "AuthenticationInfo" };
-        info.AddComponent<AuthenticationData>().UserInfo = user;
-        var controller = go.AddComponent<PacksController>();
-        controller.UIAnimSpawner = new GameObject("Spawner").AddComponent<UIAnimSpawner>();
-        controller.PushController = Notifications();
-        Ui.Settle(1);
-
-        controller.LoadPacks();
-        Ui.Settle();
-
-        Assert.Equal(6, controller.Packs.Single(p => p.PackId == 12).RendersLeft);
-        Assert.Equal((6, 0), (Kept(Local(user.data.id), 12).Pack.RendersLeft, Kept(Local(user.data.id), 12).RendersNotSended));
-        Assert.Contains("Pack 12 loaded. Now you have more animations.", controller.PushController.NotificationsLayout.GetComponentsInChildren<PushNotification>().Select(n => n.Text.text));
-    }
-
-    static PushNotificationsController Notifications()
-    {
-        var push = new GameObject("Notifications").AddComponent<PushNotificationsController>();
-        push.NotificationsLayout = new GameObject("Layout");
-        new GameObject("Header").transform.SetParent(push.NotificationsLayout.transform);
-        var list = new GameObject("Scroll");
-        list.transform.SetParent(push.NotificationsLayout.transform);
-        new GameObject("List").transform.SetParent(list.transform);
-        push.HasNotification = new GameObject("Unread").AddComponent<Image>();
-        var item = new GameObject("Notification").AddComponent<PushNotification>();
-        item.Title = item.gameObject.AddComponent<Text>();
-        item.Text = new GameObject("Text").AddComponent<Text>();
-        item.Text.transform.SetParent(item.transform);
-        item.Timestamp = new GameObject("Time").AddComponent<Text>();
-        item.Timestamp.transform.SetParent(item.transform);
-        item.Indicator = new GameObject("Indicator").AddComponent<Image>();
-        item.Indicator.transform.SetParent(item.transform);
-        push.NotificationPrefab = item.gameObject;
-        return push;
     }
 }
