@@ -80,7 +80,7 @@ static class Program
             case "type":
                 var input = go.GetComponent<InputField>();
                 if (input == null || !input.interactable) { Console.WriteLine("! " + path + " can't be typed in"); return; }
-                input.text = arg;
+                TypeByCharacter(input, arg);
                 input.OnDeselect(new BaseEventData(EventSystem.current));
                 return;
             case "toggle":
@@ -99,7 +99,76 @@ static class Program
                 slider.value = float.Parse(arg, CultureInfo.InvariantCulture);
                 return;
         }
+        if (verb == "press") { Press(go, arg); return; }
+        if (verb == "save") { Save(go, arg); return; }
         Console.WriteLine("! unknown action " + verb);
+    }
+
+    // As a user types: the part that differs from the field's text is deleted one character at a
+    // time, then the new part is typed one character at a time.
+    static void TypeByCharacter(InputField input, string text)
+    {
+        string old = input.text;
+        int start = 0, end = 0;
+        while (start < old.Length && start < text.Length && old[start] == text[start]) start++;
+        while (end < old.Length - start && end < text.Length - start && old[old.Length - 1 - end] == text[text.Length - 1 - end]) end++;
+        for (int i = old.Length - end; i > start; i--) input.text = input.text.Remove(i - 1, 1);
+        for (int i = start; i < text.Length - end; i++) input.text = input.text.Insert(i, text[i].ToString());
+    }
+
+    // press PATH X Y: the pointer enters, goes down and up at (X, Y) from the bottom left corner of
+    // the control, on the topmost object there under it that takes pointer events.
+    static void Press(GameObject go, string arg)
+    {
+        var xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+        var rt = (RectTransform)go.transform;
+        var point = rt.TransformPoint(new Vector3(xy[0] + rt.rect.x, xy[1] + rt.rect.y, 0));
+        var target = EngineLoop.SceneObjects().LastOrDefault(g => g.activeInHierarchy && g.transform is RectTransform r
+            && (g == go || PathOf(g).StartsWith(PathOf(go) + "/")) && g.GetComponent<IEventSystemHandler>() != null && Contains(r, point));
+        if (target == null) { Console.WriteLine("! nothing to press there"); return; }
+        var data = new PointerEventData(EventSystem.current) { position = new Vector2(point.x, point.y) };
+        foreach (var h in target.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(data);
+        foreach (var h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+        foreach (var h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+    }
+
+    static bool Contains(RectTransform r, Vector3 p)
+    {
+        Vector3 a = r.TransformPoint(new Vector3(r.rect.x, r.rect.y, 0)), b = r.TransformPoint(new Vector3(r.rect.x + r.rect.width, r.rect.y + r.rect.height, 0));
+        return p.x >= Math.Min(a.x, b.x) && p.x <= Math.Max(a.x, b.x) && p.y >= Math.Min(a.y, b.y) && p.y <= Math.Max(a.y, b.y);
+    }
+
+    // save PATH FILE: the mesh of the object as a Wavefront OBJ file (FILE ending in .obj), or the
+    // picture it shows (Image sprite, RawImage or renderer texture) as a PNG file.
+    static void Save(GameObject go, string file)
+    {
+        var filter = go.GetComponent<MeshFilter>();
+        if (file.EndsWith(".obj") && filter != null && filter.mesh != null)
+        {
+            var m = filter.mesh;
+            var lines = m.vertices.Select(v => FormattableString.Invariant($"v {v.x} {v.y} {v.z}"))
+                .Concat(m.uv.Select(v => FormattableString.Invariant($"vt {v.x} {v.y}")))
+                .Concat(Enumerable.Range(0, m.triangles.Length / 3).Select(i => "f " + string.Join(" ", m.triangles.Skip(i * 3).Take(3).Select(n => (n + 1) + "/" + (n + 1)))));
+            System.IO.File.WriteAllLines(file, lines);
+            Console.WriteLine("saved " + file + ": " + m.vertices.Length + " vertices, " + m.triangles.Length / 3 + " triangles");
+            return;
+        }
+        var image = go.GetComponent<Image>();
+        var raw = go.GetComponent<RawImage>();
+        var renderer = go.GetComponent<Renderer>();
+        var texture = image != null && image.sprite != null ? image.sprite.texture : raw != null ? raw.texture : renderer != null && renderer.sharedMaterial != null ? renderer.sharedMaterial.mainTexture : null;
+        if (texture is RenderTexture rtex)
+        {
+            var copy = new Texture2D(rtex.width, rtex.height);
+            var was = RenderTexture.active;
+            RenderTexture.active = rtex;
+            copy.ReadPixels(new Rect(0, 0, rtex.width, rtex.height), 0, 0);
+            RenderTexture.active = was;
+            texture = copy;
+        }
+        if (!(texture is Texture2D t)) { Console.WriteLine("! " + PathOf(go) + " shows no picture"); return; }
+        System.IO.File.WriteAllBytes(file, t.EncodeToPNG());
+        Console.WriteLine("saved " + file + ": " + t.width + "x" + t.height);
     }
 
     static GameObject Find(string path)

@@ -30,12 +30,12 @@ public class AnimationProperty {
     public int MaterialNumber = 0;
 
     /// <summary>
-    /// With IncludeChildren, Objects is replaced by every object in each listed hierarchy. Without
-    /// it, the list is left as it is.
+    /// With IncludeChildren, Objects is replaced by every object in each listed hierarchy, once:
+    /// the panels call this each time they are shown. Without it, the list is left as it is.
     /// </summary>
     public void Initialize()
     {
-        if (IncludeChildren)
+        if (IncludeChildren && _NewObjects == null)
         {
             _NewObjects = new List<GameObject>();
             foreach (GameObject obj in Objects)

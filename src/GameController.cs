@@ -136,6 +136,37 @@ public class GameController : MonoBehaviour {
         Initializing();
     }
 
+    /// <summary>
+    /// The chosen logo image (ImageLoader, the magic wand's Save) becomes the current logo and is
+    /// extruded again; Update hands it on with the new mesh.
+    /// </summary>
+    public void SetLogo(Texture2D texture)
+    {
+        _currentLogoTexture = texture;
+        _zDimCreator.Create3Dim(_currentLogoTexture, 0.1f, true);
+    }
+
+    // The extrusion ends on a later frame in this object's MeshFilter; its mesh is the current
+    // logo's, and the current animation gets it with the logo texture.
+    void Update()
+    {
+        MeshFilter logoMesh = GetComponent<MeshFilter>();
+        if (logoMesh != null && logoMesh.mesh != _currentLogo3DimMesh)
+        {
+            _currentLogo3DimMesh = logoMesh.mesh;
+            SetLogoToAnimation();
+        }
+    }
+
+    private void SetLogoToAnimation()
+    {
+        AnimationMain animation = ForAnimationsUse == null ? null : ForAnimationsUse.GetComponentInChildren<AnimationMain>();
+        if (animation == null)
+            return;
+        animation.SetAnimationLogoTexture(_currentLogoTexture);
+        animation.SetLogo3Dim(_currentLogo3DimMesh, 0.1f);
+    }
+
     public void GenerateAnimation()
     {
         SetTopBarButtons(true);

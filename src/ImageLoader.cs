@@ -78,6 +78,22 @@ public class ImageLoader : MonoBehaviour
     }
 
     /// <summary>
+    /// The logo button: the chosen image becomes the logo. A cancelled dialog or a missing file
+    /// leaves the logo as it is.
+    /// </summary>
+    public void OpenLogoClick()
+    {
+        string path = FileOperations.Open("Select Your Logo Image", GameController.GetLastMediaFolderPath(KnownFolder.Pictures), FileType.Images);
+        if (path == "")
+            return;
+        Texture2D texture = GetLogoByPath(path);
+        if (texture == null)
+            return;
+        GameController.LastMediaPath = path;
+        GameController.Instance.SetLogo(texture);
+    }
+
+    /// <summary>
     /// Returns null if the file does not exist. The WWW load only supplies the initial size, and
     /// LoadImage then resizes the texture to match the file bytes.
     /// </summary>

@@ -31,6 +31,7 @@ public class MagicWandController : MonoBehaviour, IPointerDownHandler {
     private int _texW;
     private int _texH;
     private Color[] _pixels;
+    private Color[] _prevPixels;
 
     private int _rowPos;
     private int _colPos;
@@ -97,18 +98,16 @@ public class MagicWandController : MonoBehaviour, IPointerDownHandler {
         }
 
         // Scales rect position to texture pixels, e.g. y 150 in a 300-high rect on a 600-high
-        // texture gives row 300.
-        _rowPos = Mathf.RoundToInt(posY / imRT.rect.height * _texture.height);
-        _colPos = Mathf.RoundToInt(posX / imRT.rect.width * _texture.width);
+        // texture gives row 300. The top and right edges give the last row and column.
+        _rowPos = Mathf.Min(Mathf.RoundToInt(posY / imRT.rect.height * _texture.height), _texture.height - 1);
+        _colPos = Mathf.Min(Mathf.RoundToInt(posX / imRT.rect.width * _texture.width), _texture.width - 1);
 
         // Clicks are ignored while a fill thread is still running, so the shared pixel buffer is
         // written by only one fill at a time.
         if (!_inTextureCreating){
-            // The "after" pixels are read right after the thread starts, so they are taken from
-            // the sprite before the new result is applied in Update.
-            Color[] prev = Image.sprite.texture.GetPixels();
+            // The undo record is added in Update, once the fill has given the "after" pixels.
+            _prevPixels = Image.sprite.texture.GetPixels();
             BuildNewTexture(_global);
-            ActionsController.Instance.ChangeMagicWandTexture(SetNewTexture, prev, Image.sprite.texture.GetPixels());
         }
         
 
@@ -140,15 +139,18 @@ public class MagicWandController : MonoBehaviour, IPointerDownHandler {
     }
 
     /// <summary>
-    /// Hides the panel and registers the hide as an undoable action that reopens the panel.
+    /// Hands the edited image to the logo and hides the panel, undoably: undo gives the logo its
+    /// image back and reopens the panel on the edited image.
     /// </summary>
     public void SaveTexture(){
+        Texture2D before = GameController._currentLogoTexture, after = _texture;
         ActionsController.Instance.BasicEventAction(
             //Do
-            () => { MagicWandPanel.SetActive(false); },
+            () => { GameController.SetLogo(after); MagicWandPanel.SetActive(false); },
             //Undo
-            () => { MagicWandPanel.SetActive(true); });
+            () => { GameController.SetLogo(before); MagicWandPanel.SetActive(true); SetNewTexture(after.GetPixels()); });
 
+        GameController.SetLogo(after);
         MagicWandPanel.SetActive(false);
     }
 
@@ -161,6 +163,7 @@ public class MagicWandController : MonoBehaviour, IPointerDownHandler {
             _inTextureCreating = false;
 
             SetNewTexture(_pixels);
+            ActionsController.Instance.ChangeMagicWandTexture(SetNewTexture, _prevPixels, _pixels);
         }
     }
     

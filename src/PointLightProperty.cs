@@ -21,9 +21,8 @@ public class PointLightProperty : MonoBehaviour
         this.Object = Object;
         Light = this.Object.GetComponent<Light>();
 
-        // Only colour, on/off state and intensity are read from the light, so range keeps whatever
-        // value the field already holds.
         color = Light.color;
+        range = Light.range;
         enabled = Light.enabled;
         intencity = Light.intensity;
 

@@ -13,12 +13,13 @@ public class TextToolDefault {
         _tthInstance.TextInput.text = _DefaultText;
         _tthInstance.TextChanged();
         // Listeners are muted so setting the dropdown values does not fire the change handlers a
-        // second time.
+        // second time; the font and size are applied by direct calls.
         ActionsController.StopDropdownOnValueChangeActions(_tthInstance.FontDropdown.onValueChanged);
         // FindIndex returns -1 when no loaded font has this name.
         int defFontIndex = _tthInstance.GetTextFonts().FindIndex(f => _tthInstance.IsSelectedFont(new Font("SignPainter"), f));
         _tthInstance.FontDropdown.value = defFontIndex;
         ActionsController.StartDropdownOnValueChangeActions(_tthInstance.FontDropdown.onValueChanged);
+        _tthInstance.ChangeFontStyle(defFontIndex);
 
         ActionsController.StopDropdownOnValueChangeActions(_tthInstance.TextFontSizeInput.onValueChanged);
         _tthInstance.ChangeFontSize(_tthInstance.TextFontSizeInput.options.FindIndex(f => _tthInstance.IsSelectedFontSize(new UnityEngine.UI.Dropdown.OptionData(_FontSize), f)));

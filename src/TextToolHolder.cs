@@ -44,7 +44,10 @@ public class TextToolHolder : MonoBehaviour {
     public string debug = "";
     #endregion vars
 
+    // The fonts are loaded before the defaults, whose first letter takes the first font.
     void Start() {
+        LoadSystemFonts();
+        new TextToolDefault(this);
     }
 
     public void LoadSystemFonts() {
@@ -93,11 +96,14 @@ public class TextToolHolder : MonoBehaviour {
         if (_textObjects.Count > 0) {
             // Shows the last letter's font and size in the controls after editing ends.
             FontDropdown.captionText.text = _textFonts.Find(f => IsSelectedFont(f, _textObjects[_textObjects.Count - 1].GetComponentInChildren<Text>().font)).name;
+            // Muted, as in SelectText, so showing the size does not resize the whole text.
+            ActionsController.StopDropdownOnValueChangeActions(TextFontSizeInput.onValueChanged);
             TextFontSizeInput.value = TextFontSizeInput.options.FindIndex(delegate (Dropdown.OptionData f) {
                 int size = _textObjects[_textObjects.Count - 1].GetComponentInChildren<Text>().fontSize;
                 return IsSelectedFontSize(new UnityEngine.UI.Dropdown.OptionData(size.ToString()), f);
             }
             );
+            ActionsController.StartDropdownOnValueChangeActions(TextFontSizeInput.onValueChanged);
         }
     }
 
@@ -165,7 +171,7 @@ public class TextToolHolder : MonoBehaviour {
         LetterText.text = letter.ToString();
 
         TextElementBehaviour teb = newLetter.GetComponent<TextElementBehaviour>();
-        // IDs of letters after pos are not renumbered here.
+        // The IDs of the letters after pos are renumbered in RebuildTextsPosition.
         teb.ID = pos;
         teb.textToolHolder = this;
         teb.RowNumber = 0;
@@ -201,13 +207,16 @@ public class TextToolHolder : MonoBehaviour {
 
     /// <summary>
     /// Assigns rows by counting line breaks; the break itself stays on the row it ends, then both
-    /// copies are laid out.
+    /// copies are laid out. Each letter's ID is set to its index again, as inserts and deletes
+    /// move the letters after them.
     /// </summary>
     void RebuildTextsPosition() {
         if (_textObjects.Count > 0) {
             _currentRowNum = 0;
 
             for (int i = 0; i < _textObjects.Count; i++) {
+                _textObjects[i].GetComponent<TextElementBehaviour>().ID = i;
+                _canvasTextObjects[i].GetComponent<TextElementBehaviour>().ID = i;
                 _textObjects[i].GetComponent<TextElementBehaviour>().RowNumber = _currentRowNum;
                 _canvasTextObjects[i].GetComponent<TextElementBehaviour>().RowNumber = _currentRowNum;
                 if (_textObjects[i].GetComponentInChildren<Text>().text == "\n") {
@@ -331,6 +340,8 @@ public class TextToolHolder : MonoBehaviour {
     public void DeleteLetter() {
         Destroy(_textObjects[_textObjects.Count - 1]);
         _textObjects.RemoveAt(_textObjects.Count - 1);
+        Destroy(_canvasTextObjects[_canvasTextObjects.Count - 1]);
+        _canvasTextObjects.RemoveAt(_canvasTextObjects.Count - 1);
     }
 
     public Vector2 LookForSelectedRange() {

@@ -13,11 +13,23 @@ namespace uCPf
         /// <summary>Raised with the colour the user picks.</summary>
         public ColorEvent OnChange = new ColorEvent();
 
+        private Color m_Hsv;
+
         /// <summary>
-        /// The picker's current colour. Setting it from code does not raise OnChange; a pick does
-        /// (set hsv, then OnChange.Invoke).
+        /// The picker's current colour. Each change of it is reported through OnChange, whether it
+        /// is set from code (a typed hex, a field opening the picker) or picked.
         /// </summary>
-        public Color hsv { get; set; }
+        public Color hsv
+        {
+            get { return m_Hsv; }
+            set
+            {
+                if (m_Hsv == value)
+                    return;
+                m_Hsv = value;
+                OnChange.Invoke(m_Hsv);
+            }
+        }
 
         /// <summary>Redraws the picker from hsv; there is nothing to redraw here.</summary>
         public void UpdateUI() { }
