@@ -128,13 +128,14 @@ static class Program
         for (int i = start; i < text.Length - end; i++) input.text = input.text.Insert(i, text[i].ToString());
     }
 
-    // press PATH X Y: the pointer enters, goes down and up at (X, Y) from the bottom left corner of
-    // the control, on the topmost object there under it that takes pointer events.
+    // press PATH [X Y]: the pointer enters, goes down and up at (X, Y) from the bottom left corner
+    // of the control (its centre without them), on the topmost object there under it that takes
+    // pointer events.
     static void Press(GameObject go, string arg)
     {
         var xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
         var rt = (RectTransform)go.transform;
-        var point = rt.TransformPoint(new Vector3(xy[0] + rt.rect.x, xy[1] + rt.rect.y, 0));
+        var point = xy.Length < 2 ? rt.position : rt.TransformPoint(new Vector3(xy[0] + rt.rect.x, xy[1] + rt.rect.y, 0));
         var target = EngineLoop.SceneObjects().LastOrDefault(g => g.activeInHierarchy && g.transform is RectTransform r
             && (g == go || PathOf(g).StartsWith(PathOf(go) + "/")) && g.GetComponent<IEventSystemHandler>() != null && Contains(r, point));
         if (target == null) { Console.WriteLine("! nothing to press there"); return; }
@@ -142,6 +143,7 @@ static class Program
         foreach (var h in target.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(data);
         foreach (var h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
         foreach (var h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+        Console.WriteLine("pressed " + PathOf(target));
     }
 
     static bool Contains(RectTransform r, Vector3 p)

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Scenes.SceneBuilder;
 
@@ -40,6 +41,12 @@ namespace Scenes
             ColorPicker(canvas);
             Project(canvas);
             Filters(canvas);
+            var logo = Logo(canvas, gameController);
+            MagicWand(canvas, gameController, logo);
+            TextTool(canvas);
+            Background(canvas, gameController);
+            Properties(canvas, gameController);
+            Lights(canvas);
 
             world.SetActive(true);
             canvas.SetActive(true);
@@ -179,9 +186,15 @@ namespace Scenes
         static void ColorPicker(GameObject canvas)
         {
             var picker = Child(canvas, "ColorPicker");
+            picker.tag = "ColorPicker";
             var pickerController = picker.AddComponent<ColorPickerController>();
-            Add<uCPf.ColorPicker>(picker, "Picker");
-            pickerController.ExitButton = Add<Button>(picker, "Exit");
+            // The first child is the panel that a colour field shows.
+            var panel = Child(picker, "Panel", false);
+            Add<uCPf.ColorPicker>(panel, "Picker");
+            pickerController.HEXText = Input(panel, "Hex");
+            pickerController.HEXText.onEndEdit.AddPersistentListener(pickerController.SetHEX);
+            pickerController.ExitButton = Add<Button>(panel, "Exit");
+            Label(pickerController.ExitButton.gameObject, "Text", "Exit");
         }
 
         static void Project(GameObject canvas)
@@ -228,6 +241,7 @@ namespace Scenes
             var color = Root("ColorCell").AddComponent<FilterSettingsColorCell>();
             color.fieldName = Label(color.gameObject, "Name", "");
             color.preview = Add<Image>(color.gameObject, "Preview");
+            color.preview.gameObject.AddComponent<Button>().onClick.AddPersistentListener(color.onColorClick);
             color.hexField = Input(color.gameObject, "Hex");
             color.hexField.onEndEdit.AddPersistentListener(Call<FilterSettingsColorCell, string>(color, HexTyped));
             settings.colorPrefab = Prefab(color.gameObject);
@@ -282,6 +296,157 @@ namespace Scenes
             SetField(cell, "slider", slider);
             return Prefab(cell.gameObject);
         }
+
+        /// <summary>The logo image button; the logo starts as the default placeholder image.</summary>
+        static GameObject Logo(GameObject canvas, GameController gameController)
+        {
+            gameController._currentLogoTexture = Resources.Load<Texture2D>("DefaultLogo");
+            var logo = Child(canvas, "Logo");
+            var loader = logo.AddComponent<ImageLoader>();
+            Button(logo, "Open", "Logo image", loader.OpenLogoClick);
+            return logo;
+        }
+
+        /// <summary>The magic wand panel, opened from the logo panel; clicks are mapped over its image's rect.</summary>
+        static void MagicWand(GameObject canvas, GameController gameController, GameObject logo)
+        {
+            var panel = Child(canvas, "MagicWand", false);
+            var wand = Add<MagicWandController>(panel, "Image");
+            ((RectTransform)wand.transform).sizeDelta = new Vector2(300, 300);
+            wand.Image = wand.gameObject.AddComponent<Image>();
+            wand.MagicWandPanel = panel;
+            wand.GameController = gameController;
+            wand.ToleranceSlider = Slider(panel, "Tolerance", 0, 100);
+            wand.ToleranceSlider.onValueChanged.AddPersistentListener(Call<MagicWandController, float>(wand, ToleranceMoved));
+            Toggle(panel, "Global", "Global", Call<MagicWandController, bool>(wand, GlobalSwitched));
+            Button(panel, "Restore", "Restore", wand.RestoreDefault);
+            Button(panel, "Save", "Save", wand.SaveTexture);
+            Button(logo, "MagicWand", "Magic wand", () => panel.SetActive(true));
+        }
+
+        /// <summary>The text tool: its input, size and font, the letters (and their large copies) and the colour swatch.</summary>
+        static void TextTool(GameObject canvas)
+        {
+            var letter = Root("SampleTextElement").AddComponent<TextElementBehaviour>();
+            Add<Text>(letter.gameObject, "Text");
+            Add<Image>(letter.gameObject, "Image", false);
+            var trigger = letter.gameObject.AddComponent<EventTrigger>();
+            Trigger(trigger, EventTriggerType.PointerDown, letter.SelectTextOnViewportObDown);
+            Trigger(trigger, EventTriggerType.PointerEnter, letter.SelectTextOnViewportObEnter);
+            Trigger(trigger, EventTriggerType.PointerUp, letter.SelectTextOnViewportObUp);
+
+            var tool = Child(canvas, "TextTool").AddComponent<TextToolHolder>();
+            tool.SampleTextElement = Prefab(letter.gameObject);
+            tool.StandartFont = new Font("SignPainter");
+            tool.TextInput = Input(tool.gameObject, "Input");
+            tool.TextInput.onValueChanged.AddPersistentListener(Call<TextToolHolder, string>(tool, TextTyped));
+            tool.TextInput.onEndEdit.AddPersistentListener(Call<TextToolHolder, string>(tool, TextEnded));
+            tool.TextFontSizeInput = Add<Dropdown>(tool.gameObject, "Size");
+            tool.TextFontSizeInput.AddOptions(new System.Collections.Generic.List<string> { "24", "32", "44", "56", "72", "96" });
+            tool.TextFontSizeInput.onValueChanged.AddPersistentListener(tool.ChangeFontSize);
+            tool.FontDropdown = Add<Dropdown>(tool.gameObject, "Font");
+            tool.FontDropdown.captionText = Label(tool.FontDropdown.gameObject, "Caption", "");
+            tool.FontDropdown.onValueChanged.AddPersistentListener(tool.ChangeFontStyle);
+            tool.TextHolder = Child(tool.gameObject, "Letters");
+            ((RectTransform)tool.TextHolder.transform).sizeDelta = new Vector2(600, 100);
+            tool.CanvasTextHolder = Child(tool.gameObject, "CanvasLetters");
+            tool.ColorChangeImage = Add<Image>(tool.gameObject, "Color");
+            tool.ColorChangeImage.gameObject.AddComponent<Button>().onClick.AddPersistentListener(tool.ChooseTextColorEvent);
+        }
+
+        static void Trigger(EventTrigger trigger, EventTriggerType type, UnityAction<BaseEventData> call)
+        {
+            var entry = new EventTrigger.Entry { eventID = type };
+            entry.callback.AddPersistentListener(call);
+            trigger.triggers.Add(entry);
+        }
+
+        /// <summary>The background colour swatch: a click opens the picker on it.</summary>
+        static void Background(GameObject canvas, GameController gameController)
+        {
+            var background = Child(canvas, "Background");
+            var controller = background.AddComponent<BackgroundColorController>();
+            background.AddComponent<Button>().onClick.AddPersistentListener(controller.ChooseColorEvent);
+            Label(background, "Text", "Background colour");
+            SetField(controller, "preview", Add<Image>(background, "Preview"));
+            gameController.BackgroundColorSetting = controller;
+        }
+
+        /// <summary>The current animation's colour, text and texture properties, a panel each.</summary>
+        static void Properties(GameObject canvas, GameController gameController)
+        {
+            var properties = Child(canvas, "Properties");
+            var controller = properties.AddComponent<PropertiesController>();
+            controller.PanelContainer = Child(properties, "Content");
+            controller.ColorPickerObject = canvas.transform.Find("ColorPicker/Panel").gameObject;
+            gameController.AnimationParametersPanel = properties;
+
+            var color = Root("ColorProperty").AddComponent<ColorProperty>();
+            Label(color.gameObject, "Text", "");
+            color.ColorImage = Swatch(color.gameObject, color.Click);
+            color.HEXField = Input(color.gameObject, "Hex");
+            color.HEXField.onEndEdit.AddPersistentListener(color.SetHEX);
+            controller.ColorProperty = Prefab(color.gameObject);
+
+            var text = Root("TextProperty").AddComponent<TextProperty>();
+            Label(text.gameObject, "Text", "");
+            Input(text.gameObject, "Input").onEndEdit.AddPersistentListener(text.TextEndEdit);
+            text.FontSize = Input(text.gameObject, "FontSize");
+            text.FontSize.onEndEdit.AddPersistentListener(Call<TextProperty, string>(text, FontSizeTyped));
+            text.ColorImage = Swatch(text.gameObject, text.ColorClick);
+            controller.TextProperty = Prefab(text.gameObject);
+
+            var texture = Root("TextureProperty").AddComponent<TextureProperty>();
+            Label(texture.gameObject, "Text", "");
+            texture.PropertyImage = Add<Image>(texture.gameObject, "Image");
+            texture.OptimalSizeText = Label(texture.gameObject, "OptimalSize", "");
+            Button(texture.gameObject, "Open", "Open", texture.OpenTextureClick);
+            controller.TextureProperty = Prefab(texture.gameObject);
+        }
+
+        /// <summary>The current animation's lights: a directional and a point light panel.</summary>
+        static void Lights(GameObject canvas)
+        {
+            var lights = Child(canvas, "Lights");
+            var controller = lights.AddComponent<LightPropertiesController>();
+            controller.PanelContainer = Child(lights, "Content");
+
+            var directional = Root("Directional").AddComponent<DirectionalLightProperty>();
+            Label(directional.gameObject, "Text", "Directional light");
+            directional.ColorImage = Swatch(directional.gameObject, directional.Click);
+            Slider(directional.gameObject, "Intensity", 0, 8).onValueChanged.AddPersistentListener(directional.ChangeIntencity);
+            LightToggle(directional.gameObject, directional.ChangeEnabled);
+            controller.DirectionalProperty = Prefab(directional.gameObject);
+
+            var point = Root("Point").AddComponent<PointLightProperty>();
+            Label(point.gameObject, "Text", "Point light");
+            point.ColorImage = Swatch(point.gameObject, point.Click);
+            Slider(point.gameObject, "Intensity", 0, 8).onValueChanged.AddPersistentListener(point.ChangeIntencity);
+            LightToggle(point.gameObject, point.ChangeEnabled);
+            Input(point.gameObject, "Range").onEndEdit.AddPersistentListener(point.ChangeRange);
+            controller.PointProperty = Prefab(point.gameObject);
+        }
+
+        static Image Swatch(GameObject parent, UnityAction onClick)
+        {
+            var swatch = Add<Image>(parent, "Color");
+            swatch.gameObject.AddComponent<Button>().onClick.AddPersistentListener(onClick);
+            return swatch;
+        }
+
+        // Shown on, as a light is; the listener comes after, so that setting it changes no light.
+        static void LightToggle(GameObject parent, UnityAction<bool> onChange)
+        {
+            var toggle = Toggle(parent, "Enabled", "On", null);
+            toggle.isOn = true;
+            toggle.onValueChanged.AddPersistentListener(onChange);
+        }
+
+        static void ToleranceMoved(MagicWandController wand, float value) { wand.ToleranceSliderChange(); }
+        static void GlobalSwitched(MagicWandController wand, bool on) { wand.GlobalToggleChange(); }
+        static void TextTyped(TextToolHolder tool, string text) { tool.TextChanged(); }
+        static void TextEnded(TextToolHolder tool, string text) { tool.EndEdit(); }
+        static void FontSizeTyped(TextProperty property, string text) { property.SetFontSize(); }
 
         static void RangeTyped(SliderWithTwoHandleAndInputFields row, string text) { row.onInputChange(); }
         static void SliderMoved(SliderWithInput slider, float value) { slider.onSliderChange(); }
