@@ -143,7 +143,7 @@ static class Program
         foreach (var h in target.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(data);
         foreach (var h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
         foreach (var h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
-        Console.WriteLine("pressed " + PathOf(target));
+        Console.WriteLine("pressed " + PathOf(target) + Label(target));
     }
 
     static bool Contains(RectTransform r, Vector3 p)
