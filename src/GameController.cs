@@ -150,10 +150,10 @@ public class GameController : MonoBehaviour {
     // logo's, and the current animation gets it with the logo texture.
     void Update()
     {
-        MeshFilter logoMesh = GetComponent<MeshFilter>();
-        if (logoMesh != null && logoMesh.mesh != _currentLogo3DimMesh)
+        Mesh logoMesh = GetComponent<MeshFilter>().mesh;
+        if (logoMesh != _currentLogo3DimMesh)
         {
-            _currentLogo3DimMesh = logoMesh.mesh;
+            _currentLogo3DimMesh = logoMesh;
             SetLogoToAnimation();
         }
     }
