@@ -508,7 +508,7 @@ namespace Scenes
         {
             var properties = Child(canvas, "Properties");
             var controller = properties.AddComponent<PropertiesController>();
-            controller.PanelContainer = Child(properties, "Content");
+            controller.PanelContainer = properties;
             controller.ColorPickerObject = canvas.transform.Find("ColorPicker/Panel").gameObject;
             gameController.AnimationParametersPanel = properties;
 
@@ -540,7 +540,7 @@ namespace Scenes
         {
             var lights = Child(canvas, "Lights");
             var controller = lights.AddComponent<LightPropertiesController>();
-            controller.PanelContainer = Child(lights, "Content");
+            controller.PanelContainer = lights;
 
             var directional = Root("Directional").AddComponent<DirectionalLightProperty>();
             Label(directional.gameObject, "Text", "Directional light");
