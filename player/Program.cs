@@ -89,31 +89,35 @@ static class Program
                 if (button == null && toggle == null) { Console.WriteLine("! " + path + " is not a button"); return; }
                 var selectable = (Selectable)button ?? toggle;
                 if (!selectable.IsInteractable() || !selectable.enabled) { Console.WriteLine("! " + path + " can't be clicked"); return; }
-                if (button != null) button.OnPointerClick(new PointerEventData(EventSystem.current));
-                else toggle.OnPointerClick(new PointerEventData(EventSystem.current));
+                Send(() => { if (button != null) button.OnPointerClick(new PointerEventData(EventSystem.current)); else toggle.OnPointerClick(new PointerEventData(EventSystem.current)); });
                 return;
             case "type":
                 var input = go.GetComponent<InputField>();
                 if (input == null || !input.interactable) { Console.WriteLine("! " + path + " can't be typed in"); return; }
                 // Typing selects the field and leaving it deselects it, which ends the edit.
-                EventSystem.current.SetSelectedGameObject(go, new BaseEventData(EventSystem.current));
-                TypeByCharacter(input, arg);
-                EventSystem.current.SetSelectedGameObject(null, new BaseEventData(EventSystem.current));
+                Send(() =>
+                {
+                    EventSystem.current.SetSelectedGameObject(go, new BaseEventData(EventSystem.current));
+                    TypeByCharacter(input, arg);
+                    EventSystem.current.SetSelectedGameObject(null, new BaseEventData(EventSystem.current));
+                });
                 return;
             case "toggle":
                 var t = go.GetComponent<Toggle>();
                 if (t == null || !t.interactable) { Console.WriteLine("! " + path + " can't be toggled"); return; }
-                t.isOn = arg == "on";
+                Send(() => t.isOn = arg == "on");
                 return;
             case "choose":
                 var dropdown = go.GetComponent<Dropdown>();
                 if (dropdown == null || !dropdown.interactable) { Console.WriteLine("! " + path + " can't be chosen from"); return; }
-                dropdown.value = int.Parse(arg, CultureInfo.InvariantCulture);
+                var index = int.Parse(arg, CultureInfo.InvariantCulture);
+                Send(() => dropdown.value = index);
                 return;
             case "slide":
                 var slider = go.GetComponent<Slider>();
                 if (slider == null || !slider.interactable) { Console.WriteLine("! " + path + " can't be slid"); return; }
-                slider.value = float.Parse(arg, CultureInfo.InvariantCulture);
+                var value = float.Parse(arg, CultureInfo.InvariantCulture);
+                Send(() => slider.value = value);
                 return;
         }
         if (verb == "press") { Press(go, arg); return; }
@@ -145,9 +149,12 @@ static class Program
             && (g == go || PathOf(g).StartsWith(PathOf(go) + "/")) && g.GetComponent<IEventSystemHandler>() != null && Contains(r, point));
         if (target == null) { Console.WriteLine("! nothing to press there"); return; }
         var data = new PointerEventData(EventSystem.current) { position = new Vector2(point.x, point.y) };
-        foreach (var h in target.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(data);
-        foreach (var h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
-        foreach (var h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+        Send(() =>
+        {
+            foreach (var h in target.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(data);
+            foreach (var h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
+            foreach (var h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+        });
         Console.WriteLine("pressed " + PathOf(target) + Label(target));
     }
 
@@ -190,6 +197,13 @@ static class Program
         Console.WriteLine("saved " + file + ": " + t.width + "x" + t.height);
     }
 
+    // The user's action reaches the UI as Unity's event system hands it on: an exception is logged.
+    static void Send(Action action)
+    {
+        try { action(); }
+        catch (Exception e) { Debug.LogException(e); }
+    }
+
     static GameObject Find(string path)
     {
         return EngineLoop.SceneObjects().FirstOrDefault(g => PathOf(g) == path.Trim('/'));
@@ -197,9 +211,22 @@ static class Program
 
     static string PathOf(GameObject go)
     {
-        var p = go.name;
-        for (var t = go.transform.parent; t != null; t = t.parent) p = t.name + "/" + p;
+        var p = Segment(go.transform);
+        for (var t = go.transform.parent; t != null; t = t.parent) p = Segment(t) + "/" + p;
         return p;
+    }
+
+    // The object's name; of siblings that share a name, the second is "name[2]", the third "name[3]"...
+    static string Segment(Transform t)
+    {
+        int n = 1;
+        for (int i = 0; t.parent != null && t.parent.GetChild(i) != t; i++) if (t.parent.GetChild(i).name == t.name) n++;
+        return n == 1 ? t.name : t.name + "[" + n + "]";
+    }
+
+    static string Hex(Color c)
+    {
+        return "#" + string.Concat(new[] { c.r, c.g, c.b, c.a }.Select(v => Mathf.RoundToInt(Mathf.Clamp01(v) * 255).ToString("X2")));
     }
 
     static string Label(GameObject go)
@@ -208,7 +235,7 @@ static class Program
         return label != null && label.text != "" ? " \"" + label.text + "\"" : "";
     }
 
-    // Each active text, input field, button, toggle, dropdown and slider, in hierarchy order.
+    // Each active text, input field, button, toggle, dropdown, tinted image and slider, in hierarchy order.
     static void Screen()
     {
         Console.WriteLine("--- screen");
@@ -228,6 +255,9 @@ static class Program
             var dropdown = go.GetComponent<Dropdown>();
             if (dropdown != null && dropdown.enabled)
                 Console.WriteLine("dropdown " + path + " = " + dropdown.value + " [" + string.Join(" | ", dropdown.options.Select(o => o.text)) + "]");
+            var image = go.GetComponent<Image>();
+            if (image != null && image.enabled && (image.color != Color.white || image.material.HasProperty("_Color")))
+                Console.WriteLine("image    " + path + " = " + Hex(image.color) + (image.material.HasProperty("_Color") ? " material " + Hex(image.material.color) : ""));
             var slider = go.GetComponent<Slider>();
             if (slider != null && slider.enabled) Console.WriteLine("slider   " + path + " = " + slider.value.ToString(CultureInfo.InvariantCulture) + " (" + slider.minValue + ".." + slider.maxValue + ")");
         }

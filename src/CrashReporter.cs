@@ -33,6 +33,11 @@ public class CrashReporter : MonoBehaviour {
         Application.logMessageReceived += CaptureLog;
     }
 
+    void OnDestroy()
+    {
+        Application.logMessageReceived -= CaptureLog;
+    }
+
     void CaptureLog(string condition, string stacktrace, LogType type)
     {
         // Newest entries are placed first; the text grows for the whole session.
@@ -66,6 +71,7 @@ public class CrashReporter : MonoBehaviour {
         //Make it the first object in debugText for debugging purpose 
         debugText = "\r\n ------------------ \r\n" + debugText;
 
+        Directory.CreateDirectory(Path.GetDirectoryName(xmlPath_WIN));
         if (File.Exists(screenshotPath_WIN))
         {
             File.Delete(screenshotPath_WIN);

@@ -67,6 +67,7 @@ public class GameController : MonoBehaviour {
     public ZDimCreator _zDimCreator;
 
     public string _currentAnimXmlName;
+    private AnimationMain _currentAnimation;
     public string _temporaryImagesFolder;
     public bool _rotationSphereEnable = false;
     public bool _firstAnimStart = false;
@@ -158,13 +159,18 @@ public class GameController : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// The current animation, if any, gets the logo texture at its size and the 3D logo at the
+    /// depth its settings XML gives.
+    /// </summary>
     private void SetLogoToAnimation()
     {
-        AnimationMain animation = ForAnimationsUse == null ? null : ForAnimationsUse.GetComponentInChildren<AnimationMain>();
-        if (animation == null)
+        if (_currentAnimation == null)
             return;
-        animation.SetAnimationLogoTexture(_currentLogoTexture);
-        animation.SetLogo3Dim(_currentLogo3DimMesh, 0.1f);
+        AnimationInformation info = _xmlFileLoader.GetAnimationInformationFromXml(GetXml(_currentAnimXmlName));
+        _currentAnimation.SetAnimationLogoTexture(_currentLogoTexture);
+        _currentAnimation.ResizeLogoToNativeSize(_currentLogoTexture.width, _currentLogoTexture.height, false);
+        _currentAnimation.SetLogo3Dim(_currentLogo3DimMesh, info.Logo3Dim.Val);
     }
 
     public void GenerateAnimation()
@@ -339,9 +345,42 @@ public class GameController : MonoBehaviour {
         SetTopBarButtons(true);
     }
 
+    /// <summary>
+    /// Makes the animation the current one: its instance replaces the previous one under
+    /// ForAnimationsUse, its settings XML is read and the user's role settings applied, and it gets
+    /// the current logo (when there is one) and its property and light panels. A missing XML keeps
+    /// the previous animation.
+    /// </summary>
+    public void SetCurrentAnimation(GameObject animation, string xmlName)
+    {
+        TextAsset xml = GetXml(xmlName);
+        if (xml == null)
+            return;
+        AnimationInformation info = _xmlFileLoader.GetAnimationInformationFromXml(xml);
+
+        foreach (Transform previous in ForAnimationsUse)
+            Destroy(previous.gameObject);
+        GameObject instance = Instantiate(animation, ForAnimationsUse);
+        WarmupAnimationObjectsAlbedo(instance);
+        _currentAnimation = instance.GetComponent<AnimationMain>();
+        _currentAnimXmlName = xmlName;
+        _animationSettings.SetRoleVideoSetting(info);
+
+        if (_currentLogoTexture != null)
+            SetLogoToAnimation();
+        FindObjectOfType<PropertiesController>().ReplaceAnimationParametersOnscreen(instance.GetComponent<PropertiesHolder>());
+        FindObjectOfType<LightPropertiesController>().ReplaceAnimationParametersOnscreen(instance.GetComponent<LightPropertiesHolder>());
+    }
+
     private void GenerateAnimation(bool recording)
     {
         DisableForAnimationsUseObjects();
+        // The current animation is shown again and started with the preview or the render.
+        if (_currentAnimation != null)
+        {
+            _currentAnimation.gameObject.SetActive(true);
+            _currentAnimation.StartAnimation(0, ProjectSettingsController.Instance.data.generalVideoSettings.duration);
+        }
 
         // The background holder is only activated for previews. While recording it keeps whatever
         // state it already has.

@@ -5,11 +5,13 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// J13 text logo, J15 magic wand, J16 colour picker and hex, through the Advanced scene.
+// J13 text logo, J14 3D logo, J15 magic wand, J16 colour picker and hex, J17 property and light
+// panels, through the Advanced scene.
 public class LogoToolsTests : Fresh
 {
     static readonly Color Red = new Color(1, 0, 0);
-    const string Tool = "Canvas/TextTool/", Picker = "Canvas/ColorPicker/Panel/", Wand = "Canvas/MagicWand/";
+    const string Tool = "Canvas/TextTool/", Picker = "Canvas/ColorPicker/Panel/", Wand = "Canvas/MagicWand/",
+        Spin = "World/ForAnimationsUse/SpinLogo(Clone)/";
 
     public LogoToolsTests()
     {
@@ -45,6 +47,19 @@ public class LogoToolsTests : Fresh
 
     static float Alpha5(Texture2D texture, int x) { return texture.GetPixels()[5 * texture.width + x].a; }
 
+    string Png(Texture2D image)
+    {
+        var file = Path.Combine(Folder, "logo.png");
+        File.WriteAllBytes(file, image.EncodeToPNG());
+        return file;
+    }
+
+    // Frames until the logo's extrusion is done.
+    static void Extruded(Mesh before)
+    {
+        for (int i = 0; i < 100 && GameController.Instance._currentLogo3DimMesh == before; i++) { System.Threading.Thread.Sleep(10); Ui.Settle(1); }
+    }
+
     static void PickHex(string swatch, string hex)
     {
         Ui.Click(swatch);
@@ -79,14 +94,33 @@ public class LogoToolsTests : Fresh
     }
 
     [Fact]
+    public void AChosenLogoImageIsExtrudedAndShownOnTheCurrentAnimation()
+    {
+        Ui.Click("Canvas/Animations/List/SpinLogo");
+        var image = new Texture2D(40, 20);
+        image.SetPixels(Enumerable.Range(0, 800).Select(i => i % 40 < 20 ? new Color(0, 0, 1) : new Color(0, 0, 0, 0)).ToArray());
+        OpenFileDialog.Input = new StringReader(Png(image) + "\n");
+        var before = GameController.Instance._currentLogo3DimMesh;
+        Ui.Click("Canvas/Logo/Open");
+        Extruded(before);
+
+        var logo = GameController.Instance._currentLogoTexture;
+        Assert.Equal((40, 20), (logo.width, logo.height));
+        Assert.Same(logo, Ui.Find(Spin + "Logo/Picture").GetComponent<Renderer>().material.mainTexture);
+        var mesh = Ui.Find(Spin + "Logo/Logo3D").GetComponent<MeshFilter>().mesh;
+        Assert.Same(GameController.Instance._currentLogo3DimMesh, mesh);
+        // Only the opaque left half is extruded.
+        Assert.InRange(mesh.vertices.Max(v => v.y), 1, 20);
+    }
+
+    [Fact]
     public void MagicWandClearsAColourAndItsSaveReachesTheLogoUndoably()
     {
         // Red left and right halves parted by a blue column; the right half is a little darker.
         var image = new Texture2D(30, 10);
         image.SetPixels(Enumerable.Range(0, 300).Select(i => i % 30 < 14 ? Red : i % 30 < 16 ? new Color(0, 0, 1) : new Color(0.95f, 0, 0)).ToArray());
-        var file = Path.Combine(Folder, "logo.png");
-        File.WriteAllBytes(file, image.EncodeToPNG());
-        OpenFileDialog.Input = new StringReader(file + "\n");
+        Ui.Click("Canvas/Animations/List/SpinLogo");
+        OpenFileDialog.Input = new StringReader(Png(image) + "\n");
         Ui.Click("Canvas/Logo/Open");
         var logo = GameController.Instance._currentLogoTexture;
         Ui.Click("Canvas/Logo/MagicWand");
@@ -105,9 +139,12 @@ public class LogoToolsTests : Fresh
         ActionsController.Instance.Redo();
         Assert.Equal(0f, Alpha(29));
 
+        var before = GameController.Instance._currentLogo3DimMesh;
         Ui.Click(Wand + "Save");
+        Extruded(before);
         Assert.False(Ui.Shown(Wand + "Image"));
         Assert.Equal(0f, Alpha5(GameController.Instance._currentLogoTexture, 29));
+        Assert.Same(GameController.Instance._currentLogoTexture, Ui.Find(Spin + "Logo/Picture").GetComponent<Renderer>().material.mainTexture);
         ActionsController.Instance.Undo();
         Assert.Same(logo, GameController.Instance._currentLogoTexture);
         Assert.Equal(0f, Alpha(29));
@@ -125,5 +162,30 @@ public class LogoToolsTests : Fresh
 
         PickHex("Canvas/Background", "GG0000");
         Assert.Equal(Color.white, CameraController.Instance.BackgroundCamera.backgroundColor);
+    }
+
+    [Fact]
+    public void PropertyAndLightPanelsChangeTheCurrentAnimation()
+    {
+        const string Glow = "World/ForAnimationsUse/GlowLogo(Clone)/", Properties = "Canvas/Properties/", Point = "Canvas/Lights/Point(Clone)/";
+        // A new run: the bundles loaded in an earlier one are not in memory.
+        ((System.Collections.IDictionary)typeof(BundleLoader).GetField("_bundles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+        Ui.Click("Canvas/Animations/List/GlowLogo/Download");
+        Ui.Click("Canvas/Animations/List/GlowLogo");
+        var lamp = Ui.Find(Glow + "Lamp").GetComponent<Light>();
+        Assert.Equal(10f, lamp.range);
+
+        Ui.Type(Properties + "ColorProperty(Clone)/Hex", "FF0000");
+        Ui.Type(Properties + "TextProperty(Clone)/Input", "Hello");
+        OpenFileDialog.Input = new StringReader(Png(new Texture2D(6, 3)) + "\n");
+        Ui.Click(Properties + "TextureProperty(Clone)/Open");
+        PickHex(Point + "Color", "0000FF");
+        EditorParts.Drag(Point + "Intensity", 3);
+        Ui.Type(Point + "Range", "25");
+
+        var stage = Ui.Find(Glow + "Stage").GetComponent<MeshRenderer>().material;
+        Assert.Equal((new Color(1, 0, 0), 6), (stage.color, stage.mainTexture.width));
+        Assert.Equal("Hello", Ui.Find(Glow + "Sign").GetComponent<TextMesh>().text);
+        Assert.Equal((new Color(0, 0, 1), 3f, 25f), (lamp.color, lamp.intensity, lamp.range));
     }
 }

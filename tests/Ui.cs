@@ -20,9 +20,17 @@ static class Ui
 
     static string PathOf(GameObject go)
     {
-        var p = go.name;
-        for (var t = go.transform.parent; t != null; t = t.parent) p = t.name + "/" + p;
+        var p = Segment(go.transform);
+        for (var t = go.transform.parent; t != null; t = t.parent) p = Segment(t) + "/" + p;
         return p;
+    }
+
+    // As the player names them: of siblings that share a name, the second is "name[2]", ...
+    static string Segment(Transform t)
+    {
+        int n = 1;
+        for (int i = 0; t.parent != null && t.parent.GetChild(i) != t; i++) if (t.parent.GetChild(i).name == t.name) n++;
+        return n == 1 ? t.name : t.name + "[" + n + "]";
     }
 
     public static bool Shown(string path) { var go = Find(path); return go != null && go.activeInHierarchy; }
@@ -75,8 +83,10 @@ public sealed class Servers : IDisposable
         m_Process.StandardOutput.ReadLine();
     }
 
-    public void Use() { Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "licensing.example=127.0.0.1:" + Port + ",assets.service.example=127.0.0.1:" + Port + ",account.membership.example=127.0.0.1:" + Port); }
-    public static void Unreachable() { Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "licensing.example=127.0.0.1:1,assets.service.example=127.0.0.1:1,account.membership.example=127.0.0.1:1"); }
+    public void Use() { Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "licensing.example=127.0.0.1:" + Port + ",assets.service.example=127.0.0.1:" + Port + ",account.membership.example=127.0.0.1:" + Port
+        + ",bundles.example=127.0.0.1:" + Port + ",animations.example=127.0.0.1:" + Port); }
+    public static void Unreachable() { Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "licensing.example=127.0.0.1:1,assets.service.example=127.0.0.1:1,account.membership.example=127.0.0.1:1"
+        + ",bundles.example=127.0.0.1:1,animations.example=127.0.0.1:1"); }
 
     public void Dispose() { try { m_Process.Kill(); } catch (InvalidOperationException) { } }
 }

@@ -10,7 +10,8 @@ namespace Scenes
     /// <summary>
     /// The Advanced editor: the game controller and the cameras with their planes, the top bar
     /// (preview and render), the recording settings and progress, the project settings with the
-    /// timeline, the filter panel, notifications and the editor settings.
+    /// timeline, the filter panel, notifications and the editor settings; the animations, their
+    /// categories, the preview border and the current animation's property and light panels.
     /// </summary>
     public static class Advanced
     {
@@ -47,6 +48,18 @@ namespace Scenes
             FilterPanel(canvas);
             TimeLinePanel(canvas);
             BlurPanels(world, canvas);
+            Preferences(canvas);
+            Language(canvas);
+            NotificationsButton(canvas);
+            BugReport(canvas);
+            CrashReport(world);
+            Screenshot(world, canvas);
+            Links(canvas);
+            Window(world);
+            Deactivation(canvas);
+            var animations = AnimationsPanel(canvas, gameController);
+            Categories(canvas, animations);
+            PreviewBorder(canvas);
             var logo = Logo(canvas, gameController);
             MagicWand(canvas, gameController, logo);
             TextTool(canvas);
@@ -343,6 +356,119 @@ namespace Scenes
             }
         }
 
+        /// <summary>
+        /// The animations: the tiles of the built-in animations and the catalogue in List, those of
+        /// the bundle loader in Bundles, both shown or hidden by Open ("Opened"), and the bundles'
+        /// loading bar. The role settings of an animation reach the animation settings.
+        /// </summary>
+        static AnimationsController AnimationsPanel(GameObject canvas, GameController gameController)
+        {
+            var builtIn = Scenes.Animations.Register(gameController);
+            gameController._animationSettings.gameObject.AddComponent<SettingsActivatorController>();
+            var panel = Child(canvas, "Animations");
+            var controller = gameController.AnimController = panel.AddComponent<AnimationsPanelController>();
+            Button(panel, "Open", "Animations", controller.OpenBtnClick);
+            var list = Child(panel, "List");
+            list.AddComponent<AnimationsSelectController>();
+            controller.Scaler = list.AddComponent<UIAnimationsLayoutScaler>();
+            var bundles = Child(panel, "Bundles");
+            bundles.AddComponent<AnimationsSelectController>();
+            panel.AddComponent<Animator>().OnBool("Opened", opened => { list.SetActive(opened); bundles.SetActive(opened); });
+
+            var animations = panel.AddComponent<AnimationsController>();
+            animations.GameController = gameController;
+            animations.StartAnimations.Add(builtIn);
+            animations.UIAnimSpawner = list.AddComponent<UIAnimSpawner>();
+
+            var loader = controller.AssetBundleLoader = Add<AssetBundlesLoader>(panel, "Loading");
+            loader.UiAnimationsParent = bundles;
+            loader.AnimPanel = controller;
+            loader.LoadingSlider = Slider(loader.gameObject, "Bar", 0, 1);
+            loader.LoadingImage = Add<Image>(loader.gameObject, "Image");
+            loader.LoadingText = Label(loader.LoadingImage.gameObject, "Text", "");
+            return animations;
+        }
+
+        /// <summary>
+        /// The categories of categories.xml: Open shows them; a category lists its animations (a
+        /// click plays one) and Delete removes it; New makes one of a name, an info, a colour and
+        /// animations that are in no category.
+        /// </summary>
+        static void Categories(GameObject canvas, AnimationsController animations)
+        {
+            var categories = Child(canvas, "Categories");
+            var holder = categories.AddComponent<CategoriesHolder>();
+            var controller = categories.AddComponent<CategoriesController>();
+            controller.AnimationsController = animations;
+            controller.Palette = new System.Collections.Generic.List<Color> { new Color(0.9f, 0.22f, 0.27f), new Color(0.27f, 0.48f, 0.62f), new Color(0.16f, 0.62f, 0.56f) };
+            var panel = controller.CategoriesUIPanel = Child(categories, "Panel", false);
+            Button(categories, "Open", "Categories", () => panel.SetActive(true));
+            Button(panel, "Close", "Close", () => panel.SetActive(false));
+
+            holder.CategoriesPanel = Child(panel, "List");
+            holder.CategoriesPanel.AddComponent<Animator>();
+            controller.CategoryParent = Child(holder.CategoriesPanel, "Content").transform;
+            Button(holder.CategoriesPanel, "New", "New category", holder.GotoCreationPanel);
+            var item = Root("Category").AddComponent<CategoryPanelEvents>();
+            item.gameObject.AddComponent<Button>().onClick.AddPersistentListener(item.OnClick);
+            Label(item.gameObject, "Text", "");
+            Add<Image>(item.gameObject, "Image");
+            controller.CategoryPanel = Prefab(item.gameObject);
+
+            holder.CategoryBundlesPanel = Child(panel, "Bundles", false);
+            controller.BundlesPanel = Child(holder.CategoryBundlesPanel, "Content").transform;
+            holder.DeleteCategory = Add<Button>(holder.CategoryBundlesPanel, "Delete");
+            Label(holder.DeleteCategory.gameObject, "Text", "Delete");
+            Button(holder.CategoryBundlesPanel, "Return", "Return", holder.GoToCategoriesPanelFromCategory);
+            var bundle = Root("Bundle").AddComponent<CategoryBundleInfo>();
+            bundle.gameObject.AddComponent<Image>();
+            bundle.gameObject.AddComponent<Button>();
+            Label(bundle.gameObject, "Text", "");
+            controller.BundlePrefab = Prefab(bundle.gameObject);
+
+            var create = holder.CreateNewPanel = Child(panel, "Create", false);
+            var creator = controller.creator = create.AddComponent<CategoryCreateController>();
+            creator.CategoriesController = controller;
+            creator.AnimationsController = animations;
+            creator.CategoriesHolder = holder;
+            creator.NameField = Input(create, "Name");
+            creator.NameField.onEndEdit.AddPersistentListener(creator.NameChanged);
+            creator.InfoField = Input(create, "Info");
+            creator.InfoField.onEndEdit.AddPersistentListener(creator.InfoChanged);
+            creator.ColorsPanel = Child(create, "Colors").transform;
+            var swatch = Root("Color");
+            swatch.AddComponent<Image>();
+            swatch.AddComponent<Button>();
+            creator.ColorsPrefab = Prefab(swatch);
+            creator.BundlesPanel = Child(create, "Animations").transform;
+            creator.BundlePrefab = controller.BundlePrefab;
+            creator.CategoryPreview = Child(create, "Preview");
+            creator.CategoryPreview_image = creator.CategoryPreview.AddComponent<Image>();
+            creator.CategoryPreview_text = Label(creator.CategoryPreview, "Text", "Category");
+            creator.SaveButton = Button(create, "Save", "Save", creator.Save);
+            creator.SaveButton.interactable = false;
+            Button(create, "Return", "Return", holder.GotoCategoriesPanel);
+        }
+
+        /// <summary>The preview border by aspect, as the preview settings' dropdown picks it.</summary>
+        static void PreviewBorder(GameObject canvas)
+        {
+            var settings = Child(canvas, "PreviewSettings").AddComponent<PreviewSettingsController>();
+            var field = Child(settings.gameObject, "Border").AddComponent<EnumField>();
+            field.fieldName = Label(field.gameObject, "Name", "");
+            field.dropdownMenu = Add<Dropdown>(field.gameObject, "Dropdown");
+            field.dropdownMenu.onValueChanged.AddPersistentListener(field.OnDropdownChanged);
+            SetField(settings, "previewBorderField", field);
+
+            var border = Child(canvas, "PreviewBorder").AddComponent<PreviewBorderController>();
+            SetField(border, "landscapeBorder", Label(border.gameObject, "Landscape", "16:9 border").gameObject);
+            SetField(border, "portraitBorder", Label(border.gameObject, "Portrait", "9:16 border").gameObject);
+            SetField(border, "squareBorder", Label(border.gameObject, "Square", "1:1 border").gameObject);
+            border.transform.GetChild(1).gameObject.SetActive(false);
+            border.transform.GetChild(2).gameObject.SetActive(false);
+            SetField(border, "settingsController", settings);
+        }
+
         /// <summary>Save, Save As and Open on the top bar; the quit question.</summary>
         static void ProjectFiles(GameObject canvas, PushNotificationsController push)
         {
@@ -578,6 +704,120 @@ namespace Scenes
         static void TextTyped(TextToolHolder tool, string text) { tool.TextChanged(); }
         static void TextEnded(TextToolHolder tool, string text) { tool.EndEdit(); }
         static void FontSizeTyped(TextProperty property, string text) { property.SetFontSize(); }
+
+        /// <summary>The language dropdown of the editor settings; the controller fills it and sets the registered texts.</summary>
+        static void Language(GameObject canvas)
+        {
+            var settings = canvas.transform.Find("EditorSettings").gameObject;
+            var panel = settings.transform.Find("Panel").gameObject;
+            var controller = settings.AddComponent<LocalizationController>();
+            Localized<LocalizationOther>(Label(panel, "LanguageCaption", "Language"), Other.EditorLanguageCaption);
+            controller.LanguageDropdown = Add<Dropdown>(panel, "Language");
+            controller.LanguageDropdown.onValueChanged.AddPersistentListener(controller.ChooseLanguage);
+        }
+
+        /// <summary>The editor settings panel, hidden until the Settings button shows it, with its captions.</summary>
+        static void Preferences(GameObject canvas)
+        {
+            var controller = canvas.transform.Find("EditorSettings").GetComponent<EditorSettingsController>();
+            var panel = controller.transform.Find("Panel").gameObject;
+            panel.SetActive(false);
+            Localized<LocalizationOther>(Label(panel, "Title", "Editor settings"), Other.EditorSettingsCaption);
+            Localized<LocalizationOther>(Label(panel, "QualityCaption", "Graphics quality"), Other.EditorGraphicsPresetCaption);
+            Localized<LocalizationOther>(Label(panel, "PreviewCaption", "Preview"), Other.EditorPreviewSettingsCaption);
+            Button(panel, "Close", "Close", () => controller.Show(false));
+            Localized<LocalizationTopBar>(Button(Find(canvas, "TopBar"), "Settings", "Settings", () => controller.Show(true)), TopAppBarSection.SettingsTooltip);
+        }
+
+        static void NotificationsButton(GameObject canvas)
+        {
+            var controller = canvas.transform.Find("Notifications").GetComponent<PushNotificationsController>();
+            Localized<LocalizationOther>(controller.NotificationsLayout.GetComponentInChildren<Text>(true), Other.NotificationsCaption);
+            Localized<LocalizationTopBar>(Button(Find(canvas, "TopBar"), "Notifications", "Notifications", controller.OpenNotifications), TopAppBarSection.ToggleNotificationsTooltip);
+        }
+
+        /// <summary>The bug report: an active reporter, its hidden panel and the Report button.</summary>
+        static void BugReport(GameObject canvas)
+        {
+            var reporter = Child(canvas, "BugReporter").AddComponent<BugReporter>();
+            var panel = Child(reporter.gameObject, "Panel", false);
+            Localized<LocalizationBugReporter>(Label(panel, "Title", "Send a bug report"), BugReporterSection.SendBugReportTitle);
+            Localized<LocalizationBugReporter>(Label(panel, "SubjectCaption", "Report subject"), BugReporterSection.ReportSubjectCaption);
+            reporter.SubjectField = Input(panel, "Subject");
+            Localized<LocalizationBugReporter>(Label(panel, "MessageCaption", "Describe the bug"), BugReporterSection.DescribeBugCaption);
+            reporter.MessageField = Input(panel, "Message");
+            reporter.SendScreenshotToggle = Toggle(panel, "Screenshot", "Send a screenshot", null);
+            reporter.SendScreenshotToggle.isOn = true;
+            Localized<LocalizationBugReporter>(reporter.SendScreenshotToggle, BugReporterSection.SendDisplayScreenCaption);
+            reporter.SendCharacteristicsToggle = Toggle(panel, "Characteristics", "Send system information", null);
+            reporter.SendCharacteristicsToggle.isOn = true;
+            Localized<LocalizationBugReporter>(reporter.SendCharacteristicsToggle, BugReporterSection.SendCharacteristicsCaption);
+            reporter.ErrorTextField = Label(panel, "Error", "");
+            Localized<LocalizationBugReporter>(Button(panel, "Send", "Send", reporter.SendBugReport), BugReporterSection.SendBugReportButton);
+            Button(panel, "Close", "Close", reporter.CloseBugReporter);
+            reporter.GameObject = panel;
+            Localized<LocalizationOther>(Button(Find(canvas, "TopBar"), "ReportBug", "Report a bug", reporter.OpenBugReporter), Other.ReportBugButton);
+        }
+
+        /// <summary>The crash reporter and the scene reset it asks of the LogoutController beside it.</summary>
+        static void CrashReport(GameObject world)
+        {
+            var reporter = Child(world, "CrashReporter").AddComponent<CrashReporter>();
+            reporter.gameObject.AddComponent<LogoutController>();
+            reporter.GController = world.GetComponentInChildren<GameController>(true);
+            reporter.DefaultBackground = Find(world, "BackgroundPlane").GetComponent<MovieBackgroundHolder>();
+            reporter.TransparentImageBackground = Find(world, "ForegroundImagePlane").GetComponent<MovieBackgroundHolder>();
+            reporter.TransparentVideoBackground = Find(world, "ForegroundVideoPlane").GetComponent<MovieBackgroundHolder>();
+        }
+
+        static void Screenshot(GameObject world, GameObject canvas)
+        {
+            var screener = Add<Camera>(Find(world, "Cameras"), "Screenshot").gameObject.AddComponent<CameraScreener>();
+            Localized<LocalizationTopBar>(Button(Find(canvas, "TopBar"), "Snapshot", "Snapshot", () => screener.SetTakeScreenshot(true)), TopAppBarSection.SnapshotTooltip);
+        }
+
+        /// <summary>The web link of the top bar (the training page).</summary>
+        static void Links(GameObject canvas)
+        {
+            var bar = Find(canvas, "TopBar");
+            var link = bar.AddComponent<OpenUrl>();
+            Localized<LocalizationTopBar>(Button(bar, "Training", "Training", () => link.Open("https://training.example/")), TopAppBarSection.TrainingTooltip);
+        }
+
+        /// <summary>The window's title and resolution keeper; full screen is off (its Windows calls don't run here).</summary>
+        static void Window(GameObject world)
+        {
+            Child(world, "WindowTitle").AddComponent<WindowTitleSet>();
+            var resolution = Child(world, "Resolution");
+            resolution.AddComponent<ResolutionSet>().IsFullScreen = false;
+            resolution.AddComponent<WindowsFullScreen>();
+        }
+
+        /// <summary>The editor's two licence deactivation entries: the top bar's and the editor settings'.</summary>
+        static void Deactivation(GameObject canvas)
+        {
+            var settings = canvas.transform.Find("EditorSettings").GetComponent<EditorSettingsController>();
+            var loading = Root("LoadingCanvas").AddComponent<LoadingPanel>();
+            loading.ModeText = Label(loading.gameObject, "Mode", "");
+            loading.LoadingSlider = Slider(loading.gameObject, "Progress", 0, 1);
+            SetField(settings, "licenseControler", settings.gameObject.AddComponent<LicenseController>());
+            SetField(settings, "loadingCanvasPrefab", Prefab(loading.gameObject));
+            Localized<LocalizationTopBar>(Button(Find(settings.gameObject, "Panel"), "DeactivateLicense", "Deactivate license", settings.DeactivateLicense), TopAppBarSection.DeactivateLicense);
+
+            var bar = Find(canvas, "TopBar");
+            var deactivate = bar.AddComponent<ZalroTor.License.DeactivateLicenseController>();
+            SetField(deactivate, "_manager", bar.AddComponent<ZalroTor.License.LicenseManager>());
+            Localized<LocalizationTopBar>(Button(bar, "DeactivateLicense", "Deactivate license", deactivate.ShowDeactivateRequest), TopAppBarSection.DeactivateLicense);
+        }
+
+        static GameObject Find(GameObject parent, string path) { return parent.transform.Find(path).gameObject; }
+
+        /// <summary>A Localization component beside the text (or the control's label) that it names.</summary>
+        static void Localized<T>(Component control, object key) where T : Component
+        {
+            var text = control as Text ?? control.GetComponentInChildren<Text>(true);
+            SetField(text.gameObject.AddComponent<T>(), "KeyValue", key);
+        }
 
         static void RangeTyped(SliderWithTwoHandleAndInputFields row, string text) { row.onInputChange(); }
         static void SliderMoved(SliderWithInput slider, float value) { slider.onSliderChange(); }

@@ -1,6 +1,8 @@
 // Stand-in for the program's outside HTTP servers: one minimal HTTP/1.1 listener on loopback,
 // routed by path. Any Host header is accepted, so mapped hosts (licensing.example,
-// assets.service.example) reach it.
+// assets.service.example, bundles.example, animations.example) reach it. The SMTP stand-in
+// (Smtp.cs) shares the port: a client that sends nothing in its first two seconds is greeted as
+// SMTP clients expect.
 using System;
 using System.IO;
 using System.Net;
@@ -45,6 +47,7 @@ static class Program
         {
             try
             {
+                if (!client.Client.Poll(2000000, SelectMode.SelectRead)) { Smtp.Serve(stream); return; }
                 string requestLine = ReadLine(stream);
                 if (string.IsNullOrEmpty(requestLine)) return;
                 Console.Error.WriteLine(requestLine);
@@ -58,6 +61,13 @@ static class Program
                 string[] parts = requestLine.Split(' ');
                 string[] target = (parts.Length > 1 ? parts[1] : "").Split('?', 2);
                 string path = target[0], query = target.Length > 1 ? target[1] : "", form = Encoding.UTF8.GetString(body);
+                byte[] file = Bundles.Reply(path);
+                if (file != null)
+                {
+                    stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: application/octet-stream\r\nContent-Length: " + file.Length + "\r\nConnection: close\r\n\r\n"));
+                    stream.Write(file);
+                    return;
+                }
                 int status = 200;
                 string json = path.StartsWith(Licensing.PathPrefix, StringComparison.Ordinal)
                     ? Licensing.Reply(path.Substring(Licensing.PathPrefix.Length), form)
@@ -70,7 +80,7 @@ static class Program
                 stream.Write(Encoding.ASCII.GetBytes(head));
                 stream.Write(content);
             }
-            catch (Exception e) when (e is IOException || e is FormatException)
+            catch (Exception e) when (e is IOException || e is FormatException || e is System.Security.Authentication.AuthenticationException)
             {
                 Console.Error.WriteLine("bad request: " + e.Message);
             }
