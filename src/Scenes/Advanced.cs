@@ -671,14 +671,14 @@ namespace Scenes
             var directional = Root("Directional").AddComponent<DirectionalLightProperty>();
             Label(directional.gameObject, "Text", "Directional light");
             directional.ColorImage = Swatch(directional.gameObject, directional.Click);
-            Slider(directional.gameObject, "Intensity", 0, 8).onValueChanged.AddPersistentListener(directional.ChangeIntencity);
+            LightSlider(directional.gameObject, directional.ChangeIntencity);
             LightToggle(directional.gameObject, directional.ChangeEnabled);
             controller.DirectionalProperty = Prefab(directional.gameObject);
 
             var point = Root("Point").AddComponent<PointLightProperty>();
             Label(point.gameObject, "Text", "Point light");
             point.ColorImage = Swatch(point.gameObject, point.Click);
-            Slider(point.gameObject, "Intensity", 0, 8).onValueChanged.AddPersistentListener(point.ChangeIntencity);
+            LightSlider(point.gameObject, point.ChangeIntencity);
             LightToggle(point.gameObject, point.ChangeEnabled);
             Input(point.gameObject, "Range").onEndEdit.AddPersistentListener(point.ChangeRange);
             controller.PointProperty = Prefab(point.gameObject);
@@ -689,6 +689,14 @@ namespace Scenes
             var swatch = Add<Image>(parent, "Color");
             swatch.gameObject.AddComponent<Button>().onClick.AddPersistentListener(onClick);
             return swatch;
+        }
+
+        // Shown at 1, a light's intensity; the listener comes after, so that setting it changes no light.
+        static void LightSlider(GameObject parent, UnityAction<float> onChange)
+        {
+            var slider = Slider(parent, "Intensity", 0, 8);
+            slider.value = 1;
+            slider.onValueChanged.AddPersistentListener(onChange);
         }
 
         // Shown on, as a light is; the listener comes after, so that setting it changes no light.
