@@ -10,7 +10,7 @@ namespace uCPf
         [Serializable]
         public class ColorEvent : UnityEvent<Color> { }
 
-        /// <summary>Raised with the colour the user picks.</summary>
+        /// <summary>Raised with the colour at each change of it.</summary>
         public ColorEvent OnChange = new ColorEvent();
 
         private Color m_Hsv;
