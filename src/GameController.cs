@@ -137,6 +137,42 @@ public class GameController : MonoBehaviour {
         Initializing();
     }
 
+    /// <summary>
+    /// The chosen logo image (ImageLoader, the magic wand's Save) becomes the current logo and is
+    /// extruded again; Update hands it on with the new mesh.
+    /// </summary>
+    public void SetLogo(Texture2D texture)
+    {
+        _currentLogoTexture = texture;
+        _zDimCreator.Create3Dim(_currentLogoTexture, 0.1f, true);
+    }
+
+    // The extrusion ends on a later frame in this object's MeshFilter; its mesh is the current
+    // logo's, and the current animation gets it with the logo texture.
+    void Update()
+    {
+        Mesh logoMesh = GetComponent<MeshFilter>().mesh;
+        if (logoMesh != _currentLogo3DimMesh)
+        {
+            _currentLogo3DimMesh = logoMesh;
+            SetLogoToAnimation();
+        }
+    }
+
+    /// <summary>
+    /// The current animation, if any, gets the logo texture at its size and the 3D logo at the
+    /// depth its settings XML gives.
+    /// </summary>
+    private void SetLogoToAnimation()
+    {
+        if (_currentAnimation == null)
+            return;
+        AnimationInformation info = _xmlFileLoader.GetAnimationInformationFromXml(GetXml(_currentAnimXmlName));
+        _currentAnimation.SetAnimationLogoTexture(_currentLogoTexture);
+        _currentAnimation.ResizeLogoToNativeSize(_currentLogoTexture.width, _currentLogoTexture.height, false);
+        _currentAnimation.SetLogo3Dim(_currentLogo3DimMesh, info.Logo3Dim.Val);
+    }
+
     public void GenerateAnimation()
     {
         SetTopBarButtons(true);
@@ -331,11 +367,7 @@ public class GameController : MonoBehaviour {
         _animationSettings.SetRoleVideoSetting(info);
 
         if (_currentLogoTexture != null)
-        {
-            _currentAnimation.SetAnimationLogoTexture(_currentLogoTexture);
-            _currentAnimation.ResizeLogoToNativeSize(_currentLogoTexture.width, _currentLogoTexture.height, false);
-            _currentAnimation.SetLogo3Dim(_currentLogo3DimMesh, info.Logo3Dim.Val);
-        }
+            SetLogoToAnimation();
         FindObjectOfType<PropertiesController>().ReplaceAnimationParametersOnscreen(instance.GetComponent<PropertiesHolder>());
         FindObjectOfType<LightPropertiesController>().ReplaceAnimationParametersOnscreen(instance.GetComponent<LightPropertiesHolder>());
     }

@@ -208,7 +208,7 @@ public class EditorTests : Fresh
 
         EditorParts.Switch(ColorTint);
         Ui.Click(Settings + "ColorCell(Clone)/Preview");
-        Assert.Equal("FF7F00", Field("Canvas/ColorPicker/Picker/HEX"));
+        Assert.Equal("FF7F00", Field("Canvas/ColorPicker/Panel/Hex"));
         Ui.Click(ShowTimeLine);
         Ui.Type(Row + "/Left", "2");
         Ui.Type(Row + "/Right", "5");
