@@ -57,12 +57,12 @@ public class AccountTests : Fresh, IClassFixture<Servers>
 
     static LocalPack Kept(int packId) { return LocalDataController.Instance.GetUserLocalDataById("101").LocalPacks.Single(p => p.Pack.PackId == packId); }
 
-    // A pack animation (its tile after the free GlowLogo's) renders once a pack is chosen, which
+    // A pack animation (GlowLogo; the free one is SpinLogo) renders once a pack is chosen, which
     // the charge takes a render from. Other tests' packs of alice may be offered too.
     void RenderWithPack(string file, int packId)
     {
         Ui.Type(EditorParts.Duration, "1");
-        Ui.Click("Canvas/Packs/Tiles/GlowLogo(Clone)[2]");
+        Ui.Click("Canvas/Packs/Tiles/GlowLogo(Clone)");
         Ui.Click(Top + "Render");
         var packs = Ui.Find("Canvas/PackSelect/Packs").GetComponent<Dropdown>();
         packs.value = packs.options.FindIndex(o => o.text.StartsWith("Pack " + packId + " "));
@@ -79,7 +79,7 @@ public class AccountTests : Fresh, IClassFixture<Servers>
         SignIn("bob", "bob-pass");
         Assert.True(Ui.Shown(Top + "Logout"));
         Assert.False(Ui.Shown("Canvas/Authentication/Panel"));
-        Assert.Equal(new[] { "GlowLogo" }, Tiles());
+        Assert.Equal(new[] { "SpinLogo" }, Tiles());
 
         Start();
         Assert.True(Ui.Shown(Top + "Logout"));
@@ -106,7 +106,7 @@ public class AccountTests : Fresh, IClassFixture<Servers>
         SetPack("alice", 7, 3, "41");
         SetPack("alice", 8, 0, "41");
         SignIn("alice", "alice-pass");
-        Assert.Equal(new[] { "GlowLogo", "GlowLogo" }, Tiles());
+        Assert.Equal(new[] { "SpinLogo", "GlowLogo" }, Tiles());
 
         Assert.Contains("Pack 7 loaded. Now you have more animations.", Ui.Find("Canvas/Notifications").GetComponentsInChildren<PushNotification>(true).Select(n => n.Text.text));
 

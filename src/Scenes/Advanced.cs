@@ -554,7 +554,7 @@ namespace Scenes
             var packs = go.AddComponent<PacksController>();
             packs.UIAnimSpawner = Add<UIAnimSpawner>(go, "Tiles");
             // The tiles of the placeholder animations that the pack bundles name ("packtiles/NAME");
-            // GlowLogo also ships with the program as a free animation.
+            // the built-in SpinLogo is also the free animation.
             foreach (var name in new[] { "SpinLogo", "GlowLogo" })
             {
                 var tile = Root(name);
@@ -565,8 +565,8 @@ namespace Scenes
             }
             packs.FreeAnimationsData = new System.Collections.Generic.List<FreeAnimData>
             {
-                new FreeAnimData { Id = "free-GlowLogo", Version = 1, Name = "GlowLogo", AnimGameObject = Resources.Load<GameObject>("animprefabs/GlowLogo"),
-                    UIGameObject = Resources.Load<GameObject>("packtiles/GlowLogo"), SettingsXml = Resources.Load<TextAsset>("Animations/GlowLogo") }
+                new FreeAnimData { Id = "free-SpinLogo", Version = 1, Name = "SpinLogo", AnimGameObject = Resources.Load<GameObject>("animprefabs/SpinLogo"),
+                    UIGameObject = Resources.Load<GameObject>("packtiles/SpinLogo"), SettingsXml = Resources.Load<TextAsset>("Animations/SpinLogo") }
             };
             packs.PushController = gameController.PushController;
             packs.GameController = gameController;
