@@ -106,6 +106,8 @@ public class UIAnimController : MonoBehaviour
 
 	public void SelectAnimationInUI() {
 		transform.parent.gameObject.GetComponent<AnimationsSelectController>().SelectNewAnimation(_selectImage, AnimationSelectColor);
+		// A built-in animation is no pack's: its render charges none.
+		_gameController.CurrentSelectedAnimation = null;
 		_gameController.SetCurrentAnimation(_gameController.Animations[AnimNum], _animInfo != null ? _animInfo.AnimXmlName : _animXmlName);
 	}
 
