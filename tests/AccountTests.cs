@@ -55,6 +55,12 @@ public class AccountTests : Fresh, IClassFixture<Servers>
 
     static string[] Tiles() { return Ui.Find("Canvas/Packs/Tiles").GetComponentsInChildren<Button>().Select(b => b.GetComponentInChildren<Text>().text).ToArray(); }
 
+    // Until the requests and bundle loads of a sign-in have come back.
+    static void SettleUntil(System.Func<bool> done)
+    {
+        for (int i = 0; i < 100 && !done(); i++) Ui.Settle();
+    }
+
     static LocalPack Kept(int packId) { return LocalDataController.Instance.GetUserLocalDataById("101").LocalPacks.Single(p => p.Pack.PackId == packId); }
 
     // A pack animation (GlowLogo; the free one is SpinLogo) renders once a pack is chosen, which
@@ -62,6 +68,7 @@ public class AccountTests : Fresh, IClassFixture<Servers>
     void RenderWithPack(string file, int packId)
     {
         Ui.Type(EditorParts.Duration, "1");
+        SettleUntil(() => Ui.Shown("Canvas/Packs/Tiles/GlowLogo(Clone)"));
         Ui.Click("Canvas/Packs/Tiles/GlowLogo(Clone)");
         Ui.Click(Top + "Render");
         var packs = Ui.Find("Canvas/PackSelect/Packs").GetComponent<Dropdown>();
@@ -106,6 +113,7 @@ public class AccountTests : Fresh, IClassFixture<Servers>
         SetPack("alice", 7, 3, "41");
         SetPack("alice", 8, 0, "41");
         SignIn("alice", "alice-pass");
+        SettleUntil(() => Tiles().Length == 2);
         Assert.Equal(new[] { "SpinLogo", "GlowLogo" }, Tiles());
 
         Assert.Contains("Pack 7 loaded. Now you have more animations.", Ui.Find("Canvas/Notifications").GetComponentsInChildren<PushNotification>(true).Select(n => n.Text.text));
@@ -132,6 +140,7 @@ public class AccountTests : Fresh, IClassFixture<Servers>
 
         m_Servers.Use();
         Start();
+        SettleUntil(() => Kept(9).RendersNotSended == 0);
         Assert.Equal(0, Kept(9).RendersNotSended);
     }
 
