@@ -22,9 +22,9 @@ public class AnimationUIController : MonoBehaviour
     private void SelectAnimation()
     {
         GameController gameController = _packsController.GameController;
-        gameController.CurrentSelectedAnimation = _anim;
         if (_anim.IsLocalAnim())
         {
+            gameController.CurrentSelectedAnimation = _anim;
             gameController.SetCurrentAnimation(_anim.AnimGameObject, _anim.SettingsXml.name);
             return;
         }
@@ -35,6 +35,7 @@ public class AnimationUIController : MonoBehaviour
             _packsController.LoadAnimationSettings(_anim.SettingsBundleUrl, PacksController.ParseVersion(_anim.SettingsBundleVersion), _anim.Id, progress => { }, xml =>
             {
                 gameController.XMLs.Add(xml);
+                gameController.CurrentSelectedAnimation = _anim;
                 gameController.SetCurrentAnimation(animGO, xml.name);
             }, loadingError), loadingError);
     }

@@ -42,7 +42,7 @@ public class UiController : MonoBehaviour
     /// </summary>
     public void RenderBtnClick()
     {
-        if (packsController != null && packsController.IsPackAnimation(GameController.Instance.CurrentSelectedAnimation))
+        if (packsController.IsPackAnimation(GameController.Instance.CurrentSelectedAnimation))
         {
             packsController.ShowPackSelectPanel();
             return;

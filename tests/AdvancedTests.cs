@@ -13,6 +13,7 @@ public class AdvancedTests : Fresh
         Scenes.SceneList.Register();
         EngineLoop.LoadScene("FirstScene");
         Ui.Settle();
+        // The licensing stand-in refuses every key, so the panel the gate's "LoadScene" shows is shown by hand.
         Ui.Find("Canvas/ProjectType").SetActive(true);
         Ui.Click("Canvas/ProjectType/Advanced");
         Assert.Equal("Advanced", EngineLoop.ActiveScene);
