@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -27,7 +28,7 @@ namespace Scenes
             game.AddComponent<MeshFilter>();
             var gameController = game.AddComponent<GameController>();
             gameController.ForAnimationsUse = Child(world, "ForAnimationsUse").transform;
-            gameController.TopAppButtonsList = new System.Collections.Generic.List<Button>();
+            gameController.TopAppButtonsList = new List<Button>();
             Child(world, "Actions").AddComponent<ActionsController>();
 
             var canvas = Canvas();
@@ -359,6 +360,20 @@ namespace Scenes
             }
         }
 
+        static GameObject SliderCell<C>(string name, Func<C, UnityAction<float>> changed) where C : BaseFilterSettingsCell
+        {
+            var cell = Root(name).AddComponent<C>();
+            var slider = cell.gameObject.AddComponent<SliderWithInput>();
+            slider.nameLabel = Label(cell.gameObject, "Name", "");
+            slider.slider = Slider(cell.gameObject, "Slider", 0, 1);
+            slider.text = Input(cell.gameObject, "Input");
+            slider.slider.onValueChanged.AddPersistentListener(Call<SliderWithInput, float>(slider, SliderMoved));
+            slider.text.onValueChanged.AddPersistentListener(Call<SliderWithInput, string>(slider, SliderTyped));
+            slider.onChange.AddPersistentListener(changed(cell));
+            SetField(cell, "slider", slider);
+            return Prefab(cell.gameObject);
+        }
+
         /// <summary>
         /// The animations: the tiles of the built-in animations and the catalogue in List, those of
         /// the bundle loader in Bundles, both shown or hidden by Open ("Opened"), and the bundles'
@@ -403,7 +418,7 @@ namespace Scenes
             var holder = categories.AddComponent<CategoriesHolder>();
             var controller = categories.AddComponent<CategoriesController>();
             controller.AnimationsController = animations;
-            controller.Palette = new System.Collections.Generic.List<Color> { new Color(0.9f, 0.22f, 0.27f), new Color(0.27f, 0.48f, 0.62f), new Color(0.16f, 0.62f, 0.56f) };
+            controller.Palette = new List<Color> { new Color(0.9f, 0.22f, 0.27f), new Color(0.27f, 0.48f, 0.62f), new Color(0.16f, 0.62f, 0.56f) };
             var panel = controller.CategoriesUIPanel = Child(categories, "Panel", false);
             Button(categories, "Open", "Categories", () => panel.SetActive(true));
             Button(panel, "Close", "Close", () => panel.SetActive(false));
@@ -482,7 +497,7 @@ namespace Scenes
             saveLoad.PanelWithClose = Child(files, "PanelWithClose", false);
             saveLoad.PushController = push;
             files.AddComponent<SaveProjectBeforeExit>().ProjectSaveLoad = saveLoad;
-            var bar = canvas.transform.Find("TopBar").gameObject;
+            var bar = Find(canvas, "TopBar");
             Button(bar, "Save", "Save", () => saveLoad.SaveProject());
             Button(bar, "SaveAs", "Save As", () => saveLoad.SaveAsProject());
             Button(bar, "Open", "Open", () => saveLoad.LoadProject());
@@ -491,7 +506,7 @@ namespace Scenes
         static void UndoRedo(GameObject world, GameObject canvas)
         {
             var actions = world.transform.Find("Actions").GetComponent<ActionsController>();
-            var bar = canvas.transform.Find("TopBar").gameObject;
+            var bar = Find(canvas, "TopBar");
             Button(bar, "Undo", "Undo", actions.Undo);
             Button(bar, "Redo", "Redo", actions.Redo);
         }
@@ -514,7 +529,7 @@ namespace Scenes
         /// <summary>The timeline's rows are hidden at start; its buttons show and hide them.</summary>
         static void TimeLinePanel(GameObject canvas)
         {
-            var project = canvas.transform.Find("Project").gameObject;
+            var project = Find(canvas, "Project");
             var controller = project.AddComponent<TimeLinePanelController>();
             var list = project.GetComponent<ProjectSettingsController>().timeLineListController;
             SetField(controller, "panel", list.GetComponent<ScrollRect>().content.gameObject);
@@ -563,7 +578,7 @@ namespace Scenes
                 Label(tile, "Name", name);
                 Resources.Register("packtiles/" + name, tile);
             }
-            packs.FreeAnimationsData = new System.Collections.Generic.List<FreeAnimData>
+            packs.FreeAnimationsData = new List<FreeAnimData>
             {
                 new FreeAnimData { Id = "free-SpinLogo", Version = 1, Name = "SpinLogo", AnimGameObject = Resources.Load<GameObject>("animprefabs/SpinLogo"),
                     UIGameObject = Resources.Load<GameObject>("packtiles/SpinLogo"), SettingsXml = Resources.Load<TextAsset>("Animations/SpinLogo") }
@@ -634,20 +649,6 @@ namespace Scenes
             SetField(controller, "_logoutButton", Button(topBar, "MemberLogout", "Membership logout", controller.OnLogOutButtonClick).gameObject);
         }
 
-        static GameObject SliderCell<C>(string name, Func<C, UnityAction<float>> changed) where C : BaseFilterSettingsCell
-        {
-            var cell = Root(name).AddComponent<C>();
-            var slider = cell.gameObject.AddComponent<SliderWithInput>();
-            slider.nameLabel = Label(cell.gameObject, "Name", "");
-            slider.slider = Slider(cell.gameObject, "Slider", 0, 1);
-            slider.text = Input(cell.gameObject, "Input");
-            slider.slider.onValueChanged.AddPersistentListener(Call<SliderWithInput, float>(slider, SliderMoved));
-            slider.text.onValueChanged.AddPersistentListener(Call<SliderWithInput, string>(slider, SliderTyped));
-            slider.onChange.AddPersistentListener(changed(cell));
-            SetField(cell, "slider", slider);
-            return Prefab(cell.gameObject);
-        }
-
         /// <summary>The logo image button; the logo starts as the default placeholder image.</summary>
         static GameObject Logo(GameObject canvas, GameController gameController)
         {
@@ -693,7 +694,7 @@ namespace Scenes
             tool.TextInput.onValueChanged.AddPersistentListener(Call<TextToolHolder, string>(tool, TextTyped));
             tool.TextInput.onEndEdit.AddPersistentListener(Call<TextToolHolder, string>(tool, TextEnded));
             tool.TextFontSizeInput = Add<Dropdown>(tool.gameObject, "Size");
-            tool.TextFontSizeInput.AddOptions(new System.Collections.Generic.List<string> { "24", "32", "44", "56", "72", "96" });
+            tool.TextFontSizeInput.AddOptions(new List<string> { "24", "32", "44", "56", "72", "96" });
             tool.TextFontSizeInput.onValueChanged.AddPersistentListener(tool.ChangeFontSize);
             tool.FontDropdown = Add<Dropdown>(tool.gameObject, "Font");
             tool.FontDropdown.captionText = Label(tool.FontDropdown.gameObject, "Caption", "");
@@ -729,7 +730,7 @@ namespace Scenes
             var properties = Child(canvas, "Properties");
             var controller = properties.AddComponent<PropertiesController>();
             controller.PanelContainer = properties;
-            controller.ColorPickerObject = canvas.transform.Find("ColorPicker/Panel").gameObject;
+            controller.ColorPickerObject = Find(canvas, "ColorPicker/Panel");
             gameController.AnimationParametersPanel = properties;
 
             var color = Root("ColorProperty").AddComponent<ColorProperty>();
@@ -810,8 +811,8 @@ namespace Scenes
         /// <summary>The language dropdown of the editor settings; the controller fills it and sets the registered texts.</summary>
         static void Language(GameObject canvas)
         {
-            var settings = canvas.transform.Find("EditorSettings").gameObject;
-            var panel = settings.transform.Find("Panel").gameObject;
+            var settings = Find(canvas, "EditorSettings");
+            var panel = Find(settings, "Panel");
             var controller = settings.AddComponent<LocalizationController>();
             Localized<LocalizationOther>(Label(panel, "LanguageCaption", "Language"), Other.EditorLanguageCaption);
             controller.LanguageDropdown = Add<Dropdown>(panel, "Language");
@@ -822,7 +823,7 @@ namespace Scenes
         static void Preferences(GameObject canvas)
         {
             var controller = canvas.transform.Find("EditorSettings").GetComponent<EditorSettingsController>();
-            var panel = controller.transform.Find("Panel").gameObject;
+            var panel = Find(controller.gameObject, "Panel");
             panel.SetActive(false);
             Localized<LocalizationOther>(Label(panel, "Title", "Editor settings"), Other.EditorSettingsCaption);
             Localized<LocalizationOther>(Label(panel, "QualityCaption", "Graphics quality"), Other.EditorGraphicsPresetCaption);
