@@ -59,14 +59,21 @@ public class MediaTests : Fresh
     [Fact]
     public void VideoIsConvertedSetSizedFromItsStreamsAndRenderedWithItsSound()
     {
-        var holder = CameraController.Instance.BackgroundHolder;
-        Choose("Canvas/BackgroundPlaneSettings/Video", Make("clip.mp4", "-f lavfi -i testsrc=size=320x240:duration=1 -f lavfi -i sine=duration=1 -pix_fmt yuv420p -shortest"));
-        Until(() => Ui.Shown("Canvas/BackgroundPlaneSettings/SetAs/Set"));
-        Ui.Click("Canvas/BackgroundPlaneSettings/SetAs/Set");
+        // The foreground video plane: its left half opaque, its right half transparent.
+        var holder = CameraController.Instance.ForegroundVideoHolder;
+        Choose("Canvas/ForegroundVideoPlaneSettings/Video", Make("clip.mov", "-f lavfi -i testsrc=size=320x240:duration=1,format=rgba,crop=160:240:0:0,pad=320:240:0:0:black@0 -f lavfi -i sine=duration=1 -c:v png -shortest"));
+        Until(() => Ui.Shown("Canvas/ForegroundVideoPlaneSettings/SetAs/Set"));
+        Ui.Click("Canvas/ForegroundVideoPlaneSettings/SetAs/Set");
         Until(() => holder._videoLoaded);
 
         Assert.Equal(new Vector3(154.5f, 1, 115.875f), holder.transform.localScale);
         Assert.Same(holder.MovTexture, holder.Renderer.material.mainTexture);
+        // The mask is the loaded alpha movie, white where the source is opaque, black elsewhere.
+        var textures = (System.Collections.IDictionary)typeof(Material).GetField("_textures", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(holder.Renderer.material);
+        Assert.True(holder.MovAlphaTexture != null && textures["_Mask"] == holder.MovAlphaTexture);
+        var mask = new Texture2D(2, 2);
+        mask.LoadImage(File.ReadAllBytes(Make("mask.png", "-i \"" + holder.MovieAlphaPath + "\" -frames:v 1")));
+        Assert.True(mask.GetPixels(80, 120, 1, 1)[0].r > 0.9f && mask.GetPixels(240, 120, 1, 1)[0].r < 0.1f);
         Assert.True(holder.MovTexture.isPlaying && holder.AudioSource.isPlaying);
         Assert.True(GameController.Instance.IsPlay);
 
@@ -86,6 +93,7 @@ public class MediaTests : Fresh
         var plane = CameraController.Instance.ForegroundImageHolder.transform;
         Choose(Panel + "Image", Make("logo+1.png", "-f lavfi -i testsrc=size=64x32 -frames:v 1"));
         Until(() => plane.localScale == new Vector3(206, 1, 103));
+        Assert.Equal("Unlit/Transparent", plane.GetComponent<Renderer>().material.shader.name);
 
         EditorParts.Drag(Panel + "ScaleX", 5);
         EditorParts.Drag(Panel + "OffsetX", 50);

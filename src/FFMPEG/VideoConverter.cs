@@ -111,7 +111,7 @@ namespace FFMPEG
 
             // The filter makes a mask video: the frame is turned black, then the opaque areas are
             // overlaid in white according to the source alpha.
-            string alphaParameters = String.Format(" -i \"{0}\" -map 0:v -codec:v libtheora -qscale:v 100 -b 9000k -vf \"[in] format=rgba, split [T1], fifo, lutrgb=r=minval:g=minval:b=minval, [T2] overlay [out]; [T1] fifo, lutrgb=r=maxval:g=maxval:b=maxval [T2]\" \"{1}\"", sourcePath, data.resAlphaVideoPath);
+            string alphaParameters = String.Format(" -i \"{0}\" -map 0:v -codec:v libtheora -qscale:v 100 -b 9000k -vf \"[in] format=rgba, split [T1], fifo, lutrgb=r=maxval:g=maxval:b=maxval, [T2] overlay [out]; [T1] fifo, lutrgb=r=minval:g=minval:b=minval [T2]\" \"{1}\"", sourcePath, data.resAlphaVideoPath);
 
             try
             {

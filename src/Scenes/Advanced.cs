@@ -116,7 +116,8 @@ namespace Scenes
         /// A plane's panel: Image and Clear, the offset sliders (centred on 0) and the scale sliders
         /// (10 is the plane's own size). The two video planes also have Video, with their converter,
         /// its "converting" panel and its "set as background" panel; the converted files go to a
-        /// folder of each plane's own. The foreground video keeps its alpha as a mask.
+        /// folder of each plane's own. The foreground image plane is transparent, and the foreground
+        /// video keeps its alpha as a mask.
         /// </summary>
         static void PlanePanel(MovieBackgroundHolder holder)
         {
@@ -131,7 +132,10 @@ namespace Scenes
             panel.planeScaleY = Slider(panel.gameObject, "ScaleY", 1, 20);
             panel.SetScale(10, 10);
             if (holder.HolderPlaneName == "ForegroundImagePlane")
+            {
+                holder.UsesAlpha = true;
                 return;
+            }
 
             panel.videoButton = PanelButton(panel.gameObject, "Video");
             var converter = holder.gameObject.AddComponent<MovieConverter>();

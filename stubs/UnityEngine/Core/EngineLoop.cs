@@ -320,7 +320,8 @@ namespace UnityEngine
                 }
                 var current = top.Current;
                 if (current is IEnumerator nested && !(current is CustomYieldInstruction)) { co.m_Stack.Push(nested); continue; }
-                if (current is CustomYieldInstruction cy) { if (cy.keepWaiting) { co.m_Stack.Push(cy); Wait(co, null); return; } continue; }
+                // As in Unity, a yielded instruction is first checked on a later frame, even one that is already done.
+                if (current is CustomYieldInstruction cy) { co.m_Stack.Push(cy); Wait(co, null); return; }
                 Wait(co, current);
                 return;
             }
