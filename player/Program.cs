@@ -77,6 +77,7 @@ static class Program
         {
             case "screen": Screen(); return;
             case "quit": Application.Quit(); return;
+            case "window": Window(line.Split(' ', StringSplitOptions.RemoveEmptyEntries)); return;
         }
         var go = Find(path);
         if (go == null) { Console.WriteLine("! no object " + path); return; }
@@ -123,6 +124,15 @@ static class Program
         if (verb == "press") { Press(go, arg); return; }
         if (verb == "save") { Save(go, arg); return; }
         Console.WriteLine("! unknown action " + verb);
+    }
+
+    // window WIDTH HEIGHT [full]: the user resizes the window or switches full screen on (with
+    // "full") or off, and the window manager gives the window that size and mode.
+    static void Window(string[] words)
+    {
+        int width, height;
+        if (words.Length < 3 || !int.TryParse(words[1], out width) || !int.TryParse(words[2], out height)) { Console.WriteLine("! window WIDTH HEIGHT [full]"); return; }
+        EngineLoop.SetWindow(width, height, words.Length > 3 && words[3] == "full");
     }
 
     // As a user types: the part that differs from the field's text is deleted one character at a
@@ -235,10 +245,12 @@ static class Program
         return label != null && label.text != "" ? " \"" + label.text + "\"" : "";
     }
 
-    // Each active text, input field, button, toggle, dropdown, tinted image and slider, in hierarchy order.
+    // The window's size and mode, then each active text, input field, button, toggle, dropdown, tinted
+    // image and slider, in hierarchy order.
     static void Screen()
     {
         Console.WriteLine("--- screen");
+        Console.WriteLine("window   " + UnityEngine.Screen.width + "x" + UnityEngine.Screen.height + (UnityEngine.Screen.fullScreen ? " full screen" : " windowed"));
         foreach (var go in EngineLoop.SceneObjects())
         {
             if (!go.activeInHierarchy) continue;

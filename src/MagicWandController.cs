@@ -284,13 +284,10 @@ public class MagicWandController : MonoBehaviour, IPointerDownHandler {
     }
 
     /// <summary>
-    /// Fits the texture inside this rect while keeping its aspect ratio: it fills the width first,
-    /// then fits to the height if that is too tall.
+    /// Fits the texture inside ImageMaxWidth by ImageMaxHeight while keeping its aspect ratio: it
+    /// fills the width first, then fits to the height if that is too tall.
     /// </summary>
     private void ScaleImageToNativeSize(Texture2D texture){
-        ImageMaxWidth = this.GetComponent<RectTransform>().sizeDelta.x;
-        ImageMaxHeight = this.GetComponent<RectTransform>().sizeDelta.y;
-
         float finalWidth = ImageMaxWidth;
         float finalHeight = ImageMaxWidth * texture.height / texture.width;
 

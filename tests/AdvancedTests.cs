@@ -48,6 +48,13 @@ public class AdvancedTests : Fresh
         Ui.Find("Canvas/RecordingSettings/Resolution").GetComponent<Dropdown>().value = 2;
         Ui.Find("Canvas/RecordingSettings/Framerate").GetComponent<Dropdown>().value = 2;
         Ui.Type(EditorParts.Duration, "1");
+        // ffmpeg can't write into a folder that does not exist: an error, and nothing finished.
+        OpenFileDialog.Input = new StringReader(Path.Combine(Folder, "missing", "out") + "\n");
+        Ui.Click("Canvas/TopBar/Render");
+        for (int i = 0; i < 200 && !Ui.Shown("Canvas/MessagePopup(Clone)"); i++) Ui.Settle();
+        Assert.Equal("Render Error", Ui.Text("Canvas/MessagePopup(Clone)/Title"));
+        Assert.False(Ui.Shown("Canvas/RenderingPopUp/Window") || Ui.Shown("Canvas/Notifications/Unread"));
+
         var file = Path.Combine(Folder, "out");
         OpenFileDialog.Input = new StringReader(file + "\n");
         Ui.Click("Canvas/TopBar/Render");

@@ -139,17 +139,25 @@ public class EditorServicesTests : Fresh, IClassFixture<Servers>
         {
             EditorParts.Build();
             Ui.Click("Canvas/TopBar/Training");
-            for (int i = 0; i < 100 && !File.Exists(log); i++) System.Threading.Thread.Sleep(50);
+            for (int i = 0; i < 100 && !(File.Exists(log) && new FileInfo(log).Length > 0); i++) System.Threading.Thread.Sleep(50);
             Assert.Equal("https://training.example/\n", File.ReadAllText(log));
         }
         finally { Environment.SetEnvironmentVariable("PATH", path); Environment.SetEnvironmentVariable("BROWSER_LOG", null); }
     }
 
     [Fact]
-    public void WindowTitleIsTheProductAndVersion()
+    public void WindowTitleIsTheProductAndVersionFullScreenTakesTheDisplaysResolution()
     {
         EditorParts.Build();
         Assert.Equal("Logo Animator v1.001", WindowTitle.Title);
+
+        // Full screen takes the display's resolution; leaving it keeps the window's size.
+        EngineLoop.SetWindow(1000, 600, true);
+        Ui.Settle();
+        Assert.Equal((1920, 1080, true), (Screen.width, Screen.height, Screen.fullScreen));
+        EngineLoop.SetWindow(1280, 720, false);
+        Ui.Settle();
+        Assert.Equal((1280, 720, false), (Screen.width, Screen.height, Screen.fullScreen));
     }
 
     // The server refuses the stored key: the top bar's entry clears it and goes to FirstScene, the

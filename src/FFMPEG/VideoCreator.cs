@@ -80,9 +80,8 @@ namespace FFMPEG
 				process.CancelOutputRead ();
 				process.CancelErrorRead ();
 				UnityEngine.Debug.Log (ffmpeg_output);
-				// "Ok" means only that the process started and exited. The encoder's exit code is
-				// never checked, so a failed encode still returns "Ok".
-				return "Ok";
+				// "Ok" means that the encoder exited with code 0; a failed encode returns its exit code.
+				return process.ExitCode == 0 ? "Ok" : "ffmpeg exited with code " + process.ExitCode;
 
             }
             catch (Exception ex)

@@ -212,7 +212,7 @@ namespace Scenes
             return popUp;
         }
 
-        /// <summary>The notifications list (its second child's first child holds the items) and the unread mark.</summary>
+        /// <summary>The notifications list (its second child's first child holds the items, each with its close button) and the unread mark.</summary>
         static PushNotificationsController Notifications(GameObject canvas)
         {
             var notifications = Child(canvas, "Notifications");
@@ -222,6 +222,7 @@ namespace Scenes
             item.Text = Label(item.gameObject, "Text", "");
             item.Timestamp = Label(item.gameObject, "Timestamp", "");
             item.Indicator = Add<Image>(item.gameObject, "Indicator", false);
+            Button(item.gameObject, "Close", "Close", item.Destroy);
             Resources.Register("Prefabs/UI/Notification", item.gameObject);
             controller.NotificationPrefab = item.gameObject;
             var layout = Child(notifications, "Layout", false);

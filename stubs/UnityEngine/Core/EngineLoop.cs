@@ -62,6 +62,9 @@ namespace UnityEngine
             return s_PendingOperation;
         }
 
+        /// <summary>The user resizes the window or switches full screen: the window manager sets Screen's size and mode (no SetResolution).</summary>
+        public static void SetWindow(int width, int height, bool fullScreen) { Screen.width = width; Screen.height = height; Screen.fullScreen = fullScreen; }
+
         internal static void RequestQuit() { s_QuitRequested = true; }
         internal static void CancelQuit() { s_QuitCancelled = true; }
 

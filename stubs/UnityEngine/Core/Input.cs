@@ -21,8 +21,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 1280;
-        public static int height { get; private set; } = 720;
+        public static int width { get; internal set; } = 1280;
+        public static int height { get; internal set; } = 720;
         public static bool fullScreen { get; set; }
         public static Resolution currentResolution { get { return new Resolution { width = 1920, height = 1080, refreshRate = 60 }; } }
         public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
