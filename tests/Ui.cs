@@ -58,10 +58,13 @@ static class Ui
     public static void Settle(int frames = 5)
     {
         var clock = Stopwatch.StartNew();
-        for (int i = 0; (i < frames || EngineLoop.Busy) && clock.Elapsed.TotalSeconds < 20 && !EngineLoop.HasQuit; i++)
+        // One frame more once nothing is busy, so that what the last request made has started, as
+        // it has before a user's next action.
+        for (int i = 0, quiet = 0; (i < frames || quiet < 2) && clock.Elapsed.TotalSeconds < 20 && !EngineLoop.HasQuit; i++)
         {
             EngineLoop.RunFrame();
-            if (EngineLoop.Busy) System.Threading.Thread.Sleep(5);
+            if (EngineLoop.Busy) { quiet = 0; System.Threading.Thread.Sleep(5); }
+            else quiet++;
         }
     }
 }
