@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.Input, Screen, QualitySettings and Cursor: the host has no
-// keyboard, mouse or window here; these keep the values that the program sets.
+// keyboard, mouse or window here; these keep the values that the program sets (the window's
+// size and mode also those of the player's window action, EngineLoop.SetWindow).
 namespace UnityEngine
 {
     public enum KeyCode { None = 0, Tab = 9, LeftShift = 304, RightShift = 303 }
