@@ -87,8 +87,7 @@ public class AnimatedBlur : BlurOptimized
 
 					blurSize = minBlurSize + (maxBlurSize - minBlurSize) * blurPercent;
 				}
-				else if (timeFromStart >= endBlurTime + data.unblurTime
-						 && this.blurSize != minBlurSize)
+				else if (timeFromStart >= endBlurTime + data.unblurTime)
 				{
 					blurSize = minBlurSize;
 

@@ -199,27 +199,31 @@ public class CameraController : MonoBehaviour
         {
             controller.SetBlurBeginTimeChangingAction((string amount) =>
             {
-                // float.Parse uses the current culture and throws on empty or malformed input. The
-                // exception escapes from the UI change callback, and the effect value is left
-                // unchanged.
-                effect.data.blurBeginTime = float.Parse(amount);
+                // Parsed in the current culture, as SetValues shows the values; empty or malformed
+                // input leaves the effect value unchanged.
+                float value;
+                if (float.TryParse(amount, out value)) effect.data.blurBeginTime = value;
             });
             controller.SetBlurTimeChangingAction((string amount) =>
             {
-                effect.data.blurTime = float.Parse(amount);
+                float value;
+                if (float.TryParse(amount, out value)) effect.data.blurTime = value;
             });
             controller.SetBlurDurationChangingAction((string amount) =>
             {
-                effect.data.blurDuration = float.Parse(amount);
+                float value;
+                if (float.TryParse(amount, out value)) effect.data.blurDuration = value;
             });
             controller.SetClearTimeChangingAction((string amount) =>
             {
-                effect.data.unblurTime = float.Parse(amount);
+                float value;
+                if (float.TryParse(amount, out value)) effect.data.unblurTime = value;
             });
             controller.SetCountChangingAction((string amount) =>
             {
-                // uint.Parse also throws on negative input.
-                effect.data.count = uint.Parse(amount);
+                // A negative count is malformed too.
+                uint value;
+                if (uint.TryParse(amount, out value)) effect.data.count = value;
             });
             controller.SetValues(effect.data.blurBeginTime, effect.data.blurTime, effect.data.blurDuration, effect.data.unblurTime, effect.data.count);
         }

@@ -60,9 +60,9 @@ public class CategoriesController : MonoBehaviour
 
         for (int i = 0; i < CategoriesNodes.Count; i++)
         {
-            // Seeding from the current millisecond gives every panel built in the same millisecond
-            // the same tints.
-            Random.InitState(DateTime.Now.Millisecond);
+            // Seeding from the current millisecond plus the panel's index gives each panel built in
+            // the same millisecond its own tints.
+            Random.InitState(DateTime.Now.Millisecond + i);
             GameObject newPanel = Instantiate(CategoryPanel);
             newPanel.transform.SetParent(CategoryParent);
             newPanel.transform.localScale = Vector3.one;
@@ -224,16 +224,15 @@ public class CategoriesController : MonoBehaviour
 
     public Color GenerateRandomColor()
     {
-        // Random.Range with ints excludes the upper bound, so the last Palette colour is never
-        // picked here.
-        Color newColor = Palette[Random.Range(0, Palette.Count - 1)];
-        // Once every pickable colour is used, the used list restarts; with one or fewer colours
-        // the while loop below could spin forever.
+        // Random.Range with ints excludes the upper bound, so Palette.Count lets every colour be
+        // picked.
+        Color newColor = Palette[Random.Range(0, Palette.Count)];
+        // Once every colour is used, the used list restarts.
         if (_UsedPalette.Count < Palette.Count)
         {
             while (_UsedPalette.Contains(newColor))
             {
-                newColor = Palette[Random.Range(0, Palette.Count - 1)];
+                newColor = Palette[Random.Range(0, Palette.Count)];
             }
         } else
         {

@@ -12,8 +12,7 @@ public class CategoriesControllerNew : MonoBehaviour
 
 
     /// <summary>
-    /// Appended to persistentDataPath; FileMode.Create does not create the "temp" folder, so saving
-    /// throws if it is missing.
+    /// Appended to persistentDataPath; saving creates the "temp" folder if it is missing.
     /// </summary>
     private const string CATEGORIES_DATA_PATH = "/temp/Categories.xml";
 
@@ -46,6 +45,7 @@ public class CategoriesControllerNew : MonoBehaviour
     void SaveCategoriesXML(string path)
     {
         XmlSerializer serializer = new XmlSerializer(typeof(Categories));
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
         // FileMode.Create overwrites any existing file; the using block already closes the stream.
         using (var stream = new FileStream(path, FileMode.Create))
         {

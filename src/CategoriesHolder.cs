@@ -13,8 +13,15 @@ public class CategoriesHolder : MonoBehaviour
 
     public Button DeleteCategory;
 
+    private Coroutine _hideCreation;
+
     public void GotoCreationPanel()
     {
+        // A pending hide from a return just before would close the panel opened here.
+        if (_hideCreation != null)
+        {
+            StopCoroutine(_hideCreation);
+        }
         CreateNewPanel.SetActive(true);
         CategoriesPanel.GetComponent<Animator>().SetBool("Out", false);
     }
@@ -25,7 +32,7 @@ public class CategoriesHolder : MonoBehaviour
         CategoriesPanel.GetComponent<Animator>().SetBool("Out", true);
         // Hides the creation panel only after the slide-out animation, whose length this delay is
         // assumed to match.
-        StartCoroutine(ActivateAfterAnim());     
+        _hideCreation = StartCoroutine(ActivateAfterAnim());     
     }
 
     public void GoToCategoriesPanelFromCategory()

@@ -87,9 +87,9 @@ public class CategoryCreateController : MonoBehaviour
     {      
         for (int i = 0; i < AnimationsController.GetAnimationsInfo().Count; i++)
         {           
-            // An animation counts as assigned if any element in the document has its name; names
-            // with spaces were stored without spaces, so they still show as unassigned.
-            if (CategoriesController.Document.GetElementsByTagName(AnimationsController.GetAnimationsInfo()[i].Name).Count == 0)
+            // An animation counts as assigned if any element in the document has its name, without
+            // spaces as it was stored.
+            if (CategoriesController.Document.GetElementsByTagName(AnimationsController.GetAnimationsInfo()[i].Name.Replace(" ", "")).Count == 0)
             {
                 GameObject newBundlePanel = Instantiate(BundlePrefab);
                 newBundlePanel.transform.SetParent(BundlesPanel);

@@ -175,14 +175,15 @@ public class FilterPanelController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Unchecking the toggle lets the toggle's handler deinstall each added filter.
+	/// Unchecking the toggle lets the toggle's handler deinstall each added filter. Cells that were
+	/// never given a filter are skipped.
 	/// </summary>
 	public void Reset()
 	{
 
 		foreach (var cell in cellList)
 		{
-			if (cell.Data.isAdded)
+			if (cell.IsInitialized && cell.Data.isAdded)
 			{
 				cell.installedToggle.isOn = false;
 			}
@@ -195,7 +196,7 @@ public class FilterPanelController : MonoBehaviour
 		// Returns null when no cell has that filter name.
 		FilterCell cell = cellList.Find(
 			obj =>
-				obj.Data.name.Equals(filterName)
+				obj.IsInitialized && obj.Data.name.Equals(filterName)
 		);
 		return cell;
 	}
@@ -207,6 +208,11 @@ public class FilterPanelController : MonoBehaviour
 		string searchLower = search.ToLower();
 		foreach (FilterCell cell in cellList)
 		{
+			// A cell that was never given a filter has no data to match.
+			if (!cell.IsInitialized)
+			{
+				continue;
+			}
 			var isActiveOnSearch = cell.filterName.text.ToLower().Contains(searchLower);
 			bool dXFilter = !cell.Data.isDirectXSupportOnly || (isDirectX && cell.Data.isDirectXSupportOnly);
 			var fitCondition = (effectType == cell.Data.filterType);

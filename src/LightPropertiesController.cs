@@ -69,11 +69,12 @@ public class LightPropertiesController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Panel i is paired with holder entry i. The holder must list its entries in the same order as
-    /// the one used to build the panels.
+    /// Panel i is paired with the holder's i-th entry that is not of type All, as the panels were
+    /// built. The holder must list its entries in the same order as the one used to build the panels.
     /// </summary>
     public void TriggerAnimationParameters(LightPropertiesHolder holder)
     {
+        List<LightAnimationProperty> lights = holder.LightAnimationProperties.FindAll(prop => prop.Type != LightAnimationPropertyType.All);
         for (int i = 0; i < AddedObjects.Count; i++)
         {
             GameObject obj = AddedObjects[i];
@@ -84,12 +85,12 @@ public class LightPropertiesController : MonoBehaviour {
             {
                 // The panel's stored values are pushed onto the new light. Set is not used,
                 // because it would read the new light's values instead.
-                obj.GetComponent<DirectionalLightProperty>().Object = holder.LightAnimationProperties[i].Light.gameObject;
+                obj.GetComponent<DirectionalLightProperty>().Object = lights[i].Light.gameObject;
                 obj.GetComponent<DirectionalLightProperty>().SetLight();
             }
             else if (obj.GetComponent("PointLightProperty"))
             {
-                obj.GetComponent<PointLightProperty>().Object = holder.LightAnimationProperties[i].Light.gameObject;
+                obj.GetComponent<PointLightProperty>().Object = lights[i].Light.gameObject;
                 obj.GetComponent<PointLightProperty>().SetLight();
             }
         }

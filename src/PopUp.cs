@@ -11,7 +11,7 @@ public class PopUp : MonoBehaviour
 
     private Animator _anim;
     /// <summary>
-    /// Cleared when the popup hides, so a pending timed hide is dropped after a click.
+    /// The pending timed hide; stopped by a click or a new show, and cleared when the popup hides.
     /// </summary>
     private Coroutine _hideAfter;
 
@@ -23,12 +23,20 @@ public class PopUp : MonoBehaviour
     public void ShowPopUpForSeconds(float seconds)
     {
         _anim.SetTrigger("Enter");
-        // A second show replaces the handle, so the earlier timer still fires and hides the popup.
+        // An earlier timer is stopped, so only the last show's timer hides the popup.
+        if (_hideAfter != null)
+        {
+            StopCoroutine(_hideAfter);
+        }
         _hideAfter = StartCoroutine(HidePopUpAfterDelay(seconds));
     }
 
     public void PopUpClick()
     {
+        if (_hideAfter != null)
+        {
+            StopCoroutine(_hideAfter);
+        }
         HidePopUp();
 
         if (SelectObject != null)

@@ -106,8 +106,9 @@ public class SaveLoad:MonoBehaviour
 
         Save();
 
-        // The quit comes after Save, so the file is written before the application exits.
-        if (closeAppAfterSaving) {
+        // The quit comes after Save, so the file is written before the application exits; a
+        // cancelled dialog wrote nothing, so the application stays open.
+        if (closeAppAfterSaving && !string.IsNullOrEmpty(path)) {
             Application.Quit();
         }
     }

@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
-/// On the first quit attempt with unsaved changes, the quit is cancelled and the user is asked
-/// whether to save.
+/// On a quit attempt with unsaved changes, the quit is cancelled and the user is asked whether to
+/// save.
 /// </summary>
 public class SaveProjectBeforeExit:MonoBehaviour
 {
@@ -24,14 +24,16 @@ public class SaveProjectBeforeExit:MonoBehaviour
                                                        "SAVE",
                                                        "EXIT WITHOUT SAVING");
         }
-
-        // This is cleared after the first attempt, so the next quit, including the one from
-        // SaveProject(true) or "exit without saving", goes through.
-        _showSaveBeforeClosePanel = false;
     }
 
+    /// <summary>
+    /// The question is not asked again, so the quit of "exit without saving" goes through. The quit
+    /// of SaveProject(true) goes through as the save leaves no unsaved changes; a cancelled save
+    /// keeps the question for the next quit.
+    /// </summary>
     public void QuitApplication()
     {
+        _showSaveBeforeClosePanel = false;
         Application.Quit();
     }
 }

@@ -95,7 +95,7 @@ public class SliderWithInput : MonoBehaviour
         {
             if (!mChanged)
             {
-                syncData(false);
+                syncData(false, true);
                 onEndEditNotify();
             }
         }
@@ -112,7 +112,7 @@ public class SliderWithInput : MonoBehaviour
         onEndEdit.Invoke(slider.value);
     }
 
-    void syncData(bool isFromSlider)
+    void syncData(bool isFromSlider, bool isEndEdit = false)
     {
         mChanged = true;
        
@@ -139,10 +139,13 @@ public class SliderWithInput : MonoBehaviour
             }
             else
             {
-                // Out of range input is pinned to the nearer limit and the text rewritten, e.g. 20
-                // with max 10 shows 10.
+                // Out of range input is pinned to the nearer limit; the text is rewritten when the
+                // edit ends, e.g. 20 with max 10 shows 10, so a typed 2 can still become 25 with min 10.
                 slider.value = textValue <= mMin ? mMin : mMax;
-                text.text = slider.value.ToString();
+                if (isEndEdit)
+                {
+                    text.text = slider.value.ToString();
+                }
             }
             
         }

@@ -29,15 +29,9 @@ public class SliderWithTwoHandleAndInputFields : MonoBehaviour
     {
         nameLabel.text = name;
 
-        if (Mathf.Abs(currentValue.minValue) >= Mathf.Epsilon)
-        {
-            leftText.text = currentValue.minValue.ToString();
-        }
-
-        if (Mathf.Abs(currentValue.maxValue) >= Mathf.Epsilon)
-        {
-            rightText.text = currentValue.maxValue.ToString();
-        }
+        // Both fields show the current range, zero too, since editing one field reads the other.
+        leftText.text = currentValue.minValue.ToString();
+        rightText.text = currentValue.maxValue.ToString();
 
         // Unlike the single slider, an unbounded limit stays float.MinValue or float.MaxValue
         // here.

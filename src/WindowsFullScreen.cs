@@ -20,9 +20,9 @@ public class WindowsFullScreen : MonoBehaviour
 
     public void SetFullScreen()
     {
-        // Finds the window by its title, which must equal the product name; if nothing matches,
-        // ShowWindow gets a null handle.
-        IntPtr ptr = FindWindowByCaption(IntPtr.Zero, Application.productName);
+        // The foreground window, as ResolutionSet moves it just before: the title is not the product
+        // name alone once WindowTitleSet has added the version.
+        IntPtr ptr = GetForegroundWindow();
         ShowWindow(ptr, SW_MAXIMIZE);
     }
 

@@ -107,6 +107,10 @@ public class EditorTests : Fresh
         Ui.Click(Question + button);
         Assert.Equal(quits, EngineLoop.HasQuit);
         Assert.Equal(saved, File.Exists(Path.Combine(Folder, "quit.eic")));
+        // A cancelled save leaves the changes unsaved, so the next quit asks again.
+        Application.Quit();
+        Ui.Settle();
+        Assert.Equal(quits, EngineLoop.HasQuit);
     }
 
     [Fact]

@@ -374,6 +374,7 @@ namespace Scenes
             slider.text = Input(cell.gameObject, "Input");
             slider.slider.onValueChanged.AddPersistentListener(Call<SliderWithInput, float>(slider, SliderMoved));
             slider.text.onValueChanged.AddPersistentListener(Call<SliderWithInput, string>(slider, SliderTyped));
+            slider.text.onEndEdit.AddPersistentListener(Call<SliderWithInput, string>(slider, SliderTypingEnded));
             slider.onChange.AddPersistentListener(changed(cell));
             SetField(cell, "slider", slider);
             return Prefab(cell.gameObject);
@@ -930,6 +931,7 @@ namespace Scenes
         static void RangeTyped(SliderWithTwoHandleAndInputFields row, string text) { row.onInputChange(); }
         static void SliderMoved(SliderWithInput slider, float value) { slider.onSliderChange(); }
         static void SliderTyped(SliderWithInput slider, string text) { slider.onInputChange(); }
+        static void SliderTypingEnded(SliderWithInput slider, string text) { slider.onInputEndEdit(); }
         static void HexTyped(FilterSettingsColorCell cell, string text) { cell.onInputChanged(); }
         static void VectorTyped(FilterSettingsVector2Cell cell, string text) { cell.onInputEndEdit(); }
 
