@@ -171,7 +171,7 @@ public class AdvancedStandartAnimController : AnimationMain
 
     public override void SetLogo3Dim(Mesh mesh, float len)
     {
-        if (Use3DLogo)
+        if (Use3DLogo && Logo3D != null)
         {
             MeshFilter mf = Logo3D.GetComponent<MeshFilter>();
             mf.mesh = mesh;
@@ -195,7 +195,7 @@ public class AdvancedStandartAnimController : AnimationMain
 
     public override void SetLogo3DimColor(Color color)
     {
-        if (Use3DLogo)
+        if (Use3DLogo && Logo3D != null)
         {
             Logo3D.GetComponent<Renderer>().material.color = color;
         }

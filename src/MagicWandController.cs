@@ -261,10 +261,10 @@ public class MagicWandController : MonoBehaviour, IPointerDownHandler {
 
     /// <summary>
     /// Also serves as the undo/redo callback, so it builds a fresh texture from whatever pixel
-    /// array it is passed.
+    /// array it is passed, at the size of the image the panel shows.
     /// </summary>
     private void SetNewTexture(Color[] pixels){
-        _texture = new Texture2D(_texW, _texH);
+        _texture = new Texture2D(_texture.width, _texture.height);
         _texture.SetPixels(pixels);
         _texture.Apply();
         Debug.Log("Set New Texture!!!");

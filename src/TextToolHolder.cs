@@ -139,6 +139,8 @@ public class TextToolHolder : MonoBehaviour {
                 // Steps back because RemoveAt shifts the next letter into index i.
                 i--;
             }
+            // As an insert does, a delete resets the selection, so no range runs past the last letter.
+            _selectedRange = Vector2.zero;
         }
         RebuildTextsPosition();
     }
@@ -318,10 +320,9 @@ public class TextToolHolder : MonoBehaviour {
                 Letter.font.RequestCharactersInTexture("a", Letter.fontSize, Letter.fontStyle);
                 Letter.font.GetCharacterInfo("a"[0], out ceva, Letter.fontSize, Letter.fontStyle);
             }
-            // A line break restarts the sum, so the width counts only letters after the last break
-            // in the row.
+            // A line break ends its row and takes no width in it.
             if (Letter.text == "\n") {
-                resultWidth = 0;
+                continue;
             }
             else if (ceva.glyphWidth != 0) {
                 letter.GetComponent<RectTransform>().sizeDelta = new Vector2(ceva.glyphWidth, rowsHeight);
@@ -342,6 +343,7 @@ public class TextToolHolder : MonoBehaviour {
         _textObjects.RemoveAt(_textObjects.Count - 1);
         Destroy(_canvasTextObjects[_canvasTextObjects.Count - 1]);
         _canvasTextObjects.RemoveAt(_canvasTextObjects.Count - 1);
+        _selectedRange = Vector2.zero;
     }
 
     public Vector2 LookForSelectedRange() {
@@ -369,6 +371,10 @@ public class TextToolHolder : MonoBehaviour {
         for (int i = (int)_selectedRange.x; i < (int)_selectedRange.y; i++) {
             _textObjects[i].transform.FindChild("Image").gameObject.SetActive(true);
         }
+
+        // With no letter there is no size or font to show.
+        if (_textObjects.Count == 0)
+            return;
 
         // Dropdown handlers are muted so showing the selection's size and font does not restyle
         // the text.
@@ -433,19 +439,22 @@ public class TextToolHolder : MonoBehaviour {
         ColorPickerController.Instance.activateObject.SetActive(true);
         ColorPickerController.Instance.RemoveAllListeners();
         ColorPickerController.Instance.AddListener(ChangeColor);
-        // Seeds the picker and the undo "before" colour from the first selected letter.
-        ColorPickerController.Instance.SetColor(_textObjects[(int)_selectedRange.x].GetComponentInChildren<Text>().color);
-        _prevColor = _textObjects[(int)_selectedRange.x].GetComponentInChildren<Text>().color;
+        // Seeds the picker and the undo "before" colour from the first selected letter, or from the
+        // swatch while there is no letter.
+        _prevColor = _textObjects.Count > 0 ? _textObjects[(int)_selectedRange.x].GetComponentInChildren<Text>().color : ColorChangeImage.color;
+        ColorPickerController.Instance.SetColor(_prevColor);
 
         ColorPickerController.Instance.AddListenerOnExit(AddUndoRedoColorAction);
     }
 
     /// <summary>
-    /// Records before and after colours when the picker closes, so undo replays them through
-    /// ChangeColorAndRebuild.
+    /// Records before and after colours when the picker closes, with the letters they were set on,
+    /// so undo and redo recolour those letters whatever is selected then.
     /// </summary>
     void AddUndoRedoColorAction() {
-        ActionsController.Instance.ChangeColor(ChangeColorAndRebuild, _prevColor, _textObjects[(int)_selectedRange.x].GetComponentInChildren<Text>().color);
+        int from = (int)_selectedRange.x, to = (int)_selectedRange.y;
+        Color after = _textObjects.Count > 0 ? _textObjects[from].GetComponentInChildren<Text>().color : ColorChangeImage.color;
+        ActionsController.Instance.ChangeColor(color => ChangeColor(color, from, to), _prevColor, after);
     }
 
     public void ChangeColor(Color color) {
@@ -465,10 +474,11 @@ public class TextToolHolder : MonoBehaviour {
     }
 
     /// <summary>
-    /// Colours the half-open range [posX, posY) without touching _selectedRange.
+    /// Colours the half-open range [posX, posY) without touching _selectedRange; letters deleted
+    /// since the range was taken are skipped.
     /// </summary>
     public void ChangeColor(Color color, int posX, int posY) {
-        for (int i = posX; i < posY; i++) {
+        for (int i = posX; i < posY && i < _textObjects.Count; i++) {
             _textObjects[i].GetComponentInChildren<Text>().color = color;
             _canvasTextObjects[i].GetComponentInChildren<Text>().color = color;
         }

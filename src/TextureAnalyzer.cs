@@ -253,20 +253,20 @@ public class TextureAnalyzer : MonoBehaviour {
             _vertices[point.RealPointNum + _pointCount * 3] = GetPointPosition(point, 1);
             _vertices[point.RealPointNum + _pointCount * 4] = GetPointPosition(point, -1);
             _vertices[point.RealPointNum + _pointCount * 5] = GetPointPosition(point, 1);
-            // Front and back copies get fixed opposite normals.
-            _normales[point.RealPointNum] = Vector3.forward;
-            _normales[point.RealPointNum + _pointCount] = Vector3.back;
-            // Side copies start with a normal pointing away from the texture centre.
-            // AddTriangleIfNotExist replaces these with axis normals whenever a side face uses
-            // them.
+            // Front and back copies get fixed opposite normals, each pointing out of its cap.
+            _normales[point.RealPointNum] = Vector3.back;
+            _normales[point.RealPointNum + _pointCount] = Vector3.forward;
+            // Side copies start with a normal pointing away from the texture centre, which is at
+            // (height / 2, width / 2) as x holds the row. AddTriangleIfNotExist replaces these with
+            // axis normals whenever a side face uses them.
             _normales[point.RealPointNum + _pointCount * 2] =
-                GetPointPosition(point, -1) - new Vector3(_texW / 2f, _texH / 2f, -1);
+                GetPointPosition(point, -1) - new Vector3(_texH / 2f, _texW / 2f, -1);
             _normales[point.RealPointNum + _pointCount * 3] =
-                GetPointPosition(point, 1) - new Vector3(_texW / 2f, _texH / 2f, 1);
+                GetPointPosition(point, 1) - new Vector3(_texH / 2f, _texW / 2f, 1);
             _normales[point.RealPointNum + _pointCount * 4] =
-                GetPointPosition(point, -1) - new Vector3(_texW / 2f, _texH / 2f, -1);
+                GetPointPosition(point, -1) - new Vector3(_texH / 2f, _texW / 2f, -1);
             _normales[point.RealPointNum + _pointCount * 5] =
-                GetPointPosition(point, 1) - new Vector3(_texW / 2f, _texH / 2f, 1);
+                GetPointPosition(point, 1) - new Vector3(_texH / 2f, _texW / 2f, 1);
             // Every copy gets the same UV, so no texture detail maps across the mesh.
             _uv[point.RealPointNum] = Vector2.one;
             _uv[point.RealPointNum + _pointCount] = Vector2.one;
@@ -541,6 +541,9 @@ public class TextureAnalyzer : MonoBehaviour {
         bool verticalRight = vertical.HasNeighborhood(Point.RNeib);
         if (verticalRight || vertical.HasNeighborhood(Point.LNeib)) {
             Point w = verticalRight ? vertical.RightPoint : vertical.LeftPoint;
+            // w may be no start point's partner (the top row never starts), so its vertices are
+            // written here.
+            AddPointsToVertices(w);
             // When both point and its vertical neighbour link right, the quad is closed by one
             // triangle vertical, w, horizontal. Otherwise two triangles with opposite vertex order
             // are added.
@@ -762,7 +765,7 @@ public class TextureAnalyzer : MonoBehaviour {
 
     /// <summary>
     /// Sets one flag per side from the alpha of the adjacent pixel. Row and column checks keep the
-    /// index inside the pixel array for the first row, last row and first column.
+    /// index inside the pixel array and the pixel's own row for the first and last row and column.
     /// </summary>
     private void SetPointInfo(Point point) {
         int pRow = GetRow(point.GlobalPointNum);
@@ -772,7 +775,7 @@ public class TextureAnalyzer : MonoBehaviour {
             point.AddNeighborhood(_pixels[point.GlobalPointNum - _texW].a > ALPHA_EPSILON
             ? Point.DNeib : Point.ZeroNeib);
         }
-        if (pColumn < _texW) {
+        if (pColumn < _texW - 1) {
             point.AddNeighborhood(_pixels[point.GlobalPointNum + 1].a > ALPHA_EPSILON
             ? Point.RNeib : Point.ZeroNeib);
         }
@@ -829,34 +832,34 @@ public class TextureAnalyzer : MonoBehaviour {
 
     /// <summary>
     /// Walks left to the row start. min is the row's first index: with width 8 and pos 13, min is
-    /// 8. It returns the index after the first transparent pixel, or min + 1 when none is found;
-    /// the row's first pixel itself is never tested.
+    /// 8. It returns the index after the first transparent pixel, or min when the run reaches the
+    /// row's first pixel.
     /// </summary>
     private int FindLeftTransparent(int pos) {
         int min = pos - pos % Texture.width;
 
-        for (int i = pos; i > min; i--) {
+        for (int i = pos; i >= min; i--) {
             if (_pixels[i].a < ALPHA_EPSILON)
                 return i + 1;
         }
 
-        return min + 1;
+        return min;
     }
 
     /// <summary>
     /// max is the row's last index: with width 8 and pos 13, max is 13 + 8 - 5 - 1 = 15. It returns
-    /// the index before the first transparent pixel, or max - 1; the row's last pixel itself is
-    /// never tested.
+    /// the index before the first transparent pixel, or max when the run reaches the row's last
+    /// pixel.
     /// </summary>
     private int FindRightTransparent(int pos) {
         int max = pos + (Texture.width - pos % Texture.width - 1);
 
-        for (int i = pos; i < max; i++) {
+        for (int i = pos; i <= max; i++) {
             if (_pixels[i].a < ALPHA_EPSILON)
                 return i - 1;
         }
 
-        return max - 1;
+        return max;
     }
 
     private int FindLeftAlpha(int pos) {

@@ -45,8 +45,8 @@ public class TextureProperty : MonoBehaviour
             Texture2D temp = new Texture2D(0, 0);
             WWW www = new WWW("file:" + path);
 
-            // The last media path is only remembered when the file exists. If it does not, texture
-            // is set to null.
+            // The last media path is only remembered when the file exists. If it does not, nothing
+            // changes.
             if (File.Exists(path))
             {
                 GameController.LastMediaPath = path;
@@ -56,6 +56,10 @@ public class TextureProperty : MonoBehaviour
                 loadedTexture = new Texture2D(temp.width, temp.height);
                 loadedTexture.LoadImage(bytes);
             }
+            www.Dispose();
+            Destroy(temp);
+            if (loadedTexture == null)
+                return;
 
             texture = loadedTexture;
             SetTexture();

@@ -220,16 +220,17 @@ public class ZDimCreator : MonoBehaviour {
             _vertices[point.RealPointNum + _pointCount * 4] = GetPointPosition (point, -1);
             _vertices[point.RealPointNum + _pointCount * 5] = GetPointPosition (point, 1);
 
-            //normales
-            _normales[point.RealPointNum] = Vector3.forward;
-            _normales[point.RealPointNum + _pointCount] = -Vector3.forward;
+            //normales: each cap's normal points out of the solid
+            _normales[point.RealPointNum] = -Vector3.forward;
+            _normales[point.RealPointNum + _pointCount] = Vector3.forward;
             // Side-slot normals start as a vector from the texture centre outward at the matching
-            // depth. AddTriangleIfNotExist replaces them with left/right or up/down when the point
-            // lies on a vertical or horizontal border edge.
-            _normales[point.RealPointNum + _pointCount * 2] = GetPointPosition (point, -1) - new Vector3 (_texW / 2f, _texH / 2f, -1);
-            _normales[point.RealPointNum + _pointCount * 3] = GetPointPosition (point, 1) - new Vector3 (_texW / 2f, _texH / 2f, 1);
-            _normales[point.RealPointNum + _pointCount * 4] = GetPointPosition (point, -1) - new Vector3 (_texW / 2f, _texH / 2f, -1);
-            _normales[point.RealPointNum + _pointCount * 5] = GetPointPosition (point, 1) - new Vector3 (_texW / 2f, _texH / 2f, 1);
+            // depth; the centre is placed as GetPointPosition places a pixel, row on x and scaled.
+            // AddTriangleIfNotExist replaces them with left/right or up/down when the point lies on
+            // a vertical or horizontal border edge.
+            _normales[point.RealPointNum + _pointCount * 2] = GetPointPosition (point, -1) - new Vector3 (_texH * _scaleMultiplier / 2f, _texW * _scaleMultiplier / 2f, -1);
+            _normales[point.RealPointNum + _pointCount * 3] = GetPointPosition (point, 1) - new Vector3 (_texH * _scaleMultiplier / 2f, _texW * _scaleMultiplier / 2f, 1);
+            _normales[point.RealPointNum + _pointCount * 4] = GetPointPosition (point, -1) - new Vector3 (_texH * _scaleMultiplier / 2f, _texW * _scaleMultiplier / 2f, -1);
+            _normales[point.RealPointNum + _pointCount * 5] = GetPointPosition (point, 1) - new Vector3 (_texH * _scaleMultiplier / 2f, _texW * _scaleMultiplier / 2f, 1);
 
             //uv
             _uv[point.RealPointNum] = Vector2.one;
@@ -570,6 +571,8 @@ public class ZDimCreator : MonoBehaviour {
         bool r = vertical.HasNeighborhood (Point.RNeib);
         if (r || vertical.HasNeighborhood (Point.LNeib)) {
             Point side = r ? vertical.RightPoint : vertical.LeftPoint;
+            // side may be no start point's partner, so its vertices are written here.
+            AddPointsToVertices (side);
             if (pointRight && r) {
                 AddTriangleIfNotExist (vertical, side, horizontal, hasTop);
             } else {

@@ -85,12 +85,34 @@ public class LogoToolsTests : Fresh
         Assert.Equal((44, HEXConverter.hexToColor("9F8875")), (Letter(13).fontSize, Letter(13).color));
         Assert.Equal(547, tool._canvasTextObjects[12].GetComponentInChildren<Text>().fontSize);
 
+        // The undo recolours the letter that was changed, not the one selected since.
+        Press(tool.GetTextObjects()[5], 5, 5);
         ActionsController.Instance.Undo();
         Assert.Equal(HEXConverter.hexToColor("9F8875"), Letter(12).color);
+        Assert.Equal(HEXConverter.hexToColor("FFB015"), Letter(5).color);
         TypeByCharacter(Tool + "Input", "Your 3D Big Log");
         Assert.Equal(15, tool.GetTextObjects().Count);
         Assert.Equal(15, tool._canvasTextObjects.Count);
         Assert.Equal(72, Letter(12).fontSize);
+    }
+
+    [Fact]
+    public void TextLogoIsStyledAfterDeletesAndWhenEmptyAndCentresEachRow()
+    {
+        var tool = Ui.Find("Canvas/TextTool").GetComponent<TextToolHolder>();
+        Text Letter(int i) => tool.GetTextObjects()[i].GetComponentInChildren<Text>();
+        // Fewer letters than the defaults styled, then a size for the whole text.
+        TypeByCharacter(Tool + "Input", "Your");
+        Ui.Find(Tool + "Size").GetComponent<Dropdown>().value = 0;
+        Assert.Equal(24, Letter(3).fontSize);
+
+        // A colour picked while the text is empty is the first typed letter's.
+        TypeByCharacter(Tool + "Input", "");
+        PickHex(Tool + "Color", "FF0000");
+        TypeByCharacter(Tool + "Input", "ab\ncd");
+        Assert.Equal(Red, Letter(0).color);
+        // The row that a break ends is centred too.
+        Assert.Equal(-tool.GetTextObjects()[0].transform.localPosition.x, tool.GetTextObjects()[1].transform.localPosition.x, 3);
     }
 
     [Fact]
@@ -111,6 +133,15 @@ public class LogoToolsTests : Fresh
         Assert.Same(GameController.Instance._currentLogo3DimMesh, mesh);
         // Only the opaque left half is extruded.
         Assert.InRange(mesh.vertices.Max(v => v.y), 1, 20);
+
+        // A one-pixel bar over an off-centre stem: every face's corners are placed (none left at the origin).
+        image = new Texture2D(30, 20);
+        image.SetPixels(Enumerable.Range(0, 600).Select(i => (i / 30 == 16 && i % 30 >= 2 && i % 30 < 27) || (i / 30 >= 3 && i / 30 < 16 && i % 30 >= 18 && i % 30 < 24) ? new Color(0, 0, 1) : new Color(0, 0, 0, 0)).ToArray());
+        OpenFileDialog.Input = new StringReader(Png(image) + "\n");
+        Ui.Click("Canvas/Logo/Open");
+        Extruded(mesh);
+        mesh = GameController.Instance._currentLogo3DimMesh;
+        Assert.DoesNotContain(mesh.triangles, i => mesh.vertices[i] == Vector3.zero);
     }
 
     [Fact]
@@ -126,6 +157,10 @@ public class LogoToolsTests : Fresh
         Ui.Click("Canvas/Logo/MagicWand");
         var wand = Ui.Find(Wand + "Image");
         float Alpha(int x) => Alpha5(wand.GetComponent<Image>().sprite.texture, x);
+        // Restore, and its undo, before any press keep the picture.
+        Ui.Click(Wand + "Restore");
+        ActionsController.Instance.Undo();
+        Assert.Equal(1f, Alpha(0));
 
         Press(wand, 0, 0);
         Assert.Equal((0f, 1f, 1f), (Alpha(0), Alpha(15), Alpha(29)));

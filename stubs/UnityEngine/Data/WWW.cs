@@ -13,7 +13,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
@@ -66,6 +66,9 @@ namespace UnityEngine
         }
 
         public void LoadImageIntoTexture(Texture2D texture) => texture.LoadImage(_bytes);
+
+        // Nothing native to free here.
+        public void Dispose() { }
 
         public AudioClip audioClip => new AudioClip(Path.GetFileNameWithoutExtension(_url));
 
