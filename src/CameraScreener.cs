@@ -52,6 +52,7 @@ public class CameraScreener : MonoBehaviour {
         RenderTexture.active = null; // added to avoid errors
         GameObject.Destroy(rt);
         byte[] bytes = screenShot.EncodeToPNG();
+        GameObject.Destroy(screenShot);
         string filename = ScreenShotName(ResWidth, ResHeight); 
         // The file name has second resolution, so two captures in the same second write to the
         // same file.

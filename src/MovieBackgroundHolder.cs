@@ -61,7 +61,8 @@ public class MovieBackgroundHolder : MonoBehaviour
             movTexture = value;
             // Any new video resets the scale controls and sizes the plane from the first stream's
             // resolution, or from the default resolution when there is no probe info.
-            settingsController.SetScale(defaultXScale, defaultYScale);
+            if (settingsController != null)
+                settingsController.SetScale(defaultXScale, defaultYScale);
 
             if (movTexture == null)
             {
@@ -286,6 +287,8 @@ public class MovieBackgroundHolder : MonoBehaviour
 
         if (UsesAlpha)
         {
+            // An image may have swapped in the image material before.
+            renderer.material = TransparentVideo;
             renderer.material.SetTexture("_MainTex", MovTexture);
             renderer.material.SetTexture("_Mask", MovAlphaTexture);
             renderer.material.SetFloat("_Transparency", 1);
@@ -532,8 +535,9 @@ public class MovieBackgroundHolder : MonoBehaviour
         }
 
         // The start time is set even when nothing is loaded, so Update may begin loop tracking
-        // without media.
+        // without media. Passes are counted again from this start.
         timeOfStartPlay = Time.time;
+        lastLoop = 0;
     }
 
     public void PlayTexture(bool recording = false)

@@ -87,8 +87,9 @@ public class MovieConverter : MonoBehaviour {
             // Set before conversion finishes, so a failed conversion must clear it again, as
             // VideoConverted does.
             LastBackgroundPath = info.format.filename;
-            _ffmpegVideoConverter.ConvertVideo(data, VideoConverted, ConvertingError);
+            // Shown first, as a failed start hides it again at once.
             VideoConvertingPanel.SetActive(true);
+            _ffmpegVideoConverter.ConvertVideo(data, VideoConverted, ConvertingError);
         }
     }
 
@@ -136,6 +137,8 @@ public class MovieConverter : MonoBehaviour {
     void ConvertingError(string msg)
     {
         VideoConvertingPanel.SetActive(false);
+        // Clearing the path forces a full conversion next time instead of the reuse shortcut.
+        LastBackgroundPath = "";
         GameController.Instance.EnableImportVideoAndPreviewControls(true);
         DialogBoxes.CallErrorBox("Background Video Converting Error!", msg);
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Field names match the probe's JSON keys, because JsonUtility maps by field name.
@@ -49,9 +50,8 @@ public class ProbeFormat
         {
             if (durationInSeconds == 0)
             {
-                // Uses the current culture, so a locale with a decimal comma could misread a value
-                // like "12.5".
-                float.TryParse(duration, out durationInSeconds);
+                // The probe writes a decimal point whatever the locale, like "12.5".
+                float.TryParse(duration, NumberStyles.Float, CultureInfo.InvariantCulture, out durationInSeconds);
             }
 
             return durationInSeconds;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -17,18 +18,17 @@ public class VideoInformation
     {
         //  Duration
 
-        string time = Regex.Replace(info, @"^.*Duration\:\s*", "", RegexOptions.IgnoreCase);
+        string time = Regex.Replace(info, @"^.*Duration\:\s*", "", RegexOptions.IgnoreCase | RegexOptions.Singleline);
         if (!String.IsNullOrEmpty(time))
         {
             string[] arr = Regex.Split(time, ",");
             string[] arr1 = Regex.Split(arr[0], ":");
-            // Parses with the current culture. Where the decimal separator is a comma, "02.50"
-            // fails to parse or gives the wrong value.
-            duration = (int.Parse(arr1[0]) * 60 + int.Parse(arr1[1])) * 60 + float.Parse(arr1[2]);
+            // The probe writes a decimal point whatever the locale, like "02.50".
+            duration = (int.Parse(arr1[0]) * 60 + int.Parse(arr1[1])) * 60 + float.Parse(arr1[2], CultureInfo.InvariantCulture);
         }
         //Video type and resolution
 
-        String vid = Regex.Replace(time, @"^.*Video\:\s*", "", RegexOptions.IgnoreCase);
+        String vid = Regex.Replace(time, @"^.*Video\:\s*", "", RegexOptions.IgnoreCase | RegexOptions.Singleline);
         if (!String.IsNullOrEmpty(vid))
         {
             string[] vids = Regex.Split(vid, " ");
@@ -45,12 +45,12 @@ public class VideoInformation
             resolution = new Vector2(float.Parse(res[0]), float.Parse(res[1]));
         }
 
-        // Only an integer before "fps" matches, so "29.97 fps" yields 97.
-        match = Regex.Match(vid, @"^.*\s+([0-9]+)\s+fps", RegexOptions.IgnoreCase);
+        // A whole or fractional number before "fps" matches, so "29.97 fps" yields 29.97.
+        match = Regex.Match(vid, @"^.*\s+([0-9.]+)\s+fps", RegexOptions.IgnoreCase);
 
         if (match.Success)
         {
-            fps = float.Parse(match.Groups[1].ToString());
+            fps = float.Parse(match.Groups[1].ToString(), CultureInfo.InvariantCulture);
         }
     }
 

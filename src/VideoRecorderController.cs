@@ -126,6 +126,11 @@ public class VideoRecorderController : MonoBehaviour
 
         DeleteAllImagesFromTemporaryDirectory();
         GameController.RestoreApplicationFramerate();
+        // The render texture of SetInitialValues is never rendered to; it is released here.
+        if (_rt != null)
+        {
+            Destroy(_rt);
+        }
     }
 
     IEnumerator FrameAddingLoop(UnityEngine.Camera camera)
@@ -194,6 +199,10 @@ public class VideoRecorderController : MonoBehaviour
         _frameCount = Mathf.RoundToInt(time * framerate);
 
         _rt = new RenderTexture(_width, _height, 24);
+        if (_tex != null)
+        {
+            Destroy(_tex);
+        }
         _tex = new Texture2D(_width, _height, TextureFormat.ARGB32, false);
         // Clears leftovers from a previous run so the encoder's numbered sequence starts cleanly
         // at 000000.

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 using ZalroTor.JsonApi;
@@ -22,7 +23,11 @@ public class DataTests : Fresh
         var info = JsonUtility.FromJson<ProbeInfo>(json);
         Assert.Equal(2, info.streams.Count);
         Assert.Equal(640, info.streams[0].width);
-        Assert.Equal(12.5f, info.format.Duration);
+        // Under a locale with a decimal comma, too.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { Assert.Equal(12.5f, info.format.Duration); }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]

@@ -57,10 +57,40 @@ public class MediaTests : Fresh
     }
 
     [Fact]
+    public void MissingEncoderIsAConvertErrorAndTheImportControlsComeBack()
+    {
+        // The tools' folder first without ffprobe and ffmpeg, then with ffprobe alone.
+        var tools = Path.Combine(Folder, "Data", "StreamingAssets", "Plugins", "WIN", "x86");
+        var ffprobe = Path.Combine(Application.streamingAssetsPath, "Plugins", "WIN", "x86", "ffprobe.exe");
+        Directory.CreateDirectory(tools);
+        Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(Folder, "Data"));
+        try
+        {
+            Choose("Canvas/AnimationSettings/SelectAudio", Make("tone.mp3", "-f lavfi -i sine=duration=1"));
+            Assert.Equal("Audio convert error!", Ui.Text("Canvas/MessagePopup(Clone)/Title"));
+            Ui.Click("Canvas/MessagePopup(Clone)/OkButton");
+
+            var clip = Make("clip.mp4", "-f lavfi -i testsrc=size=320x240:duration=1");
+            Choose("Canvas/BackgroundPlaneSettings/Video", clip);
+            File.Copy(ffprobe, Path.Combine(tools, "ffprobe.exe"));
+            Choose("Canvas/BackgroundPlaneSettings/Video", clip);
+            Assert.Equal("Background Video Converting Error!", Ui.Text("Canvas/MessagePopup(Clone)/Title"));
+            Assert.False(Ui.Shown("Canvas/BackgroundPlaneSettings/Converting"));
+            Assert.True(Ui.Find("Canvas/BackgroundPlaneSettings/Video").GetComponent<UnityEngine.UI.Button>().IsInteractable());
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", null);
+        }
+    }
+
+    [Fact]
     public void VideoIsConvertedSetSizedFromItsStreamsAndRenderedWithItsSound()
     {
-        // The foreground video plane: its left half opaque, its right half transparent.
+        // The foreground video plane, after an image: the video's left half opaque, its right half transparent.
         var holder = CameraController.Instance.ForegroundVideoHolder;
+        Choose("Canvas/ForegroundVideoPlaneSettings/Image", Make("logo.png", "-f lavfi -i testsrc=size=64x32 -frames:v 1"));
+        Until(() => holder.DefTexture != null);
         Choose("Canvas/ForegroundVideoPlaneSettings/Video", Make("clip.mov", "-f lavfi -i testsrc=size=320x240:duration=1,format=rgba,crop=160:240:0:0,pad=320:240:0:0:black@0 -f lavfi -i sine=duration=1 -c:v png -shortest"));
         Until(() => Ui.Shown("Canvas/ForegroundVideoPlaneSettings/SetAs/Set"));
         Ui.Click("Canvas/ForegroundVideoPlaneSettings/SetAs/Set");
@@ -68,6 +98,7 @@ public class MediaTests : Fresh
 
         Assert.Equal(new Vector3(154.5f, 1, 115.875f), holder.transform.localScale);
         Assert.Same(holder.MovTexture, holder.Renderer.material.mainTexture);
+        Assert.Same(holder.TransparentVideo.shader, holder.Renderer.material.shader);
         // The mask is the loaded alpha movie, white where the source is opaque, black elsewhere.
         var textures = (System.Collections.IDictionary)typeof(Material).GetField("_textures", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(holder.Renderer.material);
         Assert.True(holder.MovAlphaTexture != null && textures["_Mask"] == holder.MovAlphaTexture);

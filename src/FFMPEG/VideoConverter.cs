@@ -57,7 +57,15 @@ namespace FFMPEG
             streamsProbeOutput = "";
             streamsProbeErrorOutput = "";
 
-            streamsProbe.Start();
+            try
+            {
+                streamsProbe.Start();
+            }
+            catch (Exception e)
+            {
+                errorAction(e.Message);
+                return;
+            }
 
             streamsProbe.BeginOutputReadLine();
             streamsProbe.BeginErrorReadLine();
@@ -137,7 +145,13 @@ namespace FFMPEG
                 alpha.StartInfo.CreateNoWindow = true;
                 alpha.StartInfo.Verb = "runas";
 
-                convertingHandle = StartCoroutine(HandleConvertingProcess(okAction, data));
+                // Started here, so that a start failure reaches the catch below.
+                ffmpeg.Start();
+
+                ffmpeg.BeginOutputReadLine();
+                ffmpeg.BeginErrorReadLine();
+
+                convertingHandle = StartCoroutine(HandleConvertingProcess(okAction, errorAction, data));
             }
             catch (Exception e)
             {
@@ -150,13 +164,8 @@ namespace FFMPEG
             ffmpeg_output += args.Data;
         }
 
-        IEnumerator HandleConvertingProcess(UnityAction<string, ProbeInfo> okAction, ConvertVideoData data)
+        IEnumerator HandleConvertingProcess(UnityAction<string, ProbeInfo> okAction, UnityAction<string> errorAction, ConvertVideoData data)
         {
-            ffmpeg.Start();
-
-            ffmpeg.BeginOutputReadLine();
-            ffmpeg.BeginErrorReadLine();
-
             while (!ffmpeg.HasExited)
             {
                 ffmpeg.Refresh();
@@ -219,8 +228,10 @@ namespace FFMPEG
             }
             else
             {
-                // If the probe fails, the source's probe info is passed on unchanged.
+                // If the probe fails, the converted file is missing or broken: the conversion failed.
                 UnityEngine.Debug.LogError(streamsProbeErrorOutput);
+                errorAction(streamsProbeErrorOutput);
+                yield break;
             }
 
             okAction(data.resVideoPath, data.info);

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -34,6 +35,7 @@ namespace FFMPEG
     public class VideoCreator : MonoBehaviour
     {
         private static string ffmpeg_output = "";
+        private static readonly object ffmpeg_output_lock = new object();
 
         private static string _ffmpegPath;
 
@@ -51,7 +53,7 @@ namespace FFMPEG
             // must come last: -t there limits the output, so frames past duration are dropped even
             // if they were captured.
             string settings = dataSettings + GetAudioFfmpegSettings (param.backAudioPath, param.frontAudioPath, param.audioPath)
-                + string.Format(" -t {0}", param.duration) + videoType;
+                + string.Format(CultureInfo.InvariantCulture, " -t {0}", param.duration) + videoType;
             try
             {
                 // The path is resolved again on every call and kept in a static. Concurrent calls
@@ -59,7 +61,8 @@ namespace FFMPEG
                 _ffmpegPath = FfmpegMain.InitializeFfmpegPath();
                 UnityEngine.Debug.Log("Parameters " + _ffmpegPath + " " + settings);
                 
-                Process process = new Process ();
+                ffmpeg_output = "";
+                using Process process = new Process ();
 				process.StartInfo.FileName = _ffmpegPath;
 				process.StartInfo.Arguments = settings;
 				process.StartInfo.UseShellExecute = false;
@@ -95,9 +98,12 @@ namespace FFMPEG
 
 		static void OnFFMPEGOutDataRecived (object sender, DataReceivedEventArgs args)
 		{
-			// Output lines are appended with no separator. The static buffer is never cleared, so
-			// it keeps growing across runs. Events may arrive on pool threads.
-			ffmpeg_output += args.Data;
+			// Output lines are appended with no separator; each run clears the buffer. Events may
+			// arrive on two pool threads at once, so appends take turns.
+			lock (ffmpeg_output_lock)
+			{
+				ffmpeg_output += args.Data;
+			}
 		}
 
         /// <summary>

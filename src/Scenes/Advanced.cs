@@ -117,7 +117,7 @@ namespace Scenes
         /// (10 is the plane's own size). The two video planes also have Video, with their converter,
         /// its "converting" panel and its "set as background" panel; the converted files go to a
         /// folder of each plane's own. The foreground image plane is transparent, and the foreground
-        /// video keeps its alpha as a mask.
+        /// video keeps its alpha as a mask on its video material.
         /// </summary>
         static void PlanePanel(MovieBackgroundHolder holder)
         {
@@ -148,6 +148,7 @@ namespace Scenes
             if (holder.HolderPlaneName == "ForegroundVideoPlane")
             {
                 holder.UsesAlpha = converter.UsesAlpha = true;
+                holder.TransparentVideo = new Material(Shader.Find("Custom/TransparentVideo"));
                 converter.RESULT_VIDEO_PATH = "/ForegroundVideo/ForegroundVideo.ogg";
                 converter.RESULT_ALPHA_VIDEO_PATH = "/ForegroundVideo/ForegroundVideo_alpha.ogg";
                 converter.RESULT_AUDIO_PATH = "/ForegroundVideo/ForegroundAudioTrack.ogg";
