@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -47,7 +48,7 @@ public class AdvancedTests : Fresh
         EditorParts.Build();
         Ui.Find("Canvas/RecordingSettings/Resolution").GetComponent<Dropdown>().value = 2;
         Ui.Find("Canvas/RecordingSettings/Framerate").GetComponent<Dropdown>().value = 2;
-        Ui.Type(EditorParts.Duration, "1");
+        Ui.Type(EditorParts.Duration, "1.5");
         // ffmpeg can't write into a folder that does not exist: an error, and nothing finished.
         OpenFileDialog.Input = new StringReader(Path.Combine(Folder, "missing", "out") + "\n");
         Ui.Click("Canvas/TopBar/Render");
@@ -57,12 +58,19 @@ public class AdvancedTests : Fresh
 
         var file = Path.Combine(Folder, "out");
         OpenFileDialog.Input = new StringReader(file + "\n");
-        Ui.Click("Canvas/TopBar/Render");
-        for (int i = 0; i < 200 && !Ui.Shown("Canvas/RenderingPopUp/Window"); i++) Ui.Settle();
+        // Under a locale with a decimal comma, too.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Ui.Click("Canvas/TopBar/Render");
+            for (int i = 0; i < 200 && !Ui.Shown("Canvas/RenderingPopUp/Window"); i++) Ui.Settle();
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
 
         Assert.True(Ui.Shown("Canvas/Notifications/Unread"));
         Assert.True(Ui.Find("Canvas/TopBar/Render").GetComponent<Button>().IsInteractable());
         var probe = Process.Start(new ProcessStartInfo("ffprobe", "-v error -count_frames -select_streams v -show_entries stream=width,height,nb_read_frames -of csv=p=0 \"" + file + ".mp4\"") { RedirectStandardOutput = true });
-        Assert.Equal("854,480,24", probe.StandardOutput.ReadToEnd().Trim());
+        Assert.Equal("854,480,36", probe.StandardOutput.ReadToEnd().Trim());
     }
 }
