@@ -4,7 +4,7 @@ namespace API
 	using System;
 
 	[Serializable]
-	public class PackData : MonoBehaviour
+	public class PackData
 	{
 		public string Status;
 		public Pack Pack;
@@ -15,13 +15,16 @@ namespace API
 			switch (code)
 			{
 				case 200:
-					SuccessParse(response);
+					if (response.Replace(" ", "").Contains("\"errors\":["))
+						ErrorParse(response);
+					else
+						SuccessParse(response);
 					break;
 				case 500:
 					ErrorParse(response);
 					break;
 				default:
-					if (response.Contains("\"errors\": ["))
+					if (response.Replace(" ", "").Contains("\"errors\":["))
 						ErrorParse(response);
 					else
 						SuccessParse(response);

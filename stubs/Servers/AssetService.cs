@@ -111,13 +111,13 @@ static class AssetService
     {
         User user = Users.FirstOrDefault(u => u.Token != null && u.Token == token);
         if (user == null)
-            return Errors(status = 401, "unauthorized", "Invalid auth token", true);
+            return Errors(status = 401, "unauthorized", "Invalid auth token", false);
 
         Pack pack = user.Packs.FirstOrDefault(p => p.PackId.ToString() == packId);
         if (pack == null)
-            return Errors(status = 404, "pack_not_found", "Pack not found", true);
+            return Errors(status = 404, "pack_not_found", "Pack not found", false);
         if (pack.RendersLeft <= 0)
-            return Errors(status = 422, "no_renders_left", "No renders left on this pack", true);
+            return Errors(status = 422, "no_renders_left", "No renders left on this pack", false);
 
         status = 200;
         pack.RendersLeft--;
@@ -157,8 +157,8 @@ static class AssetService
         };
     }
 
-    // UserData looks for {"errors":[{ and PackData for "errors": [ with the space (FetchedPacksData
-    // takes either), so `spaced` gives the text each caller's parser finds.
+    // The sign-in and decrement replies are plain JSON; FetchedPacksData takes either form, so
+    // `spaced` gives the fetch's errors with a space ("errors": [).
     static string Errors(int code, string errorCode, string message, bool spaced)
     {
         string json = JsonSerializer.Serialize(new { errors = new[] { new { code, error_code = errorCode, message } } });
