@@ -98,12 +98,19 @@ public class AccountTests : Fresh, IClassFixture<Servers>
     }
 
     [Fact]
-    public void WrongPasswordIsRefused()
+    public void WrongPasswordAndNoConnectionAreRefused()
     {
         SignIn("alice", "wrong");
 
         Assert.Equal("Authentication fail!", Ui.Text(Popup + "Title"));
         Assert.StartsWith("Invalid login or password", Ui.Text(Popup + "Message"));
+        Assert.True(Ui.Shown(Top + "Login"));
+
+        Ui.Click(Popup + "OkButton");
+        Servers.Unreachable();
+        SignIn("alice", "alice-pass");
+        Assert.Equal("Authentication fail!", Ui.Text(Popup + "Title"));
+        Assert.StartsWith("Cannot connect to destination host", Ui.Text(Popup + "Message"));
         Assert.True(Ui.Shown(Top + "Login"));
     }
 

@@ -60,6 +60,13 @@ namespace API
 
 			Debug.Log("Response: " + WWWUtility.GetResponseCode(www));
 			UserData result = new UserData(www.text, WWWUtility.GetResponseCode(www));
+			// A request that failed with no error from the server (no network, a timeout) fails
+			// with its own error.
+			if (www.error != null && result.Error == null)
+			{
+				result.Status = "Error";
+				result.Error = new RequestError { errors = new[] { new RequestError.error { message = www.error } } };
+			}
 			responseAction.Invoke(result);
 		}
 	}
