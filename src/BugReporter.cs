@@ -133,6 +133,11 @@ public class BugReporter : MonoBehaviour {
                 Debug.LogException(ex);
                 ErrorTextField.text = "Something wrong while sending email!";
             }
+            finally
+            {
+                // Closes the attachments' files, so the next opening can delete them.
+                email.Dispose();
+            }
 
         }
         else

@@ -95,6 +95,8 @@ public class EditorServicesTests : Fresh, IClassFixture<Servers>
         var mail = Directory.GetFiles(mailbox, "*.eml").Select(File.ReadAllText).Single(m => m.Replace("=\r\n", "").Contains(message));
         Assert.Contains("filename=bug-screenshot.png", mail);
         Assert.Contains("filename=bug-characteristics.txt", mail);
+        // The attachments' files are not left open.
+        Assert.DoesNotContain(new DirectoryInfo("/proc/self/fd").GetFiles().Select(fd => fd.LinkTarget), target => target != null && target.StartsWith(Path.Combine(Folder, "bug-")));
     }
 
     [Fact]
