@@ -124,16 +124,15 @@ public class AssetBundlesLoader : MonoBehaviour {
             AssetBundleRequest bundleRequest = bundle.LoadAssetAsync(assetName);
             float prevVal = 0;
             while (!bundleRequest.isDone) {
-                // Per-frame steps are divided by count + 1, while the final step below adds the
-                // whole remainder. A long-running request can therefore push the total past its
-                // share.
+                // Per-frame steps are divided by count + 1 and the final step below by count, so
+                // each asset adds at most its part of the share.
                 AddProgress(prevVal, bundleRequest.progress, _xmlPercent , objectNames.Length + 1);
                 prevVal = bundleRequest.progress;
                 yield return null;
             }
 
 
-            AddProgress(prevVal, 1, _xmlPercent, 1);
+            AddProgress(prevVal, 1, _xmlPercent, objectNames.Length);
             _xml.Add(bundleRequest.asset as TextAsset);
         }
 
@@ -154,7 +153,7 @@ public class AssetBundlesLoader : MonoBehaviour {
                 yield return null;
             }
 
-            AddProgress(prevVal, 1, _uiPercent, 1);
+            AddProgress(prevVal, 1, _uiPercent, objectNames.Length);
             _uiAnim.Add(bundleRequest.asset as GameObject);
         }
 
@@ -175,7 +174,7 @@ public class AssetBundlesLoader : MonoBehaviour {
                 yield return null;
             }
 
-            AddProgress(prevVal, 1, _animPercent, 1);
+            AddProgress(prevVal, 1, _animPercent, objectNames.Length);
             _anim.Add(bundleRequest.asset as GameObject);
         }
 

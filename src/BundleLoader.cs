@@ -132,13 +132,13 @@ public static class BundleLoader
         else
         {
             WWW download = WWW.LoadFromCacheOrDownload(bundleUrl, version);
-            // Progress is polled once per resume while the download runs. The final 1.0 value is
+            // Progress is reported once a frame while the download runs. The final 1.0 value is
             // never passed to loadingAction, because the loop exits as soon as isDone becomes
             // true.
             while (!download.isDone)
             {
                 loadingAction(download.progress);
-                yield return download;
+                yield return null;
             }
             if (download.error != null)
             {
@@ -168,7 +168,7 @@ public static class BundleLoader
             while (!download.isDone)
             {
                 loadingAction(download.progress);
-                yield return download;
+                yield return null;
             }
             if (download.error != null)
             {

@@ -12,13 +12,13 @@ public class BundleTest : MonoBehaviour {
     [DllImport("BundleTest")]
     private static extern float AddToFloats(float a, float b);
     [DllImport("BundleTest")]
-    private static extern float GetString();
+    private static extern System.IntPtr GetString();
 
     // Start is called before the first frame update
     void Start() {
         Debug.Log("Bundle GetInt " + GetInt());
         Debug.Log("Bundle AddFloats(2.21f, 3.21f) " + AddToFloats(2.21f, 3.21f));
         // These extern calls throw DllNotFoundException on Start if the library is not present.
-        Debug.Log("Bundle GetString " + GetString());
+        Debug.Log("Bundle GetString " + Marshal.PtrToStringAnsi(GetString()));
     }
 }

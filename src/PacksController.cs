@@ -407,9 +407,8 @@ public class PacksController : MonoBehaviour
         {
             var assetLoad = bundle.LoadAssetAsync(assetName);
 
-            // Yielding a bool only waits one frame and does not wait for the load to finish, so
-            // assetLoad.asset may still be null on the next line.
-            yield return assetLoad.isDone;
+            // Yielding the request waits until the asset has loaded.
+            yield return assetLoad;
             UIAnimations.Add(new KeyValuePair<string, GameObject>(animId, (GameObject)assetLoad.asset));
             _loadUIAnim++;
             AddUIAnimToScene(animId);
@@ -518,8 +517,8 @@ public class PacksController : MonoBehaviour
         {
             var assetLoad = bundle.LoadAssetAsync(assetName);
 
-            // Yielding a bool only waits one frame, so the asset may not be loaded yet.
-            yield return assetLoad.isDone;
+            // Yielding the request waits until the asset has loaded.
+            yield return assetLoad;
             // Only the first asset stored for an id is cached, but loadedAction runs for every
             // asset in the bundle.
             if (!AnimationsGOContainsAnim(animId))

@@ -120,6 +120,7 @@ public class UIAnimController : MonoBehaviour
 				//animation click - load xml
 				ActionsController.Instance.ClearActions();
 				SelectAnimationInUI();
+				initializing.Invoke();
 			}
 		}
 		else {
@@ -262,6 +263,8 @@ public class UIAnimController : MonoBehaviour
 			AnimNum = _gameController.Animations.Count - 1;
 			Debug.Log("AnimName " + animGO.gameObject.name);
 		}
+		// Now that AnimNum is set, this call takes the select branch, which then runs initAction.
+		LoadSavedAnim(initAction);
 	}
 
 	private void UpdateLocalBundleVersion() {

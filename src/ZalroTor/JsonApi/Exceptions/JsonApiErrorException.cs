@@ -24,7 +24,7 @@ namespace ZalroTor.JsonApi.Exceptions
 
 		[NotNull] static string GetErrorMessage([CanBeNull] JsonApiError error)
 		{
-			return (error != null && error.Detail != null) ? error.Title : _UNKNOWN;
+			return (error != null && error.Detail != null) ? error.Detail : _UNKNOWN;
 		}
 	}
 }
