@@ -35,6 +35,8 @@ public class UIAnimationsLoader : MonoBehaviour
             bundleAction(www.assetBundle);
             Debug.Log("End destroyinf old animation items..." + bundleUrl);
 		}
+		// The bundle handed on stays loaded; the download's own memory is freed.
+		www.Dispose();
 	}
 
     private void CloseApplacationOnError()
