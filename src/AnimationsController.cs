@@ -66,12 +66,12 @@ public class AnimationsController : MonoBehaviour
         // version has been stored yet.
         int current = PlayerPrefs.GetInt(ANIMATIONS_PLAYER_PREFS_NAME);
         _animationsVersion = current;
-        int v = 0;
-        WWW wwwv = new WWW(ANIMATIONS_XML_VERSION_URL);
-        yield return wwwv;
-        if (wwwv.error != null)
+        int version = 0;
+        WWW www = new WWW(ANIMATIONS_XML_VERSION_URL);
+        yield return www;
+        if (www.error != null)
         {
-            Debug.Log("Animations XML Version WWW download had an error:" + wwwv.error);
+            Debug.Log("Animations XML Version WWW download had an error:" + www.error);
             // With no stored version there is no cached bundle to fall back on, so the version
             // request is retried until it succeeds.
             if (current == 0)
@@ -97,15 +97,14 @@ public class AnimationsController : MonoBehaviour
         }
         else
         {
-            string data = wwwv.text;
             // int.Parse throws on text that is not a number, and that ends this coroutine.
-            v = int.Parse(data);
+            version = int.Parse(www.text);
             // The stored version only ever goes up. Keeping it lets a later offline start reuse
             // the cached bundle.
-            if (v > current)
+            if (version > current)
             {
-                PlayerPrefs.SetInt(ANIMATIONS_PLAYER_PREFS_NAME, v);
-                _animationsVersion = v;
+                PlayerPrefs.SetInt(ANIMATIONS_PLAYER_PREFS_NAME, version);
+                _animationsVersion = version;
             }
             StartCoroutine(BundleLoader.LoadFromCacheOrDownloadBundle(ANIMATIONS_XML_URL, _animationsVersion,
                    ParseAnimations, () =>
@@ -125,14 +124,14 @@ public class AnimationsController : MonoBehaviour
         // one is parsed.
         TextAsset xmlText = new TextAsset();
         string[] names = bundle.GetAllAssetNames();
-        foreach (string str in names)
+        foreach (string assetName in names)
         {
-            AssetBundleRequest l = bundle.LoadAssetAsync(str);
-            while (!l.isDone)
+            AssetBundleRequest request = bundle.LoadAssetAsync(assetName);
+            while (!request.isDone)
             {
-                yield return l.isDone;
+                yield return request.isDone;
             }
-            xmlText = ((TextAsset)l.asset);
+            xmlText = (TextAsset)request.asset;
         }
         XmlParser parser = new XmlParser(xmlText);
         XmlNode animationsNode = parser.SelectSingleNodeFromDocument("/Animations");
@@ -204,15 +203,15 @@ public class AnimationsController : MonoBehaviour
     IEnumerator SaveAnimBundle(AssetBundle bundle, AnimationXmlInfo animInfo)
     {
         string[] names = bundle.GetAllAssetNames();
-        foreach (string str in names)
+        foreach (string assetName in names)
         {
-            AssetBundleRequest l = bundle.LoadAssetAsync(str);
-            while (!l.isDone)
+            AssetBundleRequest request = bundle.LoadAssetAsync(assetName);
+            while (!request.isDone)
             {
-                yield return l.isDone;
+                yield return request.isDone;
             }
             // Loaded is set per asset, so the last asset in the bundle becomes the UI prefab.
-            animInfo.UIAnim = (GameObject)l.asset;
+            animInfo.UIAnim = (GameObject)request.asset;
             animInfo.Loaded = true;
         }
         InstantiateUIAnim(animInfo);
@@ -250,14 +249,14 @@ public class AnimationsController : MonoBehaviour
     IEnumerator CreateUIAnim(AssetBundle bundle, AnimationXmlInfo xmlInfo)
     {
         string[] names = bundle.GetAllAssetNames();
-        foreach (string str in names)
+        foreach (string assetName in names)
         {
-            AssetBundleRequest l = bundle.LoadAssetAsync(str);
-            while (!l.isDone)
+            AssetBundleRequest request = bundle.LoadAssetAsync(assetName);
+            while (!request.isDone)
             {
-                yield return l.isDone;
+                yield return request.isDone;
             }
-            xmlInfo.UIAnim = (GameObject)l.asset;
+            xmlInfo.UIAnim = (GameObject)request.asset;
             InstantiateUIAnim(xmlInfo);
         }
     }
