@@ -77,12 +77,9 @@ public class AssetBundlesLoader : MonoBehaviour {
     }
 
     private void LoadBundles() {
-        SaveData saveXml = new SaveData(SaveXml);
-        StartCoroutine(LoadBundle(_xmlBundleUrl, saveXml, _xmlPercent));
-        SaveData saveUI = new SaveData(SaveUI);
-        StartCoroutine(LoadBundle(_uiBundleUrl, saveUI, _uiPercent));
-        SaveData saveAnimation = new SaveData(SaveAnimations);
-        StartCoroutine(LoadBundle(_animBundleUrl, saveAnimation, _animPercent));
+        StartCoroutine(LoadBundle(_xmlBundleUrl, SaveXml, _xmlPercent));
+        StartCoroutine(LoadBundle(_uiBundleUrl, SaveUI, _uiPercent));
+        StartCoroutine(LoadBundle(_animBundleUrl, SaveAnimations, _animPercent));
     }
 
     private IEnumerator LoadBundle(string bundleUrl, SaveData saveFunc, float progressMul) {
@@ -107,10 +104,9 @@ public class AssetBundlesLoader : MonoBehaviour {
             Debug.Log("WWW download had an error:" + www.error + " - " + bundleUrl);
             DialogBoxes.CallErrorBox("Connection error!", "Application need internet connection to load data. Try again later.");
         } else {
-            AssetBundle bundle = www.assetBundle;
             // On error the save coroutine never starts, so its done flag stays false and the
             // loading panel stays up.
-            StartCoroutine(saveFunc(bundle));
+            StartCoroutine(saveFunc(www.assetBundle));
         }
     }
 
