@@ -169,9 +169,9 @@ public class UIAnimController : MonoBehaviour
 	}
 
 	IEnumerator LoadBundleVersion() {
-		var bwww = new WWW (AnimBundleVersionURL);
-		yield return bwww;
-		if(bwww.error != null) {
+		var www = new WWW (AnimBundleVersionURL);
+		yield return www;
+		if(www.error != null) {
 			// The version fetch is retried only when nothing is stored locally and the animation
 			// info is already loaded. In every other case, a failure falls back to the versions
 			// already known.
@@ -179,9 +179,9 @@ public class UIAnimController : MonoBehaviour
 				StartCoroutine (LoadBundleVersion ());
 			}
 		} else {
-			Debug.Log(name + " Version - " + bwww.text);
+			Debug.Log(name + " Version - " + www.text);
 			// int.Parse throws when the response body is not a plain integer.
-			_serverBundleVersion = int.Parse (bwww.text);
+			_serverBundleVersion = int.Parse (www.text);
 		}
 		CheckVersion();
 	}
@@ -203,9 +203,9 @@ public class UIAnimController : MonoBehaviour
 	}
 
 	IEnumerator ParseAnimBundle(AssetBundle bundle) {
-		string[] AssetNames = bundle.GetAllAssetNames();
-		foreach (string asserName in AssetNames) {
-			AssetBundleRequest bundleRequest = bundle.LoadAssetAsync(asserName);
+		string[] assetNames = bundle.GetAllAssetNames();
+		foreach (string assetName in assetNames) {
+			AssetBundleRequest bundleRequest = bundle.LoadAssetAsync(assetName);
 			while (!bundleRequest.isDone) {
 				DownloadSlider.value = bundleRequest.progress;
 				yield return bundleRequest.isDone;
@@ -230,9 +230,9 @@ public class UIAnimController : MonoBehaviour
 	}
 
 	IEnumerator ParseCachedAnimBundle(AssetBundle bundle) {
-		string[] AssetNames = bundle.GetAllAssetNames();
-		foreach (string asserName in AssetNames) {
-			AssetBundleRequest bundleRequest = bundle.LoadAssetAsync(asserName);
+		string[] assetNames = bundle.GetAllAssetNames();
+		foreach (string assetName in assetNames) {
+			AssetBundleRequest bundleRequest = bundle.LoadAssetAsync(assetName);
 			while (!bundleRequest.isDone) {
 				yield return bundleRequest.isDone;
 			}
@@ -251,9 +251,9 @@ public class UIAnimController : MonoBehaviour
 
 	IEnumerator ParseCachedAnimBundleSavedAnim(AssetBundle bundle, UnityAction initAction) {
 		Debug.Log ("InParseCahcedAnimBundle");
-		string[] AssetNames = bundle.GetAllAssetNames();
-		foreach (string asserName in AssetNames) {
-			AssetBundleRequest bundleRequest = bundle.LoadAssetAsync(asserName);
+		string[] assetNames = bundle.GetAllAssetNames();
+		foreach (string assetName in assetNames) {
+			AssetBundleRequest bundleRequest = bundle.LoadAssetAsync(assetName);
 			while (!bundleRequest.isDone) {
 				yield return bundleRequest.isDone;
 			}
@@ -328,9 +328,9 @@ public class UIAnimController : MonoBehaviour
 	}
 
 	IEnumerator ParseXmlBundle(AssetBundle bundle) {
-		string[] AssetNames = bundle.GetAllAssetNames();
-		foreach (string asserName in AssetNames) {
-			AssetBundleRequest bundleRequest = bundle.LoadAssetAsync(asserName);
+		string[] assetNames = bundle.GetAllAssetNames();
+		foreach (string assetName in assetNames) {
+			AssetBundleRequest bundleRequest = bundle.LoadAssetAsync(assetName);
 			while (!bundleRequest.isDone) {
 				yield return bundleRequest.isDone;
 			}
