@@ -86,7 +86,7 @@ public class CrashReporter : MonoBehaviour {
         XmlElement baseElement = report.CreateElement("report");
         // Skapa node med titeln som inre text
         XmlElement title = report.CreateElement("title");
-        title.InnerText = type + " " + DateTime.Now.ToLongDateString() + " - " + DateTime.Now.ToLongTimeString(); ;
+        title.InnerText = type + " " + DateTime.Now.ToLongDateString() + " - " + DateTime.Now.ToLongTimeString();
         baseElement.AppendChild(title);
         XmlElement message = report.CreateElement("message");
         message.InnerText = debugText;

@@ -602,8 +602,8 @@ public class PacksController : MonoBehaviour
         foreach (var assetName in assetNames)
         {
             var assetLoad = bundle.LoadAssetAsync(assetName);
-            // This waits for the async request itself, unlike the loads of the preview and model
-            // bundles.
+            // This waits for the async request itself, as the loads of the preview and model
+            // bundles do.
             yield return assetLoad;
             if (!AnimationSettingsContains(animId))
             {
