@@ -45,7 +45,7 @@ namespace ZalroTor.AmemberProduct
 			AmemberAuthState.Singleton.PropertyChanged -= OnAmemberAuthStateChanged;
 		}
 
-		void OnAmemberAuthStateChanged(object property, PropertyChangedEventArgs args)
+		void OnAmemberAuthStateChanged(object sender, PropertyChangedEventArgs args)
 		{
 			if (args.PropertyName == "IsLoggedIn")
 			{
