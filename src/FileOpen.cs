@@ -28,11 +28,9 @@ public static class FileOpen
         }
     }
 
-    public static string OpenDialog(string Title, string StartupFolder, FileType FileTypesInt)
+    public static string OpenDialog(string Title, string StartupFolder, FileType fileType)
     {
-        string text = string.Empty;
-        text = OpenFileDialog.OpenFileWithFilter(StartupFolder, FileTypes.GetTypeArgument(FileTypesInt), Title);
-        return text;
+        return OpenFileDialog.OpenFileWithFilter(StartupFolder, FileTypes.GetTypeArgument(fileType), Title);
     }
 
 #endregion

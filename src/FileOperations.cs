@@ -5,14 +5,14 @@ public static class FileOperations
     /// <summary>
     /// Thin pass-through to the open dialog; the result is whatever the dialog returns.
     /// </summary>
-    public static string Open(string Title, string StartupFolder, FileType FileTypesInt)
+    public static string Open(string Title, string StartupFolder, FileType fileType)
     {
-        return FileOpen.OpenDialog(Title, StartupFolder, FileTypesInt);
+        return FileOpen.OpenDialog(Title, StartupFolder, fileType);
     }
 
-    public static string Save(string Title, string StartupFolder, FileType FileTypesInt, string fileName = "")
+    public static string Save(string Title, string StartupFolder, FileType fileType, string fileName = "")
     {
-        return FileSave.OpenDialog(Title, StartupFolder, FileTypesInt, fileName);
+        return FileSave.OpenDialog(Title, StartupFolder, fileType, fileName);
     }
 
     /// <summary>
@@ -20,7 +20,6 @@ public static class FileOperations
     /// </summary>
     public static string GetPath(KnownFolder knownFolder)
     {
-        var someValue = Environment.GetFolderPath((Environment.SpecialFolder)knownFolder);
-        return someValue;
+        return Environment.GetFolderPath((Environment.SpecialFolder)knownFolder);
     }
 }

@@ -23,12 +23,9 @@ public static class FileSave
     /// <summary>
     /// fileName is the suggested name shown in the save dialog; an empty string suggests none.
     /// </summary>
-    public static string OpenDialog(string Title, string StartupFolder, FileType FileTypesInt, string fileName = "")
+    public static string OpenDialog(string Title, string StartupFolder, FileType fileType, string fileName = "")
     {
-        string text = string.Empty;
-        var result = OpenFileDialog.SaveFileWithFilter(StartupFolder, FileTypes.GetTypeArgument(FileTypesInt), Title, fileName);
-        text = result;
-        return text;
+        return OpenFileDialog.SaveFileWithFilter(StartupFolder, FileTypes.GetTypeArgument(fileType), Title, fileName);
     }
 
     #endregion
