@@ -94,13 +94,13 @@ public class CategoriesController : MonoBehaviour
 
         // Each child element of a category is one animation, and its element name is the animation
         // name.
-        foreach (XmlNode bundles in category.ChildNodes)
+        foreach (XmlNode bundle in category.ChildNodes)
         {            
             GameObject newBundlePanel = Instantiate(BundlePrefab);
             newBundlePanel.transform.SetParent(BundlesPanel);
             newBundlePanel.transform.localScale = Vector3.one;
-            newBundlePanel.GetComponent<CategoryBundleInfo>().name = bundles.Name;
-            newBundlePanel.transform.Find("Text").GetComponent<Text>().text = bundles.Name;
+            newBundlePanel.GetComponent<CategoryBundleInfo>().name = bundle.Name;
+            newBundlePanel.transform.Find("Text").GetComponent<Text>().text = bundle.Name;
             // Both listeners run in order: the animation starts and then the categories panel
             // closes.
             newBundlePanel.GetComponent<Button>().onClick.AddListener(()=> PlayAnimEvent(newBundlePanel));
@@ -108,11 +108,11 @@ public class CategoriesController : MonoBehaviour
         }
     }
 
-    private void PlayAnimEvent(GameObject obj)
+    private void PlayAnimEvent(GameObject bundlePanel)
     {
         // The label text is used as the animation name, so it must match the name
         // AnimationsController expects.
-        AnimationsController.PlayAnim(obj.transform.Find("Text").GetComponent<Text>().text, true);
+        AnimationsController.PlayAnim(bundlePanel.transform.Find("Text").GetComponent<Text>().text, true);
     }
 
     private void HideCategories()
@@ -122,8 +122,7 @@ public class CategoriesController : MonoBehaviour
 
     string GetCategoryName(int n)
     {
-        string name = CategoriesNodes[n].Attributes["name"].Value;
-        return name;
+        return CategoriesNodes[n].Attributes["name"].Value;
     }
 
     /// <summary>
@@ -139,12 +138,12 @@ public class CategoriesController : MonoBehaviour
     {      
         // Assumes the document has a "categories" root element; with none, indexing returns null
         // and the next line throws.
-        XmlNode resources = Document.GetElementsByTagName("categories")[0];
-        XmlNode node = resources.SelectSingleNode("/categories/*[@name=" + XPathLiteral(name) + "]");
+        XmlNode categoriesNode = Document.GetElementsByTagName("categories")[0];
+        XmlNode node = categoriesNode.SelectSingleNode("/categories/*[@name=" + XPathLiteral(name) + "]");
 
         // If no category has this name, node is null and RemoveChild throws before anything is
         // saved.
-        resources.RemoveChild(node);
+        categoriesNode.RemoveChild(node);
         Save();
         GetComponent<CategoriesHolder>().GoToCategoriesPanelFromCategory();
     }
@@ -153,20 +152,20 @@ public class CategoriesController : MonoBehaviour
     /// Toggles an animation in the pending selection for a new category, recolours its tile and
     /// re-checks whether Save can be enabled.
     /// </summary>
-    public void SelectBundle(GameObject obj)
+    public void SelectBundle(GameObject bundlePanel)
     {
-        CategoryBundleInfo info = obj.GetComponent<CategoryBundleInfo>();       
+        CategoryBundleInfo info = bundlePanel.GetComponent<CategoryBundleInfo>();       
 
         if (_SelectedBundles.Exists(b => b == info.name))
         {
             _SelectedBundles.Remove(info.name);
             //Unhilight
-            obj.GetComponent<Image>().color = HEXConverter.hexToColor("1D3557");            
+            bundlePanel.GetComponent<Image>().color = HEXConverter.hexToColor("1D3557");            
         } else
         {
             _SelectedBundles.Add(info.name);
             //Highlight
-            obj.GetComponent<Image>().color = HEXConverter.hexToColor("fca311");
+            bundlePanel.GetComponent<Image>().color = HEXConverter.hexToColor("fca311");
             
         }
         creator.Activate();        
@@ -182,8 +181,8 @@ public class CategoriesController : MonoBehaviour
 
     public void AddCategoryToDocument(XmlElement category)
     {
-        var resources = Document.GetElementsByTagName("categories")[0];
-        resources.AppendChild(category);        
+        var categoriesNode = Document.GetElementsByTagName("categories")[0];
+        categoriesNode.AppendChild(category);        
     }
 
     public void AddAllBundlesToCategory(string category)
@@ -200,11 +199,11 @@ public class CategoriesController : MonoBehaviour
     {        
         // Spaces are removed because XML element names cannot contain them; other characters
         // invalid in names still make CreateElement throw.
-        XmlElement res = Document.CreateElement(name.Replace(" ", ""));  
+        XmlElement bundleElement = Document.CreateElement(name.Replace(" ", ""));  
         
         // The category must already be in the document, otherwise SelectSingleNode returns null
         // and this throws.
-        XmlNode node = Document.SelectSingleNode("/categories/*[@name=" + XPathLiteral(category) + "]").AppendChild(res);
+        XmlNode node = Document.SelectSingleNode("/categories/*[@name=" + XPathLiteral(category) + "]").AppendChild(bundleElement);
         Debug.Log("AddBundleToCategory:node = " + node);
     }
 
@@ -215,9 +214,9 @@ public class CategoriesController : MonoBehaviour
     public List<string> GetCategoryBundles(int categoryID)
     {
         List<string> names = new List<string>();
-        foreach (XmlNode bundles in CategoriesNodes[categoryID].ChildNodes)
+        foreach (XmlNode bundle in CategoriesNodes[categoryID].ChildNodes)
         {
-            names.Add(bundles.Name);
+            names.Add(bundle.Name);
         }
         return names;
     }
@@ -303,20 +302,20 @@ public class CategoriesController : MonoBehaviour
         V = dominantcolor;
         if (V != 0f)
         {
-            float num = 0f;
+            float min = 0f;
             if (colorone > colortwo)
             {
-                num = colortwo;
+                min = colortwo;
             }
             else
             {
-                num = colorone;
+                min = colorone;
             }
-            float num2 = V - num;
-            if (num2 != 0f)
+            float delta = V - min;
+            if (delta != 0f)
             {
-                S = num2 / V;
-                H = offset + (colorone - colortwo) / num2;
+                S = delta / V;
+                H = offset + (colorone - colortwo) / delta;
             }
             else
             {

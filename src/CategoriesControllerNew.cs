@@ -24,17 +24,17 @@ public class CategoriesControllerNew : MonoBehaviour
 
     private void OnApplicationQuit()
     {
-        string activityPath = Application.persistentDataPath + CATEGORIES_DATA_PATH;
-        SaveCategoriesXML(activityPath);
+        string categoriesPath = Application.persistentDataPath + CATEGORIES_DATA_PATH;
+        SaveCategoriesXML(categoriesPath);
     }
 
     void LoadCategories()
     {
-        string activityPath = Application.persistentDataPath + CATEGORIES_DATA_PATH;
-        if (File.Exists(activityPath))
+        string categoriesPath = Application.persistentDataPath + CATEGORIES_DATA_PATH;
+        if (File.Exists(categoriesPath))
         {
             // A file that does not deserialize throws here and leaves Categories unset.
-            Categories = DeXMLCategories(activityPath);
+            Categories = DeXMLCategories(categoriesPath);
         }
         else
         {
@@ -59,9 +59,9 @@ public class CategoriesControllerNew : MonoBehaviour
         XmlSerializer deserializer = new XmlSerializer(typeof(Categories));
         using (var stream = new FileStream(path, FileMode.Open))
         {
-            Categories acts = (Categories)deserializer.Deserialize(stream);
+            Categories categories = (Categories)deserializer.Deserialize(stream);
             stream.Close();
-            return acts;
+            return categories;
         }
     }
 }

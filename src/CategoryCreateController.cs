@@ -49,18 +49,18 @@ public class CategoryCreateController : MonoBehaviour
             // Same millisecond seeding as GenerateCategories; swatches built in one millisecond
             // get identical tints.
             Random.InitState(System.DateTime.Now.Millisecond);
-            GameObject newColor = Instantiate(ColorsPrefab);
-            newColor.transform.SetParent(ColorsPanel);
-            newColor.transform.localScale = Vector3.one;
-            Image im = newColor.GetComponent<Image>();
-            Material newMat = Instantiate(im.material);
+            GameObject colorButton = Instantiate(ColorsPrefab);
+            colorButton.transform.SetParent(ColorsPanel);
+            colorButton.transform.localScale = Vector3.one;
+            Image image = colorButton.GetComponent<Image>();
+            Material newMat = Instantiate(image.material);
             Color mainColor = CategoriesController.Palette[i];
             newMat.SetColor("_Color", CategoriesController.GenerateColorCloseTo(mainColor));
             newMat.SetColor("_Color2", CategoriesController.GenerateColorCloseTo(mainColor));
             newMat.SetColor("_Color3", CategoriesController.GenerateColorCloseTo(mainColor));
             newMat.SetColor("_Color4", CategoriesController.GenerateColorCloseTo(mainColor));
-            im.material = newMat;
-            newColor.GetComponent<Button>().onClick.AddListener(()=>ChangeCategoryColor(newMat, mainColor));
+            image.material = newMat;
+            colorButton.GetComponent<Button>().onClick.AddListener(()=>ChangeCategoryColor(newMat, mainColor));
             // Preselects the first colour so the preview and the "style" attribute start
             // consistent.
             if (i == 0)

@@ -39,7 +39,6 @@ namespace AnimationCategories
 
         public List<string> GetUsedAnimationsNames()
         {
-            List<string> usedAnimations = new List<string>();
             HashSet<string> hashedAnimations = new HashSet<string>();
             foreach (Category c in CategoriesList)
             {
@@ -48,8 +47,7 @@ namespace AnimationCategories
                     hashedAnimations.Add(ca.Name);              
             }
             // Order follows the HashSet and carries no meaning.
-            usedAnimations = new List<string>(hashedAnimations);
-            return usedAnimations;
+            return new List<string>(hashedAnimations);
         }
 
         public bool HasCategoryWithName(string name)
