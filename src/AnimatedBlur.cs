@@ -75,7 +75,7 @@ public class AnimatedBlur : BlurOptimized
 				if (timeFromStart >= beginBlurTime &&
 					timeFromStart < beginBlurTime + data.blurTime)
 				{
-					float blurPercent = (float)(timeFromStart - beginBlurTime) / data.blurTime;
+					float blurPercent = (timeFromStart - beginBlurTime) / data.blurTime;
 
 					blurSize = minBlurSize + (maxBlurSize - minBlurSize) * blurPercent;
 				}
@@ -83,7 +83,7 @@ public class AnimatedBlur : BlurOptimized
 					timeFromStart >= endBlurTime &&
 					timeFromStart < endBlurTime + data.unblurTime)
 				{
-					float blurPercent = 1 - (float)(timeFromStart - endBlurTime) / data.unblurTime;
+					float blurPercent = 1 - (timeFromStart - endBlurTime) / data.unblurTime;
 
 					blurSize = minBlurSize + (maxBlurSize - minBlurSize) * blurPercent;
 				}
