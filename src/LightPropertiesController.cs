@@ -52,17 +52,17 @@ public class LightPropertiesController : MonoBehaviour {
             switch (prop.Type)
             {
                 case LightAnimationPropertyType.Directional:
-                    GameObject go = Instantiate(DirectionalProperty) as GameObject;
-                    AddToContainer(go);
+                    GameObject directionalPanel = Instantiate(DirectionalProperty);
+                    AddToContainer(directionalPanel);
 
-                    go.GetComponent<DirectionalLightProperty>().Set(prop.Light.gameObject);
+                    directionalPanel.GetComponent<DirectionalLightProperty>().Set(prop.Light.gameObject);
                     break;
 
                 case LightAnimationPropertyType.Point:
-                    GameObject go1 = Instantiate(PointProperty) as GameObject;
-                    AddToContainer(go1);
+                    GameObject pointPanel = Instantiate(PointProperty);
+                    AddToContainer(pointPanel);
 
-                    go1.GetComponent<PointLightProperty>().Set(prop.Light.gameObject);
+                    pointPanel.GetComponent<PointLightProperty>().Set(prop.Light.gameObject);
                     break;
             }
         }
