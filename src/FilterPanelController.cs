@@ -194,11 +194,10 @@ public class FilterPanelController : MonoBehaviour
 	public FilterCell GetCellWithFilter(string filterName)
 	{
 		// Returns null when no cell has that filter name.
-		FilterCell cell = cellList.Find(
+		return cellList.Find(
 			obj =>
 				obj.IsInitialized && obj.Data.name.Equals(filterName)
 		);
-		return cell;
 	}
 
 	private void CheckListOfFilterCellOnCondition(string search)

@@ -27,32 +27,32 @@ public class FilterSettingsController : MonoBehaviour
 		// create new settings views
 		foreach (FilterFieldDescription description in mFilterData.settings.fieldDescriptions)
 		{
-			GameObject obj = null;
+			GameObject cellObject = null;
 			switch (description.type)
 			{
 				case FilterFieldType.Float:
-					obj = GameObject.Instantiate(floatPrefab);
+					cellObject = GameObject.Instantiate(floatPrefab);
 					break;
 				case FilterFieldType.Int:
-					obj = GameObject.Instantiate(int32Prefab);
+					cellObject = GameObject.Instantiate(int32Prefab);
 					break;
 				case FilterFieldType.Vector2:
-					obj = GameObject.Instantiate(vector2Prefab);
+					cellObject = GameObject.Instantiate(vector2Prefab);
 					break;
 				case FilterFieldType.Vector3:
-					obj = GameObject.Instantiate(vector3Prefab);
+					cellObject = GameObject.Instantiate(vector3Prefab);
 					break;
 				case FilterFieldType.Color:
-					obj = GameObject.Instantiate(colorPrefab);
+					cellObject = GameObject.Instantiate(colorPrefab);
 					break;
 				case FilterFieldType.Enum:
-					obj = GameObject.Instantiate(enumPrefab);
+					cellObject = GameObject.Instantiate(enumPrefab);
 					break;
 				case FilterFieldType.Boolean:
-					obj = GameObject.Instantiate(booleanPrefab);
+					cellObject = GameObject.Instantiate(booleanPrefab);
 					break;
 				case FilterFieldType.Texture2D:
-					obj = GameObject.Instantiate(texture2DPrefab);
+					cellObject = GameObject.Instantiate(texture2DPrefab);
 					break;
 				// Unknown field types get no view, only a log line.
 				default:
@@ -60,12 +60,12 @@ public class FilterSettingsController : MonoBehaviour
 					break;
 			}
 
-			if (obj != null)
+			if (cellObject != null)
 			{
-				obj.transform.SetParent(scrollContent.transform);
+				cellObject.transform.SetParent(scrollContent.transform);
 				// Setting the parent can change the scale, so it is reset to 1.
-				obj.transform.localScale = Vector3.one;
-				BaseFilterSettingsCell cell = obj.GetComponent<BaseFilterSettingsCell>();
+				cellObject.transform.localScale = Vector3.one;
+				BaseFilterSettingsCell cell = cellObject.GetComponent<BaseFilterSettingsCell>();
 				cell.initData(mFilterData.name, description, this, isEnabled);
 
 
@@ -85,13 +85,13 @@ public class FilterSettingsController : MonoBehaviour
 	/// </summary>
 	internal void SetFieldValue(string filterName, string fieldName, object value)
 	{
-		BaseFilterSettingsCell _currentCell = mCellList.Find(
+		BaseFilterSettingsCell cell = mCellList.Find(
 				element =>
 					element.IsFieldConformTo(filterName, fieldName)
 				);
-		if (_currentCell != null)
+		if (cell != null)
 		{
-			_currentCell.SetFieldValue(value);
+			cell.SetFieldValue(value);
 		}
 	}
 	#endregion

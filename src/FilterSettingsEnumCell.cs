@@ -53,8 +53,8 @@ public class FilterSettingsEnumCell : BaseFilterSettingsCell
 
 		// Maps the shown name back to its number, so the order of options can differ from the
 		// enum's numbers.
-		var enumNubmerValue = (int)Enum.Parse(enumType, data.text);
-		mDescription.currentEnumValue = enumNubmerValue;
+		var enumValue = (int)Enum.Parse(enumType, data.text);
+		mDescription.currentEnumValue = enumValue;
 
 		if (isNeedCreateUndoAction)
 		{
@@ -62,9 +62,9 @@ public class FilterSettingsEnumCell : BaseFilterSettingsCell
 				filterName: mFilterName,
 				fieldName: mDescription.fieldName,
 				oldValue: mPrevVal,
-				newValue: enumNubmerValue);
+				newValue: enumValue);
 		}
-		mPrevVal = enumNubmerValue;
+		mPrevVal = enumValue;
 		mParent.dataChanged(mDescription, mFilterName);
 	}
 
