@@ -47,8 +47,7 @@ public class LocalizationController : MonoBehaviour
     {
         try
         {
-            string sdf = File.ReadAllText(PATH_TO_LANGUAGE_DIRECTORY + "/" + NAME_OF_LANGUAGE + ".json");
-            ROOT = JSON.Parse(sdf);
+            ROOT = JSON.Parse(File.ReadAllText(PATH_TO_LANGUAGE_DIRECTORY + "/" + NAME_OF_LANGUAGE + ".json"));
         }
         catch (Exception e)
         {
