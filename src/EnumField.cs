@@ -38,8 +38,7 @@ public class EnumField : MonoBehaviour
 
         foreach (string element in names)
         {
-            Dropdown.OptionData data = new Dropdown.OptionData(element);
-            elements.Add(data);
+            elements.Add(new Dropdown.OptionData(element));
         }
         dropdownMenu.options = elements;
         string  nameOfCurrentEnumValue = Enum.GetName(enumType, currentEnumValue);

@@ -23,8 +23,7 @@ public class FilterSettingsEnumCell : BaseFilterSettingsCell
 				var options = new System.Collections.Generic.List<Dropdown.OptionData>();
 				foreach (string name in enumValueNames)
 				{
-					Dropdown.OptionData data = new Dropdown.OptionData(name);
-					options.Add(data);
+					options.Add(new Dropdown.OptionData(name));
 				}
 
 				dropdownMenu.options = options;
