@@ -566,7 +566,7 @@ namespace Scenes
         }
 
         /// <summary>
-        /// The packs (J25): PacksController with the local data beside it, its own tiles, the free
+        /// The packs: PacksController with the local data beside it, its own tiles, the free
         /// animations, and the panel that asks which pack a render of a pack animation charges.
         /// </summary>
         static PacksController Packs(GameObject canvas, GameController gameController)
@@ -606,7 +606,7 @@ namespace Scenes
         }
 
         /// <summary>
-        /// The sign-in to the asset service (J24): Login / Logout in the top bar, the panel with its
+        /// The sign-in to the asset service: Login / Logout in the top bar, the panel with its
         /// fields, and the signed-in user on the object tagged AuthenticationInfo. The controllers
         /// are active at start, when the saved sign-in is tried again.
         /// </summary>
@@ -637,7 +637,7 @@ namespace Scenes
             ui.LogoutBtn.onClick.AddPersistentListener(ui.LogoutSuccess);
         }
 
-        /// <summary>The membership login (J26): its window, and Log in / Log out in the top bar.</summary>
+        /// <summary>The membership login: its window, and Log in / Log out in the top bar.</summary>
         static void Membership(GameObject canvas, GameObject topBar)
         {
             var go = Child(canvas, "Membership");
