@@ -66,15 +66,15 @@ public class PointLightProperty : MonoBehaviour
     }
 
     /// <summary>
-    /// Handles the range text from an input field. Text that cannot be parsed leaves a at 0, so the
-    /// range becomes 0.
+    /// Handles the range text from an input field. Text that cannot be parsed leaves parsedRange at
+    /// 0, so the range becomes 0.
     /// </summary>
     public void ChangeRange(string range)
     {
-        float a;
-        float.TryParse(range, out a);
+        float parsedRange;
+        float.TryParse(range, out parsedRange);
 
-        this.range = a;
+        this.range = parsedRange;
 
         SetLight();
     }
