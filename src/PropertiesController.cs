@@ -60,26 +60,26 @@ public class PropertiesController : MonoBehaviour
             switch (prop.Type)
             {
                 case AnimationPropertyType.Color:
-                    GameObject go = Instantiate(ColorProperty) as GameObject;
-                    AddToContainer(go);
+                    GameObject colorPanel = Instantiate(ColorProperty);
+                    AddToContainer(colorPanel);
 
                     // The material index is passed through, so the colour panel changes the same
                     // slot that was configured on the property.
-                    go.GetComponent<ColorProperty>().Set(prop.Text, prop.DefaultColor, prop.Objects, ColorPickerObject, prop.MaterialNumber);
+                    colorPanel.GetComponent<ColorProperty>().Set(prop.Text, prop.DefaultColor, prop.Objects, ColorPickerObject, prop.MaterialNumber);
                     break;
 
                 case AnimationPropertyType.Text:
-                    GameObject go1 = Instantiate(TextProperty) as GameObject;
-                    AddToContainer(go1);
+                    GameObject textPanel = Instantiate(TextProperty);
+                    AddToContainer(textPanel);
 
-                    go1.GetComponent<TextProperty>().Set(prop.Text, prop.DefaultText, prop.Objects);
+                    textPanel.GetComponent<TextProperty>().Set(prop.Text, prop.DefaultText, prop.Objects);
                     break;
 
                 case AnimationPropertyType.Texture:
-                    GameObject go2 = Instantiate(TextureProperty) as GameObject;
-                    AddToContainer(go2);
+                    GameObject texturePanel = Instantiate(TextureProperty);
+                    AddToContainer(texturePanel);
 
-                    go2.GetComponent<TextureProperty>().Set(prop.Text, prop.DefaultTexture, prop.Objects, prop.MaterialNumber);
+                    texturePanel.GetComponent<TextureProperty>().Set(prop.Text, prop.DefaultTexture, prop.Objects, prop.MaterialNumber);
                     break;
             }
         }
