@@ -40,6 +40,6 @@ public class PushNotification : MonoBehaviour
     {
         DateTime date = DateTime.Now;
         // Uses local time and the current culture's month names, e.g. "05 Mar 2024 14:07".
-        return date.ToString("dd MMM yyyy HH:mm"); ;
+        return date.ToString("dd MMM yyyy HH:mm");
     }
 }

@@ -27,15 +27,15 @@ public class PushNotificationsController : MonoBehaviour
     // Добавить сообщение в уведомления
     public void AddNotification(string Title, string Text)
     {
-        GameObject notfy = Instantiate(NotificationPrefab) as GameObject;
+        GameObject notification = Instantiate(NotificationPrefab);
         // Relies on the layout hierarchy: second child, then its first child, is the list
         // container.
-        notfy.transform.SetParent(NotificationsLayout.transform.GetChild(1).GetChild(0));
+        notification.transform.SetParent(NotificationsLayout.transform.GetChild(1).GetChild(0));
         // Newest notifications go to the top of the list.
-        notfy.transform.SetAsFirstSibling();
+        notification.transform.SetAsFirstSibling();
         // Resets scale that SetParent may have changed to keep world size under a scaled canvas.
-        notfy.transform.localScale = Vector3.one;
-        notfy.GetComponent<PushNotification>().Set(Title, Text);
+        notification.transform.localScale = Vector3.one;
+        notification.GetComponent<PushNotification>().Set(Title, Text);
 
         // Must run after the item is added; the indicator lights only while the panel is hidden.
         IndicateNotifications();
