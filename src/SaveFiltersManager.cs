@@ -74,15 +74,15 @@ public class SaveFiltersManager {
     }
 
     public string ProjectSettingsToJson() {
-        Dictionary<string, object> projec = new Dictionary<string, object>();
+        Dictionary<string, object> project = new Dictionary<string, object>();
 
         if (ProjectSettingsController.Instance != null) {
-            projec["projectData"] = ProjectSettingsController.Instance.SaveToObject();
+            project["projectData"] = ProjectSettingsController.Instance.SaveToObject();
         }
 
-        projec["filterData"] = SaveImplementedFiltersToObject() ;
+        project["filterData"] = SaveImplementedFiltersToObject() ;
 
-        string projectJson = MiniJSON.Json.Serialize(projec);
+        string projectJson = MiniJSON.Json.Serialize(project);
 
         return projectJson;
     }
@@ -91,7 +91,7 @@ public class SaveFiltersManager {
         Dictionary<string, object> dict = new Dictionary<string, object>();
         // Only filters marked as added are saved, keyed by name. On load, names with no matching
         // filter are ignored.
-        List<FilterData> filterList = FilterDataContainer.sharedInstance.fullFilterList.FindAll(obj=> obj.isAdded);
+        List<FilterData> filterList = FilterDataContainer.sharedInstance.fullFilterList.FindAll(filter=> filter.isAdded);
 
         foreach (var item in filterList) {
             dict[item.name] = item.settings.SaveToObject();
@@ -108,10 +108,10 @@ public class SaveFiltersManager {
         // exception in between would leave it off.
         FilterPanelController.Instance.IsNeedAddAction = false;
         foreach (var item in filterList) {
-            object val;
-            if (dict.TryGetValue(item.name, out val)) {
+            object savedSettings;
+            if (dict.TryGetValue(item.name, out savedSettings)) {
                 FilterCell cell = FilterPanelController.Instance.GetCellWithFilter(item.name);
-                item.settings.LoadFromObject(val);
+                item.settings.LoadFromObject(savedSettings);
                 if (cell != null) {
                     cell.installedToggle.isOn = true;
                 } else {
