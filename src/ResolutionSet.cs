@@ -66,9 +66,9 @@ public class ResolutionSet : MonoBehaviour {
 
     /// <summary>
     /// Skips two frames so the resize settles, then waits up to 5 seconds for the size to change.
-    /// On the first change it applies r once; if nothing changes it gives up.
+    /// On the first change it applies resolution once; if nothing changes it gives up.
     /// </summary>
-    System.Collections.IEnumerator SetResolutionAfterResize(Vector2 r) {
+    System.Collections.IEnumerator SetResolutionAfterResize(Vector2 resolution) {
         float timer = 5f;
         float startTime = Time.time;
         yield return null;
@@ -77,7 +77,7 @@ public class ResolutionSet : MonoBehaviour {
         int y = Screen.height;
         while (Time.time - startTime < timer) {
             if (x != Screen.width || y != Screen.height) {
-                Screen.SetResolution((int)r.x, (int)r.y, false);
+                Screen.SetResolution((int)resolution.x, (int)resolution.y, false);
                 yield break;
             }
             yield return null;
