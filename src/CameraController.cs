@@ -348,11 +348,11 @@ public class CameraController : MonoBehaviour
         }
     }
 
-    internal void EnableImportVideoControls(bool v)
+    internal void EnableImportVideoControls(bool enable)
     {
-        backgroundPlane.EnableSettingsControls(v);
-        foregroundVideoPlane.EnableSettingsControls(v);
-        foregroundImagePlane.EnableSettingsControls(v);
+        backgroundPlane.EnableSettingsControls(enable);
+        foregroundVideoPlane.EnableSettingsControls(enable);
+        foregroundImagePlane.EnableSettingsControls(enable);
     }
 
     internal void RevertTextureToRender()

@@ -602,9 +602,9 @@ public class MovieBackgroundHolder : MonoBehaviour
         }
     }
 
-    internal void EnableSettingsControls(bool v)
+    internal void EnableSettingsControls(bool enable)
     {
-        settingsController.EnableControls(v);
+        settingsController.EnableControls(enable);
     }
 
     void Update()

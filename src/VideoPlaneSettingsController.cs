@@ -99,15 +99,15 @@ public class VideoPlaneSettingsController : MonoBehaviour
     /// <summary>
     /// Only the buttons are toggled; the sliders stay interactive.
     /// </summary>
-    internal void EnableControls(bool v)
+    internal void EnableControls(bool enable)
     {
         if(videoButton != null)
-            videoButton.interactable = v;
+            videoButton.interactable = enable;
 
         if(imageButton != null)
-            imageButton.interactable = v;
+            imageButton.interactable = enable;
 
         if(clearButton != null)
-            clearButton.interactable = v;
+            clearButton.interactable = enable;
     }
 }
