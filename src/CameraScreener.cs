@@ -33,9 +33,9 @@ public class CameraScreener : MonoBehaviour {
         }
 	}
 
-    public void SetTakeScreenshot(bool val)
+    public void SetTakeScreenshot(bool take)
     {
-        TakeScreenshotFlag = val;
+        TakeScreenshotFlag = take;
     }
 
     void TakeScreenshot()

@@ -187,20 +187,20 @@ public class GameController : MonoBehaviour {
         }
     }
 
-    private void WarmupAnimationObjectsAlbedo(GameObject obj)
+    private void WarmupAnimationObjectsAlbedo(GameObject animationObject)
     {
 
         // Children are visited before the object itself, so the whole hierarchy ends up white.
-        for (int i = 0; i < obj.transform.childCount; ++i)
+        for (int i = 0; i < animationObject.transform.childCount; ++i)
         {
-            WarmupAnimationObjectsAlbedo(obj.transform.GetChild(i).gameObject);
+            WarmupAnimationObjectsAlbedo(animationObject.transform.GetChild(i).gameObject);
         }
 
 
         // Objects with no MeshRenderer throw here and are skipped silently.
         try
         {
-            obj.GetComponent<MeshRenderer>().material.color = Color.white;
+            animationObject.GetComponent<MeshRenderer>().material.color = Color.white;
         }
         catch 
         {
@@ -499,9 +499,9 @@ public class GameController : MonoBehaviour {
         CurrentProjectPath = "";
     }
 
-    public void ChangeSavedProjectAnim(bool val)
+    public void ChangeSavedProjectAnim(bool changed)
     {
-        savedProjectAnimChange = val;
+        savedProjectAnimChange = changed;
     }
 
     public bool SavedProjectAnimChanged()
