@@ -21,10 +21,10 @@ public class VideoInformation
         string time = Regex.Replace(info, @"^.*Duration\:\s*", "", RegexOptions.IgnoreCase | RegexOptions.Singleline);
         if (!String.IsNullOrEmpty(time))
         {
-            string[] arr = Regex.Split(time, ",");
-            string[] arr1 = Regex.Split(arr[0], ":");
+            string[] parts = Regex.Split(time, ",");
+            string[] timeParts = Regex.Split(parts[0], ":");
             // The probe writes a decimal point whatever the locale, like "02.50".
-            duration = (int.Parse(arr1[0]) * 60 + int.Parse(arr1[1])) * 60 + float.Parse(arr1[2], CultureInfo.InvariantCulture);
+            duration = (int.Parse(timeParts[0]) * 60 + int.Parse(timeParts[1])) * 60 + float.Parse(timeParts[2], CultureInfo.InvariantCulture);
         }
         //Video type and resolution
 
