@@ -42,7 +42,7 @@ namespace FFMPEG
         public static string CreateVideoFromImages(CreateVideoParams param)
         {
 
-            string videoType = GetVideoName(param.outVideoFolder, param.outVideoName, param.videoType);
+            string videoFormat = GetVideoName(param.outVideoFolder, param.outVideoName, param.videoType);
 
             // -y overwrites an existing output without prompting.
             string dataSettings = string.Format(" -y -r {0} -i {1}",
@@ -53,7 +53,7 @@ namespace FFMPEG
             // must come last: -t there limits the output, so frames past duration are dropped even
             // if they were captured.
             string settings = dataSettings + GetAudioFfmpegSettings (param.backAudioPath, param.frontAudioPath, param.audioPath)
-                + string.Format(CultureInfo.InvariantCulture, " -t {0}", param.duration) + videoType;
+                + string.Format(CultureInfo.InvariantCulture, " -t {0}", param.duration) + videoFormat;
             try
             {
                 // The path is resolved again on every call and kept in a static. Concurrent calls
