@@ -381,9 +381,7 @@ public class MovieBackgroundHolder : MonoBehaviour
 
     string FormatPath(string path)
     {
-        string s = "";
-        s = "file:///" + path;
-        return s;
+        return "file:///" + path;
     }
 
     public void OpenVideoFile(string path, string alpha_path, string audio_path)
@@ -479,8 +477,7 @@ public class MovieBackgroundHolder : MonoBehaviour
         }
         else
         {
-            MovieTexture mov = www.movie;
-            MovAlphaTexture = mov;
+            MovAlphaTexture = www.movie;
         }
     }
 
