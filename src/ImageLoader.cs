@@ -18,7 +18,7 @@ public class ImageLoader : MonoBehaviour
         // but carriage returns are kept.
         if (File.Exists(filePath))
         {
-            return File.ReadAllText(filePath).Replace("\n", ""); ;
+            return File.ReadAllText(filePath).Replace("\n", "");
         }
         else
             return "";
@@ -62,9 +62,6 @@ public class ImageLoader : MonoBehaviour
     /// </summary>
     private string CopyImageTexture(string pathFrom)
     {
-        if (!Directory.Exists(Application.dataPath + "/texture"))
-            Directory.CreateDirectory(Application.dataPath + "/texture");
-
         if (!Directory.Exists(Application.dataPath + "/texture"))
             Directory.CreateDirectory(Application.dataPath + "/texture");
 
