@@ -128,8 +128,8 @@ public class ZDimCreator : MonoBehaviour {
     }
 
     Vector3[] GetVertices () {
-        int num = GetPointsCount ();
-        Vector3[] vertices = new Vector3[num];
+        int pointsCount = GetPointsCount ();
+        Vector3[] vertices = new Vector3[pointsCount];
         int n = 0;
         for (int i = 0; i < _points.Count; i++) {
             for (int j = 0; j < _points[i].Count; j++) {
@@ -144,8 +144,8 @@ public class ZDimCreator : MonoBehaviour {
     /// puts pixel 205 at (2, 5, z) with multiplier 1.
     /// </summary>
     Vector3 GetPointPosition (Point point, float zAxis) {
-        int i = GetRow (point.GlobalPointNum), j = GetColumn (point.GlobalPointNum);
-        return new Vector3 (i * _scaleMultiplier, j * _scaleMultiplier, zAxis);
+        int row = GetRow (point.GlobalPointNum), column = GetColumn (point.GlobalPointNum);
+        return new Vector3 (row * _scaleMultiplier, column * _scaleMultiplier, zAxis);
     }
 
     int GetPointsCount () {
@@ -166,33 +166,33 @@ public class ZDimCreator : MonoBehaviour {
             int j = 0;
             Point point = _points[i][j];
             while (point != null) {
-                bool r = point.HasNeighborhood (Point.RNeib);
+                bool pointRight = point.HasNeighborhood (Point.RNeib);
 
                 // A point forms a triangle only if it has an opaque neighbour vertically and
                 // horizontally. Isolated pixels or single-row runs produce no faces.
-                if ((point.HasNeighborhood (Point.TNeib) || point.HasNeighborhood (Point.DNeib)) && (point.HasNeighborhood (Point.LNeib) || r)) {
-                    bool t = point.HasNeighborhood (Point.TNeib);
-                    Point top = (t ? point.TopPoint : point.DownPoint);
+                if ((point.HasNeighborhood (Point.TNeib) || point.HasNeighborhood (Point.DNeib)) && (point.HasNeighborhood (Point.LNeib) || pointRight)) {
+                    bool hasTop = point.HasNeighborhood (Point.TNeib);
+                    Point vertical = (hasTop ? point.TopPoint : point.DownPoint);
                     // When both vertical neighbours exist, the top one is paired first and the
                     // down one makes a second triangle on the same side.
-                    Point down = (point.HasNeighborhood (Point.DNeib) && t ? point.DownPoint : null);
-                    Point side = (r ? point.RightPoint : point.LeftPoint);
+                    Point down = (point.HasNeighborhood (Point.DNeib) && hasTop ? point.DownPoint : null);
+                    Point side = (pointRight ? point.RightPoint : point.LeftPoint);
 
                     AddPointsToVertices (point);
-                    AddPointsToVertices (top);
+                    AddPointsToVertices (vertical);
                     AddPointsToVertices (side);
 
-                    AddTriangleIfNotExist (point, top, side, !t);
+                    AddTriangleIfNotExist (point, vertical, side, !hasTop);
 
                     if (down != null) {
                         AddPointsToVertices (down);
-                        AddTriangleIfNotExist (point, side, down, t);
+                        AddTriangleIfNotExist (point, side, down, hasTop);
                     }
 
-                    AddVerticalTriangles (top, side, point, r, t);
+                    AddVerticalTriangles (vertical, side, point, pointRight, hasTop);
 
                     if (down != null)
-                        AddVerticalTriangles (down, side, point, r, !t);
+                        AddVerticalTriangles (down, side, point, pointRight, !hasTop);
 
                 }
 
@@ -568,12 +568,12 @@ public class ZDimCreator : MonoBehaviour {
     /// diagonal is covered.
     /// </summary>
     void AddVerticalTriangles (Point vertical, Point horizontal, Point point, bool pointRight, bool hasTop) {
-        bool r = vertical.HasNeighborhood (Point.RNeib);
-        if (r || vertical.HasNeighborhood (Point.LNeib)) {
-            Point side = r ? vertical.RightPoint : vertical.LeftPoint;
+        bool verticalRight = vertical.HasNeighborhood (Point.RNeib);
+        if (verticalRight || vertical.HasNeighborhood (Point.LNeib)) {
+            Point side = verticalRight ? vertical.RightPoint : vertical.LeftPoint;
             // side may be no start point's partner, so its vertices are written here.
             AddPointsToVertices (side);
-            if (pointRight && r) {
+            if (pointRight && verticalRight) {
                 AddTriangleIfNotExist (vertical, side, horizontal, hasTop);
             } else {
                 AddTriangleIfNotExist (point, vertical, side, hasTop);
@@ -645,9 +645,9 @@ public class ZDimCreator : MonoBehaviour {
         Point nearestPoint = null;
         if (point.HasNeighborhood (Point.DNeib)) {
             float rDif = _texW - 1;
-            bool ptr = point.HasNeighborhood (Point.RNeib);
+            bool pointRight = point.HasNeighborhood (Point.RNeib);
             for (int j = 0; j < _points[i - 1].Count; j++) {
-                if (ptr) {
+                if (pointRight) {
                     if (Mathf.Abs (GetColumn (_points[i - 1][j].GlobalPointNum) - GetColumn (point.GlobalPointNum)) < rDif) {
                         rDif = Mathf.Abs (GetColumn (_points[i - 1][j].GlobalPointNum) - GetColumn (point.GlobalPointNum));
                         nearestPoint = _points[i - 1][j];
@@ -670,9 +670,9 @@ public class ZDimCreator : MonoBehaviour {
         Point nearestPoint = null;
         if (point.HasNeighborhood (Point.TNeib)) {
             float rDif = _texW - 1;
-            bool ptr = point.HasNeighborhood (Point.RNeib);
+            bool pointRight = point.HasNeighborhood (Point.RNeib);
             for (int j = 0; j < _points[i + 1].Count; j++) {
-                if (ptr) {
+                if (pointRight) {
                     if (Mathf.Abs (GetColumn (_points[i + 1][j].GlobalPointNum) - GetColumn (point.GlobalPointNum)) < rDif) {
                         rDif = Mathf.Abs (GetColumn (_points[i + 1][j].GlobalPointNum) - GetColumn (point.GlobalPointNum));
                         nearestPoint = _points[i + 1][j];
@@ -748,28 +748,27 @@ public class ZDimCreator : MonoBehaviour {
     /// ascending column order.
     /// </summary>
     void RunAnalize (int xStep) {
-        int n = 0;
         int row = 0;
-        int num = 0;
+        int pointNum = 0;
         for (int i = 0; i < _pixels.Length; i += xStep) {
             row = GetRow (i);
             if (row > _points.Count - 1) {
-                int k = row - (_points.Count - 1);
-                for (int q = 0; q < k; q++) {
+                int missingRows = row - (_points.Count - 1);
+                for (int q = 0; q < missingRows; q++) {
                     _points.Add (new List<Point> ());
                 }
             }
-            // num counts points but is passed as the second Point argument; the first argument, a
+            // pointNum counts points but is passed as the second Point argument; the first argument, a
             // pixel index, is what GetRow and GetColumn read as GlobalPointNum.
             if (_pixels[i].a >= ALPHA_EPSILON) {
                 int begin = FindLeftTransparent (i);
                 int end = FindRightTransparent (i);
 
-                Point p = new Point (begin, num++);
+                Point p = new Point (begin, pointNum++);
                 SetPointInfo (p);
                 _points[row].Add (p);
 
-                p = new Point (end, num++);
+                p = new Point (end, pointNum++);
                 SetPointInfo (p);
                 _points[row].Add (p);
 
@@ -783,19 +782,19 @@ public class ZDimCreator : MonoBehaviour {
     /// while run detection uses greater-or-equal.
     /// </summary>
     void SetPointInfo (Point point) {
-        int i = GetRow (point.GlobalPointNum), j = GetColumn (point.GlobalPointNum);
-        if (i > 0) {
+        int row = GetRow (point.GlobalPointNum), column = GetColumn (point.GlobalPointNum);
+        if (row > 0) {
             point.AddNeighborhood (_pixels[point.GlobalPointNum - _texW].a > ALPHA_EPSILON ? Point.DNeib : Point.ZeroNeib);
         }
-        // j < _texW always holds. Reading +1 or +_texW relies on the transparent border keeping
+        // column < _texW always holds. Reading +1 or +_texW relies on the transparent border keeping
         // points away from the last column and row.
-        if (j < _texW) {
+        if (column < _texW) {
             point.AddNeighborhood (_pixels[point.GlobalPointNum + 1].a > ALPHA_EPSILON ? Point.RNeib : Point.ZeroNeib);
         }
-        if (i < _texH) {
+        if (row < _texH) {
             point.AddNeighborhood (_pixels[point.GlobalPointNum + _texW].a > ALPHA_EPSILON ? Point.TNeib : Point.ZeroNeib);
         }
-        if (j > 0) {
+        if (column > 0) {
             point.AddNeighborhood (_pixels[point.GlobalPointNum - 1].a > ALPHA_EPSILON ? Point.LNeib : Point.ZeroNeib);
         }
     }
