@@ -144,26 +144,26 @@ public class TextureAnalyzer : MonoBehaviour {
     /// in First, Second, Third order.
     /// </summary>
     private int[] GetTriangles() {
-        int[] tr = new int[_triangles.Count * 3];
+        int[] tris = new int[_triangles.Count * 3];
         int j = 0;
         for (int i = 0; i < _triangles.Count; i++) {
-            tr[j++] = _triangles[i].First;
-            tr[j++] = _triangles[i].Second;
-            tr[j++] = _triangles[i].Third;
+            tris[j++] = _triangles[i].First;
+            tris[j++] = _triangles[i].Second;
+            tris[j++] = _triangles[i].Third;
         }
-        return tr;
+        return tris;
     }
 
     private Vector3[] GetVertices() {
         int sumOfPoints = GetPointsCount();
-        Vector3[] v = new Vector3[sumOfPoints];
+        Vector3[] vertices = new Vector3[sumOfPoints];
         int k = 0;
         for (int i = 0; i < _points.Count; i++) {
             for (int j = 0; j < _points[i].Count; j++) {
-                v[k++] = GetPointPosition(_points[i][j], 1);
+                vertices[k++] = GetPointPosition(_points[i][j], 1);
             }
         }
-        return v;
+        return vertices;
     }
 
     /// <summary>
@@ -304,16 +304,16 @@ public class TextureAnalyzer : MonoBehaviour {
 
             // Back copy, offset by one block. Same vertex numbers plus _pointCount, with windings
             // added in the reverse order.
-            Triangle saSide = new Triangle(first.RealPointNum + _pointCount,
+            Triangle backSide = new Triangle(first.RealPointNum + _pointCount,
                 second.RealPointNum + _pointCount,
                 third.RealPointNum + _pointCount,
                 !asc);
-            _triangles.Add(saSide);
-            saSide = new Triangle(first.RealPointNum + _pointCount,
+            _triangles.Add(backSide);
+            backSide = new Triangle(first.RealPointNum + _pointCount,
                 second.RealPointNum + _pointCount,
                 third.RealPointNum + _pointCount,
                 asc);
-            _triangles.Add(saSide);
+            _triangles.Add(backSide);
 
             // A vertical link between first and second gives a side wall along x, built on blocks
             // 2 and 3. Both windings are added again.
@@ -540,20 +540,20 @@ public class TextureAnalyzer : MonoBehaviour {
         Point point, bool pointRight, bool hasTop) {
         bool verticalRight = vertical.HasNeighborhood(Point.RNeib);
         if (verticalRight || vertical.HasNeighborhood(Point.LNeib)) {
-            Point w = verticalRight ? vertical.RightPoint : vertical.LeftPoint;
-            // w may be no start point's partner (the top row never starts), so its vertices are
+            Point side = verticalRight ? vertical.RightPoint : vertical.LeftPoint;
+            // side may be no start point's partner (the top row never starts), so its vertices are
             // written here.
-            AddPointsToVertices(w);
+            AddPointsToVertices(side);
             // When both point and its vertical neighbour link right, the quad is closed by one
-            // triangle vertical, w, horizontal. Otherwise two triangles with opposite vertex order
+            // triangle vertical, side, horizontal. Otherwise two triangles with opposite vertex order
             // are added.
             if (pointRight && verticalRight) {
-                AddTriangleIfNotExist(vertical, w,
+                AddTriangleIfNotExist(vertical, side,
                     horizontal, hasTop);
             } else {
                 AddTriangleIfNotExist(point, vertical,
-                    w, hasTop);
-                AddTriangleIfNotExist(point, w,
+                    side, hasTop);
+                AddTriangleIfNotExist(point, side,
                     vertical, hasTop);
             }
         }
@@ -616,7 +616,7 @@ public class TextureAnalyzer : MonoBehaviour {
     /// is never chosen.
     /// </summary>
     private Point GetDownPoint(Point point, int i) {
-        Point w = null;
+        Point nearestPoint = null;
 
         if (point.HasNeighborhood(Point.DNeib)) {
             // Both branches compute the same thing, so the right flag does not change the result.
@@ -626,25 +626,25 @@ public class TextureAnalyzer : MonoBehaviour {
                 if (right) {
                     if (Mathf.Abs(GetColumn(_points[i - 1][j].GlobalPointNum) - GetColumn(point.GlobalPointNum)) < diff) {
                         diff = Mathf.Abs(GetColumn(_points[i - 1][j].GlobalPointNum) - GetColumn(point.GlobalPointNum));
-                        w = _points[i - 1][j];
+                        nearestPoint = _points[i - 1][j];
                     }
                 } else {
                     if (Mathf.Abs(GetColumn(_points[i - 1][j].GlobalPointNum) - GetColumn(point.GlobalPointNum)) < diff) {
                         diff = Mathf.Abs(GetColumn(_points[i - 1][j].GlobalPointNum) - GetColumn(point.GlobalPointNum));
-                        w = _points[i - 1][j];
+                        nearestPoint = _points[i - 1][j];
                     }
                 }
             }
         }
 
-        return w;
+        return nearestPoint;
     }
 
     /// <summary>
     /// Mirror of GetDownPoint for the row above. The point must carry the top flag.
     /// </summary>
     private Point GetTopPoint(Point point, int i) {
-        Point w = null;
+        Point nearestPoint = null;
 
         if (point.HasNeighborhood(Point.TNeib)) {
             float diff = _texW - 1;
@@ -653,18 +653,18 @@ public class TextureAnalyzer : MonoBehaviour {
                 if (right) {
                     if (Mathf.Abs(GetColumn(_points[i + 1][j].GlobalPointNum) - GetColumn(point.GlobalPointNum)) < diff) {
                         diff = Mathf.Abs(GetColumn(_points[i + 1][j].GlobalPointNum) - GetColumn(point.GlobalPointNum));
-                        w = _points[i + 1][j];
+                        nearestPoint = _points[i + 1][j];
                     }
                 } else {
                     if (Mathf.Abs(GetColumn(_points[i + 1][j].GlobalPointNum) - GetColumn(point.GlobalPointNum)) < diff) {
                         diff = Mathf.Abs(GetColumn(_points[i + 1][j].GlobalPointNum) - GetColumn(point.GlobalPointNum));
-                        w = _points[i + 1][j];
+                        nearestPoint = _points[i + 1][j];
                     }
                 }
             }
         }
 
-        return w;
+        return nearestPoint;
     }
 
     private int GetPointJ(Point point, int i) {
@@ -724,18 +724,18 @@ public class TextureAnalyzer : MonoBehaviour {
 
         _pixels = Texture.GetPixels(0, 0, Texture.width, Texture.height);
         int i = 0;
-        int j = 0;
+        int row = 0;
         int amount = 0;
 
         // Pixels come row by row from the bottom, so GetRow gives the row list index. This only
         // holds while rows are reached in order.
         for (i = 0; i < _pixels.Length; i += xStep) {
-            j = GetRow(i);
+            row = GetRow(i);
 
             // A missing row index throws, and the catch appends that row's list. Every visited row
             // gets a list, even an empty one.
             try {
-                if (_points[j] == null) {
+                if (_points[row] == null) {
                 }
             } catch (System.ArgumentOutOfRangeException ex) {
                 _points.Add(new List<Point>());
@@ -751,10 +751,10 @@ public class TextureAnalyzer : MonoBehaviour {
                 // GlobalPointNum as a pixel index.
                 Point point = new Point(leftTransparent, amount++);
                 SetPointInfo(point);
-                _points[j].Add(point);
+                _points[row].Add(point);
                 point = new Point(rightTransparent, amount++);
                 SetPointInfo(point);
-                _points[j].Add(point);
+                _points[row].Add(point);
 
                 // Jumping to the run's right end lets the loop increment step past the run, so
                 // each run is handled once.
