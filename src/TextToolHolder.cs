@@ -57,8 +57,8 @@ public class TextToolHolder : MonoBehaviour {
             Font newFont = Font.CreateDynamicFontFromOSFont(fontName, 24);
             {
                 newFont.RequestCharactersInTexture("Aa");
-                CharacterInfo i;
-                if (newFont.GetCharacterInfo('a', out i))
+                CharacterInfo info;
+                if (newFont.GetCharacterInfo('a', out info))
                 {
                     _textFonts.Add(newFont);
                     FontDropdown.options.Add(new Dropdown.OptionData(fontName));
@@ -310,28 +310,28 @@ public class TextToolHolder : MonoBehaviour {
     float GetElementsWidth(List<GameObject> elements, float rowsHeight, float spaceWidth) {
         float resultWidth = 0;
         foreach (GameObject letter in elements) {
-            Text Letter = letter.GetComponentInChildren<Text>();
-            CharacterInfo ceva;
-            Letter.font.RequestCharactersInTexture(Letter.text[0].ToString(), Letter.fontSize, Letter.fontStyle);
-            Letter.font.GetCharacterInfo(Letter.text[0], out ceva, Letter.fontSize, Letter.fontStyle);
+            Text letterText = letter.GetComponentInChildren<Text>();
+            CharacterInfo info;
+            letterText.font.RequestCharactersInTexture(letterText.text[0].ToString(), letterText.fontSize, letterText.fontStyle);
+            letterText.font.GetCharacterInfo(letterText.text[0], out info, letterText.fontSize, letterText.fontStyle);
             // Glyphs with no width, such as a space, fall back to the width of 'a' at the same
             // size and style.
-            if (ceva.glyphWidth == 0) {
-                Letter.font.RequestCharactersInTexture("a", Letter.fontSize, Letter.fontStyle);
-                Letter.font.GetCharacterInfo("a"[0], out ceva, Letter.fontSize, Letter.fontStyle);
+            if (info.glyphWidth == 0) {
+                letterText.font.RequestCharactersInTexture("a", letterText.fontSize, letterText.fontStyle);
+                letterText.font.GetCharacterInfo("a"[0], out info, letterText.fontSize, letterText.fontStyle);
             }
             // A line break ends its row and takes no width in it.
-            if (Letter.text == "\n") {
+            if (letterText.text == "\n") {
                 continue;
             }
-            else if (ceva.glyphWidth != 0) {
-                letter.GetComponent<RectTransform>().sizeDelta = new Vector2(ceva.glyphWidth, rowsHeight);
-                Letter.GetComponent<RectTransform>().sizeDelta = new Vector2(ceva.glyphWidth, ceva.glyphHeight);
-                resultWidth += ceva.glyphWidth;
+            else if (info.glyphWidth != 0) {
+                letter.GetComponent<RectTransform>().sizeDelta = new Vector2(info.glyphWidth, rowsHeight);
+                letterText.GetComponent<RectTransform>().sizeDelta = new Vector2(info.glyphWidth, info.glyphHeight);
+                resultWidth += info.glyphWidth;
             }
             else {
                 letter.GetComponent<RectTransform>().sizeDelta = new Vector2(spaceWidth, rowsHeight);
-                Letter.GetComponent<RectTransform>().sizeDelta = new Vector2(spaceWidth, rowsHeight);
+                letterText.GetComponent<RectTransform>().sizeDelta = new Vector2(spaceWidth, rowsHeight);
                 resultWidth += spaceWidth;
             }
         }
