@@ -79,9 +79,9 @@ public class RotationSphereAxisController : MonoBehaviour
     /// </summary>
     float GetSign()
     {
-        Vector3 rotation = Input.mousePosition - _prevMousePos;
+        Vector3 mouseDelta = Input.mousePosition - _prevMousePos;
 
         // Only the sign of the summed screen delta counts; a drag of (3,-5,0) gives -1.
-        return Mathf.Sign(rotation.x + rotation.y + rotation.z);
+        return Mathf.Sign(mouseDelta.x + mouseDelta.y + mouseDelta.z);
     }
 }

@@ -103,11 +103,11 @@ public class StandartAnimController : AnimationMain
 
         if (Use3DLogo)
         {
-            Material tempMaterial1 = new Material(Shader.Find("Standard (Specular setup)"));
-            tempMaterial1.SetColor("_SpecColor", Color.black);
-            tempMaterial1.SetColor("_Color", Color.black);
-            tempMaterial1.SetFloat("_Glossiness", 0.0f);
-            _3dLogo.GetComponent<Renderer>().material = tempMaterial1;
+            Material tempMaterial3D = new Material(Shader.Find("Standard (Specular setup)"));
+            tempMaterial3D.SetColor("_SpecColor", Color.black);
+            tempMaterial3D.SetColor("_Color", Color.black);
+            tempMaterial3D.SetFloat("_Glossiness", 0.0f);
+            _3dLogo.GetComponent<Renderer>().material = tempMaterial3D;
         }
     }
 
