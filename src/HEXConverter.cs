@@ -44,9 +44,7 @@ public class HEXConverter{
 	/// </summary>
 	public static string colorToHex(Color c)
 	{
-		string hex = "";
-		hex = string.Format("{0:X2}{1:X2}{2:X2}", (int)(c.r * 255), (int)(c.g * 255), (int)(c.b * 255));
-		return hex;
+		return string.Format("{0:X2}{1:X2}{2:X2}", (int)(c.r * 255), (int)(c.g * 255), (int)(c.b * 255));
 	}
 
 	private static string CorrectHex(string hex)

@@ -277,9 +277,7 @@ public class MagicWandController : MonoBehaviour, IPointerDownHandler {
     /// Pivot at the centre, which is the origin that OnPointerDown's half-size offset assumes.
     /// </summary>
     private void SetUIImage(Texture2D texture){
-        Sprite temp = Sprite.Create(texture, new Rect(0.0f,0.0f, texture.width,texture.height), new Vector2(0.5f, 0.5f));
-
-        Image.sprite = temp;
+        Image.sprite = Sprite.Create(texture, new Rect(0.0f,0.0f, texture.width,texture.height), new Vector2(0.5f, 0.5f));
         ScaleImageToNativeSize(texture);
     }
 
@@ -319,8 +317,7 @@ public class MagicWandController : MonoBehaviour, IPointerDownHandler {
     }
 
     private float Map(float x, float inMin, float inMax, float outMin, float outMax){
-		float y = ((x - inMin) * (outMax - outMin) / (inMax - inMin)) + outMin;
-		return y;
+		return ((x - inMin) * (outMax - outMin) / (inMax - inMin)) + outMin;
 	}
 
 }

@@ -34,9 +34,7 @@ public class TextureCreator : MonoBehaviour
             xMax -= (inWidth - purposedResWidth) / 2;
         }
 
-        Texture2D retTexture = PasteImage(colors, pasteColors, resWidth, resHeight, initialTexture.width,  initialTexture.height, xMin, xMax, yMin, yMax);
-
-        return retTexture;
+        return PasteImage(colors, pasteColors, resWidth, resHeight, initialTexture.width,  initialTexture.height, xMin, xMax, yMin, yMax);
     }
 
     private static Texture2D PasteImage(
