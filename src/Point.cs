@@ -21,7 +21,7 @@ public class Point {
     /// globalPointNum is the pixel index (row * width + column). The running number is not kept:
     /// the mesh numbers points later through RealPointNum.
     /// </summary>
-    public Point(int globalPointNum, int num) {
+    public Point(int globalPointNum, int runningNum) {
         GlobalPointNum = globalPointNum;
         TopPoints = new List<Point>();
         DownPoints = new List<Point>();
