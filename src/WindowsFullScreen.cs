@@ -22,8 +22,7 @@ public class WindowsFullScreen : MonoBehaviour
     {
         // The foreground window, as ResolutionSet moves it just before: the title is not the product
         // name alone once WindowTitleSet has added the version.
-        IntPtr window = GetForegroundWindow();
-        ShowWindow(window, SW_MAXIMIZE);
+        ShowWindow(GetForegroundWindow(), SW_MAXIMIZE);
     }
 
     private static IEnumerator MaximizeAfterDelay(float delay)
